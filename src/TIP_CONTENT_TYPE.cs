@@ -1,0 +1,83 @@
+using UnityEngine;
+
+public enum TIP_CONTENT_TYPE
+{
+    /// <summary>
+    /// The values below 1000 have gaps: 16 to 32 and 64 to 70 have no member, so a value in those
+    /// ranges matches no name.
+    /// </summary>
+    AL_HELP = 0,
+    DAILY_QUEST_OK = 1,
+    ALLIANCE_QUEST_OK = 2,
+    BUILDING_OK = 3,
+    RESEARCH_OK = 4,
+    TRAIN_TROOP_OK = 5,
+    TRAIN_FORT_OK = 6,
+    HEAL_TROOP_OK = 7,
+    HEAL_HERO_OK = 8,
+    REINFORCE_OK = 9,
+    JOINED_ALLIANCE = 10,
+    TRANSPORT_OK = 11,
+    OCCUPY_OK = 12,
+    WAR_RESULT = 13,
+    VIP_QUEST_OK = 14,
+    ATTACKING = 15,
+    LEAVE_ALLIANCE = 33,
+    EQUIP_OK = 34,
+    REMOVE_CRYSTAL = 35,
+    COMMON_REWARD = 36,
+    MYSTERY_GIFT = 37,
+    REMOVE_OBSTCLE = 38,
+    HEAL_FORT_OK = 39,
+    DEL_MAIL_OK = 40,
+    DEL_MAIL_FALL = 41,
+    REMOVE_BUILDING_OK = 42,
+    HERO_ATTACKING = 43,
+    HERO_KILL_MONSTER_OK = 44,
+    HERO_ATTACK_MONSTER_GET_REWARD = 45,
+    KILL_HERO = 46,
+    HERO_IS_KILLED = 47,
+    CAPTURE_HERO = 48,
+    HERO_IS_CAPTURED = 49,
+    RESCUE_HERO = 50,
+    PRISONER_IS_RESCUED = 51,
+    HERO_IS_RELEASED = 52,
+    EQUIP_ABATE = 53,
+    VIP_LEVEL_UP = 54,
+    GET_WILD_REWARD = 55,
+    EVENT_RANK = 56,
+    VIP_INVALID = 57,
+    COMPOSE_BEGIN = 58,
+    COMPOSE_RESULT = 59,
+    RALLY_WAR_BEGIN = 60,
+    BE_RALLY_WARED = 61,
+    MARCH_TIME_IS_REDUCED = 62,
+    BEGIN_TO_ASSEMBLE = 63,
+    ASSIGN_HERO_ARRIVE = 71,
+    QUEST_REFRESHED = 72,
+    REMOVED_FROM_ALLIANCE = 73,
+    LOAD_FINISHED = 74,
+    BE_SCOUTED = 75,
+    CRYSTAL_IS_DESTROYED = 76,
+    TRADE_BE_RECEPTED = 77,
+    TRADE_RETURN = 78,
+
+    // 客户端本地提示
+    JOIN_ALLIANCE_SEND = 1000,
+    /// <summary>
+    /// Client-side tips start at 1000, above every value used for the other tips, so the two ranges
+    /// never overlap. From here on each value is written out explicitly.
+    /// </summary>
+    TRAIN_TROOP_BEGIN = 1001,
+    HEAL_TROOP_BEGIN = 1002,
+    QUEST_REWARD_CLAIM = 1003,
+    SEND_ALLIANCE_HELP = 1004,
+    REQUIRE_ALLIANCE_HELP = 1005,
+    SEND_ALLIANCE_ASSIST = 1006,
+    KINGDOM_QUEST_CLAIM = 1007,
+    TRAIN_FORT_BEGIN = 1008,
+    STRENGTHEN_BEGIN = 1009,
+    HEAL_FORT_BEGIN = 1010,
+    NORMAL_SUCC = 1011,
+    ITEM_BUY = 1012,
+}
