@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class AllianceMemberDialogCtl : WindowBaseCtl
 {
-    private PlayerDetail m_player = null;
+    private PlayerDetail m_player;
 
     private bool m_is_requesting = false;
 

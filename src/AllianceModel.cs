@@ -5,6 +5,18 @@ using System.Collections.Generic;
 
 public class AllianceModel
 {
+    public enum AllianceFunctionIconEnum
+    {
+        APPLY_BTN = 1,
+        STORE_BTN,
+        REPORT_BTN,
+        HELP_BTN,
+        ALLANDNOTICE_BTN,
+        RALLYWAR_BTN,
+        MEMBER_ICON,
+        REQUEST_ICON,
+    }
+
 	public static int Initialize()
 	{
 		return 0;

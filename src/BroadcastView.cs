@@ -210,7 +210,7 @@ public class BroadcastView : WindowBaseView
         m_ui_container["send_broadcast_status"]["input_desc"].text = count + "/50";
     }
 
-    AdvDetail m_adv_detail = null;
+    AdvDetail m_adv_detail;
 
     void UpdateDisplayBroadcastPage()
     {

@@ -13,7 +13,7 @@ public class BuffView : WindowBaseView{
     Vector3 m_scroll_view_default_pos;
     Vector3 m_scroll_view_bottom_right_default_pos;
 
-    AdvDetail m_adv_detail = null;
+    AdvDetail m_adv_detail;
 
     // window page
     TabGroup m_window_page_tab_group = new TabGroup();
@@ -341,7 +341,7 @@ public class BuffView : WindowBaseView{
 
     InstantianObjList m_buff_detail_list_obj = new InstantianObjList();
 
-    BuffinfoDetail m_buff_detail = null;
+    BuffinfoDetail m_buff_detail;
 
     void SetBuffDetail(Hashtable hash_param)
     {

@@ -5,6 +5,9 @@ using System.Collections.Generic;
 
 public class BuildingModel {
 
+	public const int BUIIDING_TYPE_LABORATORY = (int)BUILDING_FUNCTION_TYPE.RESEARCH;
+	public const int CACHE_LOCAL = 1;
+
 	static private Dictionary<int, BuildingAttribute> building_att_hash = new Dictionary<int, BuildingAttribute>();
 
 	/// <summary>    
@@ -560,7 +563,7 @@ public class BuildingModel {
 			att.m_size = (int)json["a"]["a11"].l;
 			att.m_type = (int)json["a"]["a12"].l;
 			JSONObject icon_list = json["a"]["a13"];
-			for (int i = 0; i < icon_list.list.size; i++) {
+			for (int i = 0; i < icon_list.list.Count; i++) {
 				att.m_icon_list.Add(icon_list[i].str);
 			}
 			att.m_age = (int)json["a"]["a14"].l;

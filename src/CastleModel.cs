@@ -178,7 +178,7 @@ public class CastleModel
 						node = troop;
 							
 						if (troop.m_own >= sub_total_num)
-							node.m_own = sub_total_num;
+							node.m_own = (int)sub_total_num;
 						
 						total_num -= node.m_own;
 						count--;

@@ -1,4 +1,3 @@
-using Pathfinding.Serialization.JsonFx;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -334,6 +333,11 @@ public struct ChatDetail
 
 public static class ChatModel
 {
+    public enum SHOW_CHAT_TYPE
+    {
+        SHOW_CHAT_MEG = 0,
+    }
+
 	public static void SetChatStatus(bool value)
 	{
 		m_chat_init_twice = value;

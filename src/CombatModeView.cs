@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LuaInterface;
-using lorbevel;
 
 public class CombatModeView : WindowBaseView {
     UIPlayTween play_tween;

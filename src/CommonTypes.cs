@@ -13,7 +13,9 @@ public enum BUBBLE_TYPE
 {
     TOP,
     BOTTOM,
-    MIDDLE
+    MIDDLE,
+    BB_TYPE_1 = 3,
+    BB_TYPE_2 = 4,
 }
 
 public enum LEVELUPTYPE

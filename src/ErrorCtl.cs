@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
-using SuperKit;
-using LitJson;
-using NorroTor;
 
 public class ErrorCtl : WindowBaseCtl
 {

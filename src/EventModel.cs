@@ -56,6 +56,11 @@ public struct EventRewardTipDetail
 }
 public static class EventModel
 {
+    /// <summary>
+    /// Set while the event window is shown, so reward notices wait until it closes.
+    /// </summary>
+    public static bool IsEventWindowOpen = false;
+
     private const int KVK_EVENT_TYPE = 1001;
 
     private static bool m_has_checked = false;
@@ -641,6 +646,33 @@ public static class EventModel
             }
         }
         return tips;
+    }
+
+    public static bool HasRewardTips()
+    {
+        JSONObject data = UserData.GetEventRewardTipsJson();
+        return JSONObject.IsValid(data) && data.list.Count > 0;
+    }
+
+    public static EventRewardTipDetail GetTopRewardTips()
+    {
+        return ParseRewardTip(UserData.GetEventRewardTipsJson()[0]);
+    }
+
+    /// <summary>
+    /// Drops the notice just shown from svr_event_reward_window, so the next one comes up.
+    /// </summary>
+    public static void RemoveTopRewardTips()
+    {
+        JSONObject data = UserData.GetEventRewardTipsJson();
+        if (JSONObject.IsValid(data) && data.list.Count > 0)
+        {
+            data.list.RemoveAt(0);
+            if (data.keys.Count > 0)
+            {
+                data.keys.RemoveAt(0);
+            }
+        }
     }
 
     private static EventRewardTipDetail ParseRewardTip(JSONObject tip_json)

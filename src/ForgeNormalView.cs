@@ -44,6 +44,7 @@ public class ForgeNormalView : WindowBaseView
 
     //  详情页状态数据项
     GameEquipment m_forge_game_equip = new GameEquipment();               // 当前锻造装备
+    int m_forge_equip_type = 0;
     int m_forge_select_mats_index = 0;                                    // 当前选择锻造材料索引
     List<Matter> m_forge_select_mats_list = new List<Matter>();           // 当前选择的锻造材料列表
     int m_forge_equip_quality_idx = 0;                                    // 当前选择的锻造装备品质索引

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ProtoBuf;
 
 /// <summary>
 /// Controller for the brief view of another player's equipment; it expects "hero_svr_equip" in the

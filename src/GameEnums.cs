@@ -418,6 +418,8 @@ public enum EnumColor : int
     /// This is the last member, so the next new colour should take 108.
     /// </summary>
     Color_GT_Blue3 = 107,
+    BtnClick = 108,
+    BtnNormal = 109,
 }
 
 public enum EnumEditMode : int
@@ -759,6 +761,7 @@ public enum HELP_INFO_SRC_TYPE : int
     MYSTERY_SHOP = 48,
     GREENSEER_SATTUS = 49,
     THEME_EVENT = 50,
+    NONE = -1,
 }
 
 public enum HELP_INTO_DISPLAY_TYPE : int
@@ -767,6 +770,10 @@ public enum HELP_INTO_DISPLAY_TYPE : int
     LEVEL_SINGLE = 1,
     LEVEL_MUTI = 2,
     LEVEL_EQUIPMENT = 3,
+    TEXT = TXT_ONLY,
+    BUILD = LEVEL_SINGLE,
+    BUILD_1 = LEVEL_MUTI,
+    EQUIPMENT = LEVEL_EQUIPMENT,
 }
 
 public enum HERO_EQUIP_TYPE : int

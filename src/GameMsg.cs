@@ -250,6 +250,24 @@ public enum BUFF_TYPE
     TRANSPORT_SPEED_UP = 206,               // 运输速度
     HERO_PLAN_NUM			            = 207,   // 英雄方案数 +X
     END				                = 500,
+    GOLD_BONUS = GOLD_PRODUCTION_PERCENT,
+    FOOD_BONUS = FOOD_PRODUCTION_PERCENT,
+    WOOD_BONUS = WOOD_PRODUCTION_PERCENT,
+    MINE_BONUS = STON_PRODUCTION_PERCENT,
+    ELEC_BONUS = ORE_PRODUCTION_PERCENT,
+    ALL_PRODUCTION_BONUS = ALL_RESOURCE_PRODUCTION_PERCENT,
+    HOS_TROOPS_RESERVE = HOSPITAL_CAPICATY,
+    ALL_TROOPS_TRAIN_SPEED = ALL_TROOP_TRAIN_SPEED,
+    ADD_ALL_PEOPLE_CAPACITY = POPULATION_CAPICATY,
+    INF_TRAIN_TIME_T4_TROOPS = TIER_4_GRD_TRAIN_TIME_SAVE,
+    ARC_TRAIN_TIME_T4_TROOPS = TIER_4_RAN_TRAIN_TIME_SAVE,
+    CAV_TRAIN_TIME_T4_TROOPS = TIER_4_CAV_TRAIN_TIME_SAVE,
+    ADD_PEOPLE_BONUS_FOR_ALL_HOUSES = 208,
+    ADD_PEOPLE_BONUS_FOR_ONE_HOUSE = 209,
+    ADD_PEOPLE_CAPACITY_FOR_ONE_HOUSE = 210,
+    INF_TRAIN_TIME_T5_TROOPS = 211,
+    ARC_TRAIN_TIME_T5_TROOPS = 212,
+    CAV_TRAIN_TIME_T5_TROOPS = 213,
 };
 
 /// <summary>
@@ -291,6 +309,7 @@ public enum BUILDING_FUNCTION_TYPE
     STONE_GROUP 		= 104,
     GROVE				= 105,
     SPECIAL				= 201,
+    GOVERNMENT_HALL = CASTLE,
 };
 
 /// <summary>
@@ -408,6 +427,25 @@ public struct BaseDetail
 
 public struct BaseGuideStep
 {
+    public const int INVALID = INVAILD_ACTION_TYPE;
+    public const int BUTTON_CLICK = (int)BASE_GUIDE_ACTION_TYPE.CLICK_OBJ;
+    public const int SHOW_ARROW = (int)BASE_GUIDE_ACTION_TYPE.CLICK_OBJ_BY_ID;
+    public const int BUTTON_CLICK_WITH_CAPTION = (int)BASE_GUIDE_ACTION_TYPE.CLICK_OBJ_BY_GUIDE_TYPE;
+    public const int SET_CAMERA_MOVE = (int)BASE_GUIDE_ACTION_TYPE.MOVE_CAMERA;
+    public const int ASSITANT_MOVE = (int)BASE_GUIDE_ACTION_TYPE.MOVE_CAMERA_BY_GUIDE_TYPE;
+    public const int SHOW_NEW_HAND_ARROW = (int)BASE_GUIDE_ACTION_TYPE.SHOW_CAPTION;
+    public const int SET_ASSITANT_MOVE = (int)BASE_GUIDE_ACTION_TYPE.MOVE_SCROLL_CAMERA;
+    public const int SET_SCROLL_PANEL = (int)BASE_GUIDE_ACTION_TYPE.MOVE_SCROLL_PANEL;
+    public const int SWITCH_TO_WORLD_MAP = (int)BASE_GUIDE_ACTION_TYPE.SWITCH_TO_WORLD_MAP;
+    public const int MAIN_CITY = (int)GUIDESCENETYPE.MAINSCENE;
+    public const int WORLD_MAP = (int)GUIDESCENETYPE.WORLDMAP;
+    public const int RES = 2;
+    public const int NONE = 0;
+    public const int MIDDLE = 1;
+    public const int BOTTON = 2;
+    public const int MAIN = (int)GUIDEBASE.MAINBASE;
+    public const int BUILDING_LIST = 1;
+    public const int TRAIN = 2;
     /// <summary>
     /// A struct always starts with every field zeroed. A new BaseGuideStep therefore has
     /// m_action_type 0, not this -1, and must be set to INVAILD_ACTION_TYPE explicitly to count as
@@ -713,7 +751,13 @@ enum CITY_STATUS
     NEW_PROTECTION = 4,
     NEW_PROTECTION_CANCEL = 8,
     FIRST_ALLIANCE_REWARD = 16,    //首次加联盟奖励
-    END = 17
+    END = 17,
+    PROTECTED = AVOID_WAR,
+    NEWBIE_PROTECT = NEW_PROTECTION,
+    IN_WAR = 64,
+    IN_FIRE = 128,
+    THRONE_OCCUPYING = 512,
+    PROVINCE_OCCUPYING = 1024,
 };
 
 public enum CLICK_TYPE
@@ -867,6 +911,10 @@ public struct CastleListBrief
 //----------------------------chest----------------------
 public struct Chest
 {
+    public enum CHEST_EVENT
+    {
+        RECOVERY = 8,
+    }
     public int m_id;
     public int m_type;
     public string m_name;
@@ -1156,6 +1204,7 @@ public enum EQUIPMENT_STATUS
     EMPTY					= 8,	// show empty icon
     SHOW_UPGRADE			= 16,	// 2013-12-17为is_show_upgrade新增
     CAN_UPGRADE             = 32,   //2014-05-30 为can_upgrade新增
+    WEAR = ON_HERO,
 };
 
 /// <summary>

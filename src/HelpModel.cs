@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Protocol;
 
 // 帮助信息-通用
 public struct LevelHelpInfo

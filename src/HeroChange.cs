@@ -101,7 +101,7 @@ public class HeroChangeView : WindowBaseView
 
         // The cells must exist before the loop below, because SetIconItemValue indexes
         // m_item_trans_list by list position.
-        m_hero_icon_list_obj.ZaltabexInstantiate(m_icon_list.Count, ref m_item_trans_list, true, false);
+        m_hero_icon_list_obj.GopInstantiate(m_icon_list.Count, ref m_item_trans_list, true, false);
         for (int i = 0; i < m_icon_list.Count; i++)
         {
             // SetIconItemValue also sets m_last_select_index and m_cur_display_idx for the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Prime31;
 
 public class HeroCtl : WindowBaseCtl
 {//Hero control:hero window control ,most logic can find in this file.

@@ -1,49 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public struct HospitalSpace {
-    public int m_max;
-    public int m_used;
-    public int m_left;
-
-    public HospitalSpace(bool reset = true) {
-        this.m_max = this.m_used = this.m_left = 0;
-    }
-};
-
-public struct TroopWoundedBrief {
-    public int m_id;
-    public string m_name;
-    public string m_desc;
-    public string m_icon_name;
-    public int m_category;
-    public string m_category_icon_name;
-    public int m_tier;
-    public int m_own;
-    public bool m_can_heal;
-
-    public TroopWoundedBrief(int id, string name, string desc, string icon_name, int own, bool can_heal) {
-        this.m_id = id;
-        this.m_name = name;
-        this.m_desc = desc;
-        this.m_icon_name = icon_name;
-        this.m_category = 0;
-        this.m_category_icon_name = string.Empty;
-        this.m_tier = 0;
-        this.m_own = own;
-        this.m_can_heal = can_heal;
-    }
-};
-
-public struct TroopHealBrief {
-    public long m_action_id;
-    public int m_id;
-    public int m_num;
-    public int action_btn_type;
-    public string m_icon_name;
-    public string m_name;
-}
-
 public class HospitalModel {
     public HospitalModel() {
 

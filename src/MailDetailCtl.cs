@@ -1,8 +1,6 @@
-using mytools;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Pathfinding.Serialization.JsonFx;
 using UnityEngine;
 
 public class MailDetailCtl : WindowBaseCtl

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SLib;
-using CustomLog;
 
 /// <summary>
 /// View for the mail list window. Rows are recycled by an InstantianObjList, so every per-row
@@ -472,7 +470,7 @@ public class MailListInfoView : WindowBaseView
 	/// </summary>
 	public static void AddMoreMailItem()
 	{
-		Hashtable msg = MsgHelper.Action("MailListInfo", "action_add_more_mail_item");
+		string msg = MsgHelper.Action("MailListInfo", "action_add_more_mail_item");
 		MsgManager.Broadcast(msg, new Hashtable());
 	}
 

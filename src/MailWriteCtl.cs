@@ -1,7 +1,5 @@
 using System.Collections;
 
-using SLib;
-using CustomLog;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SimpleFramework;
-using SimpleFramework.Manager;
 
 public struct ActionCateoryStatus
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Message;
 
 /// <summary>
 /// Loading overlay shared by all openers; m_count tracks how many are open so it hides only after

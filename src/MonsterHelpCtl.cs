@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Message;
 
 public class MonsterHelpCtl : WindowBaseCtl 
 	

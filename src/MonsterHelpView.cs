@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Engine.Utility;
-using Message;
 
 public class MonsterHelpView : WindowBaseView 
 {

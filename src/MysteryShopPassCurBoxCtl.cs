@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Debuger=Pathfinding.Debuger;
 
 /// <summary>
 /// Confirm box for skipping a mystery shop step with purple coins; the pass button replays a

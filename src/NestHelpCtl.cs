@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Debuger=Pathfinding.Debuger;
 
 /// <summary>
 /// Nest reward help window; keeps the last tile and position so a reopen without them shows the

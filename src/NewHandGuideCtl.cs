@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Debuger=Pathfinding.Debuger;
 
 /// <summary>
 /// Beginner guide window; static listeners let the guide resume after login or when the main scene

@@ -8,7 +8,7 @@ public class QuestGuideView : WindowBaseView
 	private UnityEngine.GameObject  m_cur_target_click_obj;
 	private BaseGuideUtil			m_guide_util;//引导步骤处理类
 	private int 					m_id;
-	private BaseGuideStep			m_guide_step = null;// 引导步骤
+	private BaseGuideStep			m_guide_step;// 引导步骤
 	private int                     m_quest_type = -1;
 	private Coord					m_target_click_coord = new Coord(-1, -1);
 													   //主要camera

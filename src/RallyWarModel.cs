@@ -6,6 +6,9 @@ using System.Collections.Generic;
 /// </summary>
 public class RallyWarModel
 {
+    public const int WAR_PAGE = 0;
+    public const int WAR_DETAIL_PAGE = 1;
+    public const int WAR_HISTORY_PAGE = 2;
     public RallyWarModel()
     {
     }

@@ -9,6 +9,16 @@ using UnityEngine;
 /// </summary>
 public class ReportModel
 {
+	public enum REPORT_TYPE
+	{
+		ALLIANCE_DEFENSE = 1,
+	}
+
+	public enum ReportIllustEnum
+	{
+		ALLIANCERALLYWAR = 1,
+	}
+
 	private const int m_max_request_num_once = 40;
 
 	public static int m_unread_num;

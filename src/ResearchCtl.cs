@@ -8,6 +8,13 @@ using System.Collections.Generic;
 /// </summary>
 public class ResearchCtl : BuildingBaseCtl 
 {
+	public enum Status
+	{
+		STATUS_TECH_LIST = 0,
+		STATUS_RESEARCH_LIST,
+		STATUS_DETAIL,
+	}
+
 	int m_status;
 
 	List<ResearchCategoryBrief> m_tech_type_list;

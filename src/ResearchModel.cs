@@ -154,7 +154,7 @@ public class ResearchModel
 				brief.m_end_time = action.m_time_end;
 				// The end time is set from any running research, even one for a different id; only
 				// the researching flag and action id need a match.
-				if ((action.m_param as ActionParamResearch).m_id == brief.m_id)
+				if (((ActionParamResearch)action.m_param).m_id == brief.m_id)
 				{
 					brief.m_is_researching = true;
 					brief.m_action_id = action.m_action_id;
@@ -206,7 +206,7 @@ public class ResearchModel
 		{
 			ActionDetail action = action_list[0];
 			brief.m_end_time = action.m_time_end;
-			if ((action.m_param as ActionParamResearch).m_id == brief.m_id)
+			if (((ActionParamResearch)action.m_param).m_id == brief.m_id)
 			{
 				brief.m_is_researching = true;
 				brief.m_action_id = action.m_action_id;
@@ -349,7 +349,7 @@ public class ResearchModel
 		{
 			ActionDetail action = action_list[0];
 			res_detail.m_end_time = action.m_time_end;
-			if ((action.m_param as ActionParamResearch).m_id == res_detail.m_id)
+			if (((ActionParamResearch)action.m_param).m_id == res_detail.m_id)
 			{
 				// A research that is currently running takes priority over the requirement result
 				// when setting the status.

@@ -135,10 +135,3 @@ public class SettingModel
     }
 }
 
-public struct PlayerLanguageItem
-{
-    public int m_id;
-    public int m_status;
-    public string m_name;
-    public string m_icon_name;
-}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataTable;
 
 // 空间属性的字典结构
 public struct SpaceInfo

@@ -9,6 +9,9 @@ public class SpeedUp
 }
 public class SpeedUpModel : MonoBehaviour
 {
+    public const int FREE_SPEEDUP_TYPE = (int)SPEEDUP_TYPE.FREE_SPEED_UP;
+    public const int NORMAL_SPEEDUP_TYPE_0 = (int)SPEEDUP_TYPE.INSTANT_SPEED_UP;
+    public const int NORMAL_SPEEDUP_TYPE_1 = (int)SPEEDUP_TYPE.NO_INSTATNT_SPEED_UP;
     /// <summary>
     /// Item ids from the last normal speed-up listing. It keeps those items visible after their
     /// count drops to zero.

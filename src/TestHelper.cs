@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LitJson;
 
-public delegate void Callback();
 
 public class TestHelper : MonoBehaviour
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System;
-using Pathfinding.Serialization.JsonFx;
-using Pathfinding.Ionic.Zip;
 
 /// <summary>
 /// Navigation state for one table: m_cur_table holds the whole table, m_cur_json the node at

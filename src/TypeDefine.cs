@@ -199,6 +199,7 @@ public enum QUEST_STATUS {
 	ONGOING,
 	FINISHED,
 	CLAIMED,
+	WAIT_START,
 }
 
 /// <summary>
@@ -612,6 +613,7 @@ public struct Reward {
 public enum REQUIRE_STATUS {
 	NOT_ENOUGH = 0,
 	ENOUGH,
+	IS_ENOUGH = ENOUGH,
 }
 
 
@@ -875,6 +877,11 @@ public struct SelfResult
 
 
 	public struct RallyWarSlot {
+		public const int SLOT_STATUS_OCCUPY = (int)SLOT_STATUS.OCCUPY;
+		public const int SLOT_STATUS_PRIVATE = (int)SLOT_STATUS.PRIVATE;
+		public const int SLOT_STATUS_PUBLIC = (int)SLOT_STATUS.PUBLIC;
+		public const int SLOT_STATUS_LOCKED = (int)SLOT_STATUS.LOCK;
+		public const int SLOT_STATUS_LIMITED = (int)SLOT_STATUS.LIMIT;
 		public long m_uid;
 		public long m_action_id;
 		public string m_uname;
@@ -926,6 +933,10 @@ public struct SelfResult
 		COLLECT_TAX,
 		TOLLAGE,
 		INVALID = -1,
+		DEFEND = 15,
+		SCOUT_DEFEND,
+		COLLECT_SUCCESS,
+		COLLECT_FAIL,
 	}
 
 	public enum REPORT_TITLE_TYPE {

@@ -130,7 +130,8 @@ public enum AGE_TYPE
     AGE_2 = 2,
     AGE_3 = 3,
     AGE_4 = 4,
-    AGE_5 = 5
+    AGE_5 = 5,
+    EURO = AGE_2,
 }
 
 public enum ALLIANCE_ASSISTANCE_CATEGORY
@@ -180,7 +181,11 @@ public enum ALLIANCE_POSITION
     VICE_MINISTER = 3,
     MINISTER = 4,
     VICE_CHANCELOR = 5,
-    CHANCELLOR = 6
+    CHANCELLOR = 6,
+    TAMIN = MEMBER,
+    LEADER = CHANCELLOR,
+    NUM = CHANCELLOR,
+    RECON = 7,
 }
 
 public enum ALLIANCE_RELATION
@@ -394,6 +399,11 @@ public struct AlMemberInfo
 }
 public struct AllianceGift
 {
+    public enum GIFT_STATUS
+    {
+        OPENED = (int)ALLIANCE_GIFT_STATUS.OPENED,
+        EXPIRE = (int)ALLIANCE_GIFT_STATUS.EXPIRED,
+    }
     public long m_gift_id;
 
     public int m_pkg_id;

@@ -81,7 +81,7 @@ public class WindowManager : Manager
 		}
 
         // 从缓存中取
-        if (!s_window_pool.GetObject(obj_name, out trans) && force)
+        if (!s_window_pool.GetObject(obj_name, ref trans) && force)
         {
             GameObject window = null;
 
@@ -308,7 +308,7 @@ public class WindowManager : Manager
 
         string obj_name = plugin_name + WINDOW_END;
 
-        if (s_window_pool.GetObject(obj_name, out trans))
+        if (s_window_pool.GetObject(obj_name, ref trans))
         {
             WindowSize size;
             if (window_size.ContainsKey(plugin_name))

@@ -11,6 +11,11 @@ using System.Text.RegularExpressions;
 /// </summary>
 public class LogManager : MonoBehaviour
 {
+    public static LogManager instance
+    {
+        get { return Instance; }
+    }
+
     private static LogManager m_instance = null;
 
     public static GameObject m_manager = null;

@@ -1,0 +1,6 @@
+public enum ACTION_STATUS
+{
+    PROGRESSING = ActionDetail.ACTION_MARCH,
+    ACTION_RETURN = ActionDetail.ACTION_RETURNING,
+    ACTION_GATHER = 4,
+}

@@ -1,0 +1,7 @@
+public static class ActionDefinition
+{
+    public enum ActionBtnType
+    {
+        Speedup = (int)ACTION_BUTTON_TYPE.SPEED_UP,
+    }
+}

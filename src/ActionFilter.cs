@@ -1,0 +1,4 @@
+public enum ActionFilter
+{
+    AF_SELF = 0,
+}

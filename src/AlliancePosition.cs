@@ -1,0 +1,4 @@
+public enum AlliancePosition
+{
+    POSITION_NONE = (int)ALLIANCE_POSITION.NONE,
+}

@@ -1,0 +1,4 @@
+public static class AmbassdoStatusDefine
+{
+    public const int AMBASSDO_STATUS_FINISHED = 2;
+}

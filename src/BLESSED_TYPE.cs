@@ -1,0 +1,4 @@
+public enum BLESSED_TYPE
+{
+    BUILDING = (int)HELP_INFO_SRC_TYPE.BUILDING,
+}

@@ -1,0 +1,4 @@
+public enum BuildingTagId
+{
+    TAG_NON = -1,
+}

@@ -1,0 +1,4 @@
+public static class CITY_HEART_TYPE
+{
+    public const int CHT_MIDDLE = 1;
+}

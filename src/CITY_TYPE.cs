@@ -1,0 +1,4 @@
+public enum CITY_TYPE
+{
+    LAKE = (int)WILD_NORMAL_TYPE.LAKE,
+}

@@ -1,0 +1,4 @@
+public enum COMMAND_TYPE
+{
+    RALLY_WAR = 30,
+}

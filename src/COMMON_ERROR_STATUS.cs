@@ -1,0 +1,4 @@
+public enum COMMON_ERROR_STATUS
+{
+    NORMAL = 0,
+}

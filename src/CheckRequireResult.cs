@@ -1,0 +1,5 @@
+public enum CheckRequireResult
+{
+    CHECK_SUCCESS = (int)CHECK_REQUIRE_RESULT.PASS,
+    CHECK_MEETED = (int)CHECK_REQUIRE_RESULT.PASS,
+}

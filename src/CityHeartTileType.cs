@@ -1,0 +1,4 @@
+public enum CityHeartTileType
+{
+    TALL = 2,
+}

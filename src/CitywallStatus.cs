@@ -1,0 +1,5 @@
+public enum CitywallStatus
+{
+    TrainTab = 0,
+    HealTab = 1,
+}

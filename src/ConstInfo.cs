@@ -1,0 +1,4 @@
+public static class ConstInfo
+{
+    public const string FORGE_PACK = "ForgePack";
+}

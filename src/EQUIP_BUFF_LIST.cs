@@ -1,0 +1,5 @@
+public enum EQUIP_BUFF_LIST
+{
+    TITLE = 0,
+    EQUIP = 1,
+}

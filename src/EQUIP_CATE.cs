@@ -1,0 +1,4 @@
+public enum EQUIP_CATE
+{
+    SOUL = (int)EQUIP_CATEORY.SOUL,
+}

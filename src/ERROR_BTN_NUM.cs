@@ -1,0 +1,5 @@
+public enum ERROR_BTN_NUM
+{
+    ONE = 1,
+    TWO = 2,
+}

@@ -1,0 +1,4 @@
+public static class ESC_TYPE
+{
+    public const int LABEL = 0;
+}

@@ -1,0 +1,4 @@
+public enum E_CITY_FUNC
+{
+    CF_RESEARCH = (int)BUILDING_FUNCTION_TYPE.RESEARCH,
+}

@@ -1,0 +1,6 @@
+public enum EnumTileType
+{
+    CITY = (int)SVR_WILD_TYPE.CITY,
+    MONSTER_SIEGE = (int)SVR_WILD_TYPE.MONSTER,
+    MONSTER_MATING = (int)SVR_WILD_TYPE.TRIBLE,
+}

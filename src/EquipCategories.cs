@@ -1,0 +1,4 @@
+public enum EquipCategories
+{
+    SOUL = (int)EQUIP_CATEORY.SOUL,
+}

@@ -1,0 +1,5 @@
+public enum EquipCategory
+{
+    Equip = (int)EQUIP_CATEORY.NORMAL,
+    Monster = 2,
+}

@@ -1,0 +1,4 @@
+public enum ErrDialog
+{
+    ERROR_STATUS = 0,
+}

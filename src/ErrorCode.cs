@@ -1,0 +1,4 @@
+public enum ErrorCode
+{
+    ERROR_SUCCESS = (int)ERR_CODE.SUCCESS,
+}

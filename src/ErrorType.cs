@@ -1,0 +1,4 @@
+public enum ErrorType
+{
+    warning = 1,
+}

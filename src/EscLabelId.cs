@@ -1,0 +1,5 @@
+public enum EscLabelId
+{
+    Ratio = 28,
+    SoldierCntInNeedItem = 29,
+}

@@ -1,0 +1,4 @@
+public enum FORGE_COMPOSE_PAGE
+{
+    PAGE_MAIN = 0,
+}

@@ -1,0 +1,9 @@
+public enum FORGE_PACK_EQUIP_POS
+{
+    ALL = (int)EQUIP_POS.ALL,
+    HEAD = (int)EQUIP_POS.HEAD,
+    CHEST = (int)EQUIP_POS.CHEST,
+    LEG = (int)EQUIP_POS.LEG,
+    WEAPON = (int)EQUIP_POS.WEAPON,
+    WIDGET = (int)EQUIP_POS.WIDGET1,
+}

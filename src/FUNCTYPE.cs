@@ -1,0 +1,4 @@
+public enum FUNCTYPE
+{
+    PAST = 7,
+}

@@ -1,0 +1,78 @@
+/// <summary>
+/// Constants of the quest guide (GuideUtil). Quest guide types share their numbers with
+/// BASE_GUIDE_TYPE where the two name the same task.
+/// </summary>
+public static class GuideConst
+{
+    public enum ACTION_TYPE
+    {
+        ERROR = BaseGuideStep.INVAILD_ACTION_TYPE,
+        CLICK_CITY_MAIN_UI = (int)BASE_GUIDE_ACTION_TYPE.CLICK_OBJ,
+        BUILDING_LEVEL_UP = (int)BASE_GUIDE_ACTION_TYPE.CLICK_OBJ_BY_ID,
+        CLICK_DIALOG_BUTTON = (int)BASE_GUIDE_ACTION_TYPE.CLICK_OBJ_BY_GUIDE_TYPE,
+        AUTO_MOVE_CAMERA = (int)BASE_GUIDE_ACTION_TYPE.MOVE_CAMERA_BY_GUIDE_TYPE,
+        FUNCTION_BUILDING_LEVEL_UP = 9,
+        DRAG,
+        ZOOM,
+        CLICK_SCREEN,
+    }
+
+    public enum QUEST_GUIDE_TPPE
+    {
+        UPGRADE_BUILDING_MAX_LEVEL = (int)BASE_GUIDE_TYPE.UPGRADE_BUILDING,
+        UNLOCK_RESEARCH = (int)BASE_GUIDE_TYPE.RESEARCH,
+        CULTIVATE_TROOP = (int)BASE_GUIDE_TYPE.TRAIN_TROOPS,
+        CULTIVATE_TRAP_TROOP = (int)BASE_GUIDE_TYPE.TRAIN_CITYWALL,
+        DIAMOND_QUEST = (int)BASE_GUIDE_TYPE.BUY_GEMS,
+        EXPLORE_X_TIMES = (int)BASE_GUIDE_TYPE.CHECK_WORLD_MAP_TILE,
+        BUY_RESOURCE_BOSS = (int)BASE_GUIDE_TYPE.GET_RESOURCE,
+        ATK_ENEMY_TEMPLE = (int)BASE_GUIDE_TYPE.ROB_RESOURCE,
+        HERO_OPERATE = (int)BASE_GUIDE_TYPE.UPGRADE_HERO,
+        LEARN_SKILL = (int)BASE_GUIDE_TYPE.ASSIGN_HERO_SKILLS,
+        EQUIP_STRENGTH_STAGE = (int)BASE_GUIDE_TYPE.ENHANCE_EQUIPMENT,
+        HERO_SETUP = (int)BASE_GUIDE_TYPE.ASSIGN_KNIGHT_POSITION,
+        TROOP_BASE_ON_X = (int)BASE_GUIDE_TYPE.KILL_TROOPS_SUM,
+        EQUIP = (int)BASE_GUIDE_TYPE.GET_EQUIPMENT,
+        AIRPORT = 154,
+        GRAIN_STORAGE,
+        IRON_STORAGE,
+        OIL_STORAGE,
+        ORE_STORAGE,
+        MARCH_QUEUE,
+    }
+
+    public enum BUILDING_FUNCTION_TYPE
+    {
+        TRAP_TRAINER = (int)global::BUILDING_FUNCTION_TYPE.FORT,
+        TECHNOLOGY = (int)global::BUILDING_FUNCTION_TYPE.RESEARCH,
+        STORAGE = (int)global::BUILDING_FUNCTION_TYPE.WAREHOUSE,
+        WATCHTOWER = (int)global::BUILDING_FUNCTION_TYPE.WATCH_TOWER,
+        HERO_ALTAR = (int)global::BUILDING_FUNCTION_TYPE.ALTAR,
+        BUILDER_HUT = (int)global::BUILDING_FUNCTION_TYPE.HOUSE,
+    }
+
+    public enum DIALOG_BUTTON_TYPE
+    {
+        SCREEN = 0,
+        LIST,
+        BOTTOM,
+    }
+
+    public enum LEVEL_UP_TYPE
+    {
+        MIN = 0,
+        MAX,
+        YELLOW,
+    }
+
+    public enum ERROR_CODE
+    {
+        BUILDING_LEVEL_NOT_EXIST = (int)ERR_CODE.BUILD_BUILDING_FIRST,
+        CANT_BUILD = (int)ERR_CODE.NO_BUILDPLACE,
+    }
+
+    public enum GUIDE_LOCAL_USER
+    {
+        CITY = 0,
+    }
+}

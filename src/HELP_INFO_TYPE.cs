@@ -1,0 +1,4 @@
+public enum HELP_INFO_TYPE
+{
+    BOUNTY = (int)HELP_INFO_SRC_TYPE.BOUNTY_INFO,
+}

@@ -1,0 +1,5 @@
+public enum HERO_WORK_STATUS
+{
+    IDLE = (int)HERO_STATUS.NORMAL,
+    INDIGENOUS = 6,
+}

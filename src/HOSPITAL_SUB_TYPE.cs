@@ -1,0 +1,4 @@
+public enum HOSPITAL_SUB_TYPE
+{
+    HOSPITAL_SUB_TYPE_HEAL = 0,
+}

@@ -1,0 +1,4 @@
+public static class HelpEntryType
+{
+    public const int BUILDING = (int)HELP_INFO_SRC_TYPE.BUILDING;
+}

@@ -1,0 +1,4 @@
+public enum ICONMISSING
+{
+    BUILDING = (int)ICON_MISSING_ID.BUILDING_MIN_ICON,
+}

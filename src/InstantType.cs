@@ -1,0 +1,4 @@
+public static class InstantType
+{
+    public const int Remove_Goldnot = 1;
+}

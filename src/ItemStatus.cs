@@ -1,0 +1,7 @@
+public enum ItemStatus
+{
+    ITEM_STATUS_NULL = 0,
+    ITEM_STATUS_BUY,
+    ITEM_STATUS_USE,
+    ITEM_STATUS_INSTATNT_ACTION,
+}

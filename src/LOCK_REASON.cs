@@ -1,0 +1,5 @@
+public enum LOCK_REASON
+{
+    LOCK_REASON_SELF = 0,
+    LOCK_REASON_PUBLIC = 1,
+}

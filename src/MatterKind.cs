@@ -1,0 +1,5 @@
+public enum MatterKind
+{
+    CRYSTAL = (int)MATTER_TYPE.CRYSTAL,
+    CRYSTAL_RED = (int)MATTER_TYPE.SPECIAL_CRYSTAL,
+}

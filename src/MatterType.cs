@@ -1,0 +1,8 @@
+public enum MatterType
+{
+    BUFF = 0,
+    CHEST,
+    SOLDIER,
+    HERO,
+    EQUIP,
+}

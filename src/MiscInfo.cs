@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MiscInfo
+{
+    // "Lv.{0}"
+    public const int LV = 6;
+}

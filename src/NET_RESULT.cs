@@ -1,0 +1,4 @@
+public enum NET_RESULT
+{
+    SUCCESS = (int)ERR_CODE.SUCCESS,
+}

@@ -1,0 +1,4 @@
+public enum NetErrorCode
+{
+    SUCCESS = (int)ERR_CODE.SUCCESS,
+}

@@ -1,0 +1,4 @@
+public enum PLACE_TYPE
+{
+    HOSPITAL = ActionModel.ACTION_TYPE_CURE,
+}

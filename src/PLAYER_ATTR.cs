@@ -1,0 +1,4 @@
+public enum PLAYER_ATTR
+{
+    GEM = (int)RESOURCE_ID.GEM,
+}

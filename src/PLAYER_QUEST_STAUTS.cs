@@ -1,0 +1,4 @@
+public enum PLAYER_QUEST_STAUTS
+{
+    REMOVED = 4,
+}

@@ -1,0 +1,5 @@
+public enum PageStatus
+{
+    PAGE_STATUS_BASE = 0,
+    PAGE_STATUS_UPGRADE = 1,
+}

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's own record, svr_player: uid, uname, level, exp, age, force, force_kill, sid, kid,
+/// aid, al_name, al_nick, al_pos, loyalty [cur, daily, today, total], vip_level, vip_point,
+/// vip_etime, avatar, hero_name, hero_avatar, hero_status, hero_status_etime, hero_plan_id,
+/// remain_point, remain_monster_point, equip, title (title ids), help_bubble, newhand_al_status, desc.
+/// </summary>
+public class PlayerModel
+{
+    // Titles given by the king (throne) and by the governors of the provinces.
+    private const int TITLE_KING = 1;
+    private const int TITLE_GOVERNOR_MIN = 2;
+    private const int TITLE_GOVERNOR_MAX = 9;
+    // Label of title n is TITLE_LABEL_BASE + n.
+    private const int TITLE_LABEL_BASE = 78000;
+
+    private static long s_detail_seq = -1;
+    private static PlayerDetail s_detail;
+
+    public static void Clear()
+    {
+        s_detail_seq = -1;
+        s_detail = new PlayerDetail();
+    }
+
+    public static PlayerDetail GetSelfPlayerDetail()
+    {
+        DataTable table = DataManager.GetTable("svr_player");
+        if (table == null || !JSONObject.IsValid(table.m_data))
+        {
+            PlayerDetail empty = new PlayerDetail();
+            empty.m_title_list = new List<int>();
+            return empty;
+        }
+        if (table.m_seq_num == s_detail_seq)
+        {
+            return s_detail;
+        }
+        JSONObject json = table.m_data;
+        PlayerDetail detail = new PlayerDetail();
+        detail.m_user_id = (int)GetLong(json, "uid");
+        detail.m_user_name = GetString(json, "uname");
+        detail.m_level = (int)GetLong(json, "level");
+        detail.m_exp = (int)GetLong(json, "exp");
+        detail.m_age = (int)GetLong(json, "age");
+        detail.m_force = GetLong(json, "force");
+        detail.m_force_kill = GetLong(json, "force_kill");
+        detail.m_svr_id = json.HasField("sid") ? (int)GetLong(json, "sid") : UserData.GetServerId();
+        detail.m_kid = (int)GetLong(json, "kid");
+        detail.m_city_pos = UserData.GetCityId();
+        detail.m_alliance_id = (int)GetLong(json, "aid");
+        detail.m_alliance_name = GetString(json, "al_name");
+        detail.m_alliance_nick_name = GetString(json, "al_nick");
+        detail.m_alliance_position_id = (int)GetLong(json, "al_pos");
+        JSONObject loyalty = json["loyalty"];
+        detail.m_cur_loyalty = (int)GetAt(loyalty, 0);
+        detail.m_daily_loyalty = (int)GetAt(loyalty, 1);
+        detail.m_today_loyalty = (int)GetAt(loyalty, 2);
+        detail.m_total_loyalty = (int)GetAt(loyalty, 3);
+        detail.m_vip_level = (int)GetLong(json, "vip_level");
+        detail.m_vip_point = (int)GetLong(json, "vip_point");
+        detail.m_vip_end_time = GetLong(json, "vip_etime");
+        detail.m_player_icon_id = (int)GetLong(json, "avatar");
+        detail.m_player_icon_name = DataUtil.GetIconName(ICON_TYPE.AVATAR, detail.m_player_icon_id);
+        detail.m_user_icon_name = detail.m_player_icon_name;
+        detail.m_hero_name = GetString(json, "hero_name");
+        detail.m_hero_icon_id = (int)GetLong(json, "hero_avatar");
+        detail.m_hero_icon_name = DataUtil.GetIconName(ICON_TYPE.AVATAR, detail.m_hero_icon_id);
+        detail.m_hero_icon_name_big = DataUtil.GetIconName(ICON_TYPE.HERO, detail.m_hero_icon_id);
+        detail.m_hero_status = (int)GetLong(json, "hero_status");
+        detail.m_hero_plan_id = (int)GetLong(json, "hero_plan_id");
+        detail.m_remain_point = (int)GetLong(json, "remain_point");
+        detail.m_remain_monster_point = (int)GetLong(json, "remain_monster_point");
+        detail.m_equip_json = json["equip"];
+        detail.m_newhand_alliance_status = (int)GetLong(json, "newhand_al_status");
+        detail.m_player_desc = GetString(json, "desc");
+        detail.m_is_on_line = true;
+        detail.m_title_list = new List<int>();
+        JSONObject title = json["title"];
+        for (int i = 0; title != null && i < title.Count; i++)
+        {
+            detail.m_title_list.Add((int)title[i].l);
+        }
+        s_detail = detail;
+        s_detail_seq = table.m_seq_num;
+        return detail;
+    }
+
+    public static int Age()
+    {
+        DataTable table = DataManager.GetTable("svr_player");
+        return table != null ? (int)GetLong(table.m_data, "age") : 0;
+    }
+
+    /// <summary>
+    /// The name of the king or governor title among these, or empty.
+    /// </summary>
+    public static string IsKingOrGovernor(List<int> title_list)
+    {
+        for (int i = 0; title_list != null && i < title_list.Count; i++)
+        {
+            int title = title_list[i];
+            if (title == TITLE_KING || (title >= TITLE_GOVERNOR_MIN && title <= TITLE_GOVERNOR_MAX))
+            {
+                return DocmData.GetLabel(TITLE_LABEL_BASE + title);
+            }
+        }
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// When the hero's status (captured, dead...) ends, or -1 when it is not timed.
+    /// </summary>
+    public static long GetHeroStatusUpdateTime()
+    {
+        DataTable table = DataManager.GetTable("svr_player");
+        long time = table != null ? GetLong(table.m_data, "hero_status_etime") : 0;
+        return time > TimerManager.GameTime() ? time : -1;
+    }
+
+    public static bool HasHelpBubble()
+    {
+        DataTable table = DataManager.GetTable("svr_player");
+        return table != null && GetLong(table.m_data, "help_bubble") > 0;
+    }
+
+    public static MdNetParam RequestReviveSelfHero()
+    {
+        return new MdNetParam(Const.s_server_url, "hero_revive");
+    }
+
+    private static long GetLong(JSONObject json, string field)
+    {
+        JSONObject value = json != null ? json[field] : null;
+        return JSONObject.IsValid(value) ? value.l : 0;
+    }
+
+    private static string GetString(JSONObject json, string field)
+    {
+        JSONObject value = json != null ? json[field] : null;
+        return JSONObject.IsValid(value) && value.str != null ? value.str : string.Empty;
+    }
+
+    private static long GetAt(JSONObject json, int index)
+    {
+        return json != null && json.type == JSONObject.Type.ARRAY && index < json.Count ? json[index].l : 0;
+    }
+}

@@ -1,0 +1,4 @@
+public enum QUEST_AUTO_FINISH_STATUS
+{
+    AUTO_FINISH = 1,
+}

@@ -1,0 +1,4 @@
+public enum RESOURCES_TYPE
+{
+    KONWLEDGE = 6,
+}

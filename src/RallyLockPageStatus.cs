@@ -1,0 +1,4 @@
+public enum RallyLockPageStatus
+{
+    RALLYLOCK_PAGE_STATE = 0,
+}

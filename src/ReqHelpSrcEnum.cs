@@ -1,0 +1,5 @@
+public enum ReqHelpSrcEnum
+{
+    HP_SRV_BUILDING = (int)HELP_INFO_SRC_TYPE.BUILDING,
+    HP_SRV_RESEARCH = (int)HELP_INFO_SRC_TYPE.RESEARCH,
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// One need of a build, research or training: what is required, how much is owned, and whether it is met.
+/// </summary>
+public class Requirement
+{
+    public enum REQUIRE_TYPE
+    {
+        RESOURCE = 0,
+        BUILDING = 1,
+        PROP = 2,
+    }
+
+    public int m_type;
+    public int m_id;
+    public string m_name;
+    public string m_icon_name;
+    public int m_require;
+    public int m_own;
+    public bool m_meeted;
+    public bool m_is_the_limit;
+}

@@ -1,0 +1,7 @@
+public enum ResType
+{
+    RT_RESOURCE = (int)Requirement.REQUIRE_TYPE.RESOURCE,
+    RT_BUILDING = (int)Requirement.REQUIRE_TYPE.BUILDING,
+    RT_RESEARCH = 3,
+    RT_WALL = 4,
+}

@@ -1,0 +1,4 @@
+public enum ResearchOpenStatus
+{
+    RESEARCH_OPEN = 0,
+}

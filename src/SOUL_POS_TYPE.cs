@@ -1,0 +1,9 @@
+public enum SOUL_POS_TYPE
+{
+    ALL_OPTIONAL = (int)EQUIP_POS.ALL,
+    HEAD = (int)EQUIP_POS.HEAD,
+    CHEST = (int)EQUIP_POS.CHEST,
+    LEG = (int)EQUIP_POS.LEG,
+    WEAPON = (int)EQUIP_POS.WEAPON,
+    WIDGET = (int)EQUIP_POS.WIDGET1,
+}

@@ -1,0 +1,4 @@
+public enum ScienceType
+{
+    SCIENCE_TYPE_NULL = 0,
+}

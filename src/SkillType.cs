@@ -1,0 +1,4 @@
+public enum SkillType
+{
+    HERO = (int)SKILL_TYPE.NORMAL,
+}

@@ -1,0 +1,5 @@
+public enum THRONE_STATUS
+{
+    RESURRECTION = 1,
+    INVALID = 2,
+}

@@ -1,0 +1,4 @@
+public enum TileMarkType
+{
+    TILE_MARK_TYPE_NONE = 0,
+}

@@ -1,0 +1,4 @@
+public enum WINDWOW_STATUS
+{
+    SHOW = 1,
+}

@@ -1,0 +1,4 @@
+public enum buff_type
+{
+    NUM = 0,
+}

@@ -1,0 +1,4 @@
+public enum eActionSrcInfoType
+{
+    eAct_Src_Research = (int)ActionModel.ACTION_MODEL_TYPE.SELF,
+}

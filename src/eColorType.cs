@@ -1,0 +1,4 @@
+public enum eColorType
+{
+    NormalTab = (int)EnumColor.TabUnselected,
+}

@@ -1,0 +1,4 @@
+public enum eEquipListState
+{
+    SHOW_EQUIPMENT = 0,
+}

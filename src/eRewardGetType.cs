@@ -1,0 +1,4 @@
+public enum eRewardGetType
+{
+    GET_MATERIAL = 1,
+}

@@ -1,0 +1,4 @@
+public enum eRewardShowPageParam
+{
+    EQUIP = 1,
+}

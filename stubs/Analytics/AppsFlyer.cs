@@ -1,0 +1,7 @@
+// Stand-in for the AppsFlyer attribution SDK: calls are accepted and do nothing.
+public static class AppsFlyer
+{
+    public static void AppLaunch()
+    {
+    }
+}

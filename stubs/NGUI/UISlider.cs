@@ -1,0 +1,9 @@
+// Stand-in for NGUI: UISlider, a progress bar the player can drag.
+public class UISlider : UIProgressBar
+{
+    public float sliderValue
+    {
+        get { return value; }
+        set { this.value = value; }
+    }
+}
