@@ -72,6 +72,16 @@ public class DynamicItemPool
             Transform template;
             if (!m_template_dict.TryGetValue(key, out template) || template == null)
             {
+                // A template of that name under the root (placeholder art makes a blank one).
+                template = m_root.Find(key);
+                if (template != null)
+                {
+                    template.gameObject.SetActive(false);
+                    m_template_dict[key] = template;
+                }
+            }
+            if (template == null)
+            {
                 Debug.LogError("[DynamicItemPool] no template: " + name);
                 return null;
             }
