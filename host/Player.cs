@@ -106,7 +106,12 @@ public class Player
             }
             string value = words[i].Substring(pos + 1);
             int number;
-            if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+            long long_number;
+            if (value.EndsWith("L") && long.TryParse(value.Substring(0, value.Length - 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out long_number))
+            {
+                param[words[i].Substring(0, pos)] = long_number;
+            }
+            else if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
             {
                 param[words[i].Substring(0, pos)] = number;
             }
