@@ -44,6 +44,7 @@ public class PlayerModel
         detail.m_level = (int)GetLong(json, "level");
         detail.m_exp = (int)GetLong(json, "exp");
         detail.m_age = (int)GetLong(json, "age");
+        detail.m_purple_coin_num = (int)GetLong(json, "purple_coin");
         detail.m_force = GetLong(json, "force");
         detail.m_force_kill = GetLong(json, "force_kill");
         detail.m_svr_id = json.HasField("sid") ? (int)GetLong(json, "sid") : UserData.GetServerId();

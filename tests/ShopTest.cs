@@ -17,7 +17,7 @@ public class ShopTest
                 ""boost"":{""1"":{""a2"":[101],""a3"":1,""a4"":1}},
                 ""resource"":{""0"":[0],""1"":[0],""2"":[0],""3"":[0],""4"":[0]}}",
             ["svr_bag"] = @"{""item_list"":{""5"":1,""6"":3,""7"":2}}",
-            ["op_doc_data"] = @"{""label"":{""26013"":""Own: {0}"",""57014"":""Too few coins"",""57015"":""Skip?""},
+            ["op_doc_data"] = @"{""label"":{""26013"":""Own: {0}"",""57018"":""Step {0} of {1}"",""57014"":""Too few coins"",""57015"":""Skip?""},
                 ""error"":{""10038"":""Store refused"",""10014"":""Not credited"",""1201"":""Not enough gems""},
                 ""item"":{""3"":{""name"":""Shield""},""6"":{""name"":""Speed Up 5m""},""7"":{""name"":""Gold""}},
                 ""buff_reward"":{""1"":{""name"":""Troop Attack""}},
@@ -170,6 +170,31 @@ public class ShopTest
 
             game.Run("click Resource_uiwindow/[7][60]child0/a/b/use_btn");
             Assert.True(Sent(game, "item_use key0=7"));
+        }
+    }
+
+    [Fact]
+    public void MysteryShopSellsForPurpleCoinsAndSkipsAStep()
+    {
+        Dictionary<string, string> tables = Tables();
+        tables["svr_player"] = @"{""purple_coin"":5}";
+        tables["svr_city_list"] = @"[{""building"":{}}]";
+        tables["svr_mystery_shop"] = @"{""index"":1,""max"":5,""refresh_time"":4000000000,""pass"":1,""pass_price"":3,""goods"":[[0,3,1,4],[0,6,2,9]]}";
+        using (TestGame game = new TestGame(tables))
+        {
+            List<string> errors = Errors();
+            game.Write("cmd/mystery_shop_pass", @"{""res_data"":{""svr_mystery_shop"":{""index"":2,""max"":5,""refresh_time"":4000000000,""goods"":[[0,7,1,2]]}}}");
+            game.Run("send Mask:action_open", "send MysteryShop:action_open", "send Mask:action_close");
+            Assert.Equal("Speed Up 5m * 2", Text("MysteryShop_uiwindow/[1]child0/item_name_desc"));
+
+            game.Run("click MysteryShop_uiwindow/[1]child0/buy_btn", "click MysteryShop_uiwindow/[0]child0/buy_btn");
+            Assert.Equal("Too few coins", errors.Last());
+            Assert.Equal(1, game.Requests().Count(r => r.StartsWith("mystery_shop_buy")));
+            Assert.True(Sent(game, "mystery_shop_buy key0=0 key1=4"));
+
+            game.Run("click MysteryShop_uiwindow/pass_btn", "click MysteryShopPassCurBox_uiwindow/pass_btn");
+            Assert.True(Sent(game, "mystery_shop_pass key0=3"));
+            Assert.Equal("Step 2 of 5", Text("MysteryShop_uiwindow/static_info_root/shop_info/progress_desc"));
         }
     }
 }

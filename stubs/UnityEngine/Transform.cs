@@ -95,19 +95,19 @@ namespace UnityEngine
             }
         }
 
-        // A blank placeholder asked for its children holds one, once: the row template a list root has
-        // in its prefab, a widget of NGUI's default size. That template itself starts empty.
+        // A blank placeholder list root ("..._root") asked for its children holds one, once: the row
+        // template it has in its prefab, a widget of NGUI's default size.
         private bool m_template_made;
 
         public int childCount
         {
             get
             {
-                if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
+                if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null
+                    && m_game_object.m_name.EndsWith("root"))
                 {
                     m_template_made = true;
                     Transform template = AddPlaceholderChild("child0");
-                    template.m_template_made = true;
                     template.gameObject.AddComponent<global::UIWidget>();
                 }
                 return m_children.Count;
