@@ -35,7 +35,7 @@ public class CombatModeView : WindowBaseView {
 
         m_mode_detail_scroll_view.Init(m_ui_container["mode_detail_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
 		m_mode_slot_item.Init(m_ui_container["mode_list_panel"]["mode_list_root"].transform);
-		m_mode_buff_listobj.Init(m_ui_container["mode_buff_list_panel"].transform, m_ui_container["mode_buff_list_root"].transform);
+		m_mode_buff_listobj.Init(m_ui_container["mode_buff_list_panel"].transform, m_ui_container["mode_buff_list_root"].transform, null, 0, 0, 1, InstantianObjList.ScrollDirection.Vertical, false);
 		m_mode_buff_listobj.SetDynamic(SetModeBuffItemValue);
 		#endregion
 	}

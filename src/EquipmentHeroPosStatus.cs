@@ -1,5 +1,8 @@
+/// <summary>
+/// A hero slot's status as HeroModel.GetHeroEquipPosInfo gives it (0 gear on, 1 empty, 2 locked).
+/// </summary>
 public enum EquipmentHeroPosStatus
 {
-    EMPTY = (int)EQUIPMENT_STATUS.EMPTY,
-    EQIP = (int)EQUIPMENT_STATUS.ON_HERO,
+    EQIP = 0,
+    EMPTY = 1,
 }
