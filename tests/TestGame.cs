@@ -19,7 +19,7 @@ public class TestGame : IDisposable
 
     static TestGame()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game_test_data_" + Environment.ProcessId));
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(AppContext.BaseDirectory, "client"));
     }
 
     public TestGame(Dictionary<string, string> tables = null, bool start = true)
