@@ -21,8 +21,6 @@ public class HeroView : WindowBaseView
         "select_equipment_page",
         "buy_experience_page",
         "skill_tree_page",
-        "skill_tab",
-        "monster_skill_tab",
     };
 
     public override void view_init(Hashtable map)
@@ -35,12 +33,12 @@ public class HeroView : WindowBaseView
         m_page_tab.AddTab(m_ui_container["select_equipment_page"].transform);
         m_page_tab.AddTab(m_ui_container["buy_experience_page"].transform);
         m_page_tab.AddTab(m_ui_container["skill_tree_page"].transform);
-        m_skill_tab.AddTab(m_ui_container["skill_tab"].transform);
-        m_skill_tab.AddTab(m_ui_container["monster_skill_tab"].transform);
+        m_skill_tab.AddTab(m_ui_container["skill_tree_page"]["skill_tab"].transform);
+        m_skill_tab.AddTab(m_ui_container["skill_tree_page"]["monster_skill_tab"].transform);
 
-        m_exp_item_obj.Init(m_ui_container["exp_item_list_root"].transform);
-        m_tech_item_obj.Init(m_ui_container["tech_item_list_root"].transform);
-        m_plan_item_obj.Init(m_ui_container["plan_list_root"].transform);
+        m_exp_item_obj.Init(m_ui_container["buy_experience_page"]["exp_item_list_root"].transform);
+        m_tech_item_obj.Init(m_ui_container["skill_tree_page"]["tech_item_list_root"].transform);
+        m_plan_item_obj.Init(m_ui_container["hero_page"]["plan_list_root"].transform);
     }
 
     /// <summary>
@@ -125,8 +123,8 @@ public class HeroView : WindowBaseView
     void view_hero_skill_tree_page(Hashtable map)
     {
         m_page_tab.SetTab(m_ui_container["skill_tree_page"].transform);
-        m_ui_container["remain_point_lb"].text = map.ContainsKey("skill_remain_point") ? map["skill_remain_point"].ToString() : "0";
-        m_ui_container["monster_remain_point_lb"].text = map.ContainsKey("monster_remain_point") ? map["monster_remain_point"].ToString() : "0";
+        m_ui_container["skill_tree_page"]["remain_point_lb"].text = map.ContainsKey("skill_remain_point") ? map["skill_remain_point"].ToString() : "0";
+        m_ui_container["skill_tree_page"]["monster_remain_point_lb"].text = map.ContainsKey("monster_remain_point") ? map["monster_remain_point"].ToString() : "0";
         Hashtable param = new Hashtable();
         param.Add("re_pos", map.ContainsKey("re_pos") ? map["re_pos"] : true);
         string tab_action = (int)map["tab_status"] == 0 ? "action_skill_tab_btn" : "action_monster_skill_tab_btn";
@@ -136,14 +134,14 @@ public class HeroView : WindowBaseView
     void view_skill_tab_btn(Hashtable map)
     {
         m_skill_tab_idx = 0;
-        m_skill_tab.SetTab(m_ui_container["skill_tab"].transform);
+        m_skill_tab.SetTab(m_ui_container["skill_tree_page"]["skill_tab"].transform);
         SetTechItems((List<HeroSkillBrief>)map["hero_skill_brief"]);
     }
 
     void view_monster_skill_tab_btn(Hashtable map)
     {
         m_skill_tab_idx = 1;
-        m_skill_tab.SetTab(m_ui_container["monster_skill_tab"].transform);
+        m_skill_tab.SetTab(m_ui_container["skill_tree_page"]["monster_skill_tab"].transform);
         SetTechItems((List<HeroSkillBrief>)map["hero_skill_brief"]);
     }
 
@@ -157,7 +155,7 @@ public class HeroView : WindowBaseView
                 SetTechItem(m_tech_item_list[i], brief);
             }
         }
-        m_ui_container[m_skill_tab_idx == 0 ? "remain_point_lb" : "monster_remain_point_lb"].text = brief.m_remain_point.ToString();
+        m_ui_container["skill_tree_page"][m_skill_tab_idx == 0 ? "remain_point_lb" : "monster_remain_point_lb"].text = brief.m_remain_point.ToString();
     }
 
     void view_refresh_hero_equips(Hashtable map)
