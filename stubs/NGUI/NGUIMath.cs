@@ -116,6 +116,12 @@ public static class NGUIMath
                 }
             }
         }
+        // Placeholder art: a blank node measures as one widget of NGUI's default size (100 x 100),
+        // so lists laid out by their template's size get a size to lay out by.
+        if (!any && content.gameObject.IsPlaceholder)
+        {
+            b = new Bounds(relativeTo.InverseTransformPoint(content.position), new Vector3(100f, 100f, 0f));
+        }
         return b;
     }
 }
