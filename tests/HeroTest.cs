@@ -1,0 +1,204 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class HeroTest
+{
+    // The lord (hero), two combat plans, a hero exp item, a knight exp item, one helm in the bag and
+    // two knights, the second holding post 1.
+    static Dictionary<string, string> Tables(string player = "\"hero_status\": 0")
+    {
+        return new Dictionary<string, string>
+        {
+            { "svr_player", "{\"uid\": 1001, \"uname\": \"Lord\", \"level\": 5, \"exp\": 300, \"hero_name\": \"Arthur\", \"hero_avatar\": 1, "
+                + "\"hero_plan_id\": 1, \"remain_point\": 2, \"remain_monster_point\": 0, \"equip\": {}, " + player + "}" },
+            { "svr_bag", "{\"item_list\": {\"208\": 1, \"301\": 2, \"401\": 1}}" },
+            { "svr_skill", "{\"101\": 1}" },
+            { "svr_monster_skill", "{}" },
+            { "svr_equip", "{\"unlock_pos\": [0, 1, 2, 3, 4, 5, 6]}" },
+            { "svr_equip_list", "[{\"e_id\": 5001, \"id\": 10011, \"pos\": -1, \"crystal\": [], \"buff\": {}, \"mistery_buff\": {}, \"plan\": {}}]" },
+            { "svr_hero_plan", "{\"cur\": 1, \"list\": [{\"name\": \"Attack\", \"equip\": {}}, {\"name\": \"Defence\", \"equip\": {}}]}" },
+            { "svr_knight_list", "[[1, 0, 150, 0, 0], [2, 1, 50, 0, 0]]" },
+            { "op_game_data", "{\"basic\": {\"consume_remind\": 1000, \"hero_icon_id_min\": 1, \"hero_icon_id_max\": 3}, "
+                + "\"level_exp\": {\"6\": 800}, "
+                + "\"item\": {\"208\": {\"a2\": 500, \"a5\": 1, \"a8\": 10025}, \"210\": {\"a2\": 200, \"a5\": 1, \"a8\": 10027}, "
+                + "\"213\": {\"a2\": 1000, \"a5\": 1, \"a8\": 10026}, \"301\": {\"a2\": 100, \"a5\": 1, \"a8\": 10028}, \"401\": {\"a2\": 50, \"a5\": 1, \"a8\": 10014}}, "
+                + "\"show_skill\": {\"0\": {\"a\": 101}}, "
+                + "\"skill\": {\"101\": {\"a\": {\"a0\": 2}, \"r\": [], \"b\": {\"b0\": [{\"1\": [0, 10, 0, 0]}, {\"1\": [0, 20, 0, 0]}]}}}, "
+                + "\"equipment\": {\"10011\": {\"b\": [0, 0, 1, 1, 0, 0, 0, 0, 1, 0, 0, 1]}}, "
+                + "\"knight_exp\": [100, 300, 600], \"knight_position\": {\"1\": {\"a0\": 10, \"a1\": 2}}}" },
+            { "op_doc_data", "{\"label\": {\"6\": \"Lv.{0}\", \"8\": \"{0}/{1}\", \"20012\": \"Held by \"}, "
+                + "\"error\": {\"10032\": \"Same name\", \"10145\": \"No forge\", \"10204\": \"Hero is dead\", \"777\": \"Server says no\"}, "
+                + "\"hero_skill\": {\"101\": {\"name\": \"Iron Will\", \"desc\": \"\"}}, "
+                + "\"knight\": {\"1\": {\"name\": \"Gawain\"}, \"2\": {\"name\": \"Percival\"}}}" },
+        };
+    }
+
+    static string Text(string path)
+    {
+        return Player.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static bool Active(string path)
+    {
+        GameObject obj = Player.Find(path);
+        return obj != null && obj.activeInHierarchy;
+    }
+
+    [Fact]
+    public void HeroPageShowsTheLordSkillTreeAndSwitchesPlan()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open");
+            Assert.Equal("Arthur", Text("Hero_uiwindow/hero_name_lb"));
+            Assert.Equal("300/800", Text("Hero_uiwindow/exp_lb"));
+            Assert.Equal("Attack", Text("Hero_uiwindow/hero_page/plan_name_lb"));
+
+            game.Run("click Hero_uiwindow/skill_point_btn");
+            Assert.True(Active("Hero_uiwindow/skill_tree_page"));
+            Assert.Equal("Iron Will", Text("Hero_uiwindow/[0]tech_item/skill_name_lb"));
+            Assert.Equal("1/2", Text("Hero_uiwindow/[0]tech_item/skill_point_lb"));
+            Assert.Equal("2", Text("Hero_uiwindow/remain_point_lb"));
+
+            game.Run("click Hero_uiwindow/skill_tree_back_btn", "click Hero_uiwindow/list_expand_head_btn", "click Hero_uiwindow/[2]plan_list_item");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_change key0=2 "));
+        }
+    }
+
+    [Fact]
+    public void HeroEquipmentSlotNeedsAForgeAndALiveHero()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item");
+            Assert.Equal("No forge", Text("Error_uiwindow/err_desc"));
+        }
+        using (TestGame game = new TestGame(Tables("\"hero_status\": 2")))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item");
+            Assert.Equal("Hero is dead", Text("Error_uiwindow/err_desc"));
+            Assert.True(Active("Hero_uiwindow/revive_root"));
+        }
+    }
+
+    [Fact]
+    public void HeroExpItemIsUsedFromTheExperiencePage()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/add_exp_btn");
+            Assert.Equal("2", Text("Hero_uiwindow/[301]exp_item/own_num_lb"));
+            game.Run("click Hero_uiwindow/[301]exp_item/use_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("item_use key0=301 "));
+        }
+    }
+
+    [Fact]
+    public void HeroChangeBuysTheSelectedLookAndShowsAServerError()
+    {
+        Dictionary<string, string> tables = Tables();
+        tables.Add("cmd/hero_avatar_change", "{\"res_header\": {\"ret_code\": 777}}");
+        using (TestGame game = new TestGame(tables))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/hero_big_icon_root");
+            Assert.True(Active("HeroChange_uiwindow/[0][1]Herochange_hero_list_item/hero_bg_sp"));
+
+            game.Run("click HeroChange_uiwindow/[1][2]Herochange_hero_list_item", "click HeroChange_uiwindow/buy_use_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_avatar_change key0=2 key1=1 key2=200 key3=-1 "));
+            Assert.Equal("Server says no", Text("Error_uiwindow/err_desc"));
+        }
+    }
+
+    [Fact]
+    public void HeroChangeNameRefusesTheSameNameAndUsesTheItem()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send HeroChangeName:action_open", "input HeroChangeName_uiwindow/change_name_input/label Arthur",
+                "click HeroChangeName_uiwindow/use_btn");
+            Assert.Equal("Same name", Text("Error_uiwindow/err_desc"));
+            Assert.DoesNotContain(game.Requests(), r => r.StartsWith("hero_name_change"));
+
+            game.Run("input HeroChangeName_uiwindow/change_name_input/label Lancelot", "click HeroChangeName_uiwindow/use_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_name_change key0=Lancelot key1=0 key2=208 "));
+        }
+    }
+
+    [Fact]
+    public void HeroResetSkillResetsTheHeroOrAPlan()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send HeroResetSkill:action_open skill_type=0 plan_id=0", "click HeroResetSkill_uiwindow/use_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("skill_reset key0=0 "));
+
+            game.Run("send HeroResetSkill:action_open skill_type=1 plan_id=2", "click HeroResetSkill_uiwindow/use_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_skill_reset key0=2 key1=1 "));
+        }
+    }
+
+    [Fact]
+    public void HeroSelectEquipPutsOnForTheHeroOrAPlan()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open", "send HeroSelectEquip:action_open pos=1 plan_id=0", "click HeroSelectEquip_uiwindow/wear_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("equip_put_on key0=5001 key1=1 "));
+
+            game.Run("send HeroSelectEquip:action_open pos=1 plan_id=2", "click HeroSelectEquip_uiwindow/wear_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_equip key0=2 key1=5001 key2=1 key3=0 "));
+        }
+    }
+
+    [Fact]
+    public void HeroSettingContactWritesToSupport()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send HeroSettingContact:action_open", "click HeroSettingContact_uiwindow/email_btn");
+            Assert.True(Active("MailWrite_uiwindow"));
+        }
+    }
+
+    [Fact]
+    public void CombatModeListsThePlansAndRenamesOne()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/list_bottom_btn");
+            Assert.True(Active("CombatMode_uiwindow"));
+            Assert.Equal("Attack", Text("CombatMode_uiwindow/[1]mode_list_item/mode_name_desc"));
+            Assert.Equal("Defence", Text("CombatMode_uiwindow/[2]mode_list_item/mode_name_desc"));
+
+            game.Run("click CombatMode_uiwindow/[2]mode_list_item/rename_btn");
+            Assert.True(Active("CombatMode_uiwindow/change_name_page"));
+            Assert.Equal("Defence", Player.Find("CombatMode_uiwindow/change_name_input").GetComponent<UIInput>().value);
+        }
+    }
+
+    [Fact]
+    public void KnightHallListsKnightsAndPostsAndOpensExpUse()
+    {
+        Dictionary<string, string> tables = Tables();
+        tables.Add("cmd/item_use", "{\"res_header\": {\"ret_code\": 777}}");
+        using (TestGame game = new TestGame(tables))
+        {
+            // A shown window lends the list its UI camera, as the main HUD does in the game.
+            game.Run("send Hero:action_open", "send KnightHall:action_open status=0");
+            Assert.Equal("Gawain", Text("KnightHall_uiwindow/[1]child0/hero_name_desc"));
+            Assert.Equal("Lv.2", Text("KnightHall_uiwindow/[1]child0/hero_level_desc"));
+
+            game.Run("click KnightHall_uiwindow/position_btn");
+            Assert.Equal("Held by Percival", Text("KnightHall_uiwindow/[1][1]child0/position_incumbent_desc"));
+
+            game.Run("click KnightHall_uiwindow/heroes_btn",
+                "click KnightHall_uiwindow/[1]child0/not_top_level_status/can_upgrade_status/normal_status/btn_root/add_exp_btn");
+            Assert.Equal("50/200", Text("ExpUse_uiwindow/progress_bar/label"));
+
+            game.Run("click ExpUse_uiwindow/[401]child0/owned_item_status/btn_root/use_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("item_use key0=401 key1=1 "));
+            Assert.Equal("Server says no", Text("Error_uiwindow/err_desc"));
+        }
+    }
+}
