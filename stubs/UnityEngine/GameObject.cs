@@ -172,7 +172,8 @@ namespace UnityEngine
         {
             var list = new List<Component>();
             CollectInChildren(type, includeInactive, list, true);
-            return list.Count > 0 ? list[0] : null;
+            // A placeholder with none anywhere below carries it on itself.
+            return list.Count > 0 ? list[0] : FindOrAddPlaceholder(type);
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -28,6 +28,10 @@ namespace UnityEngine
         {
             string last = path.Substring(path.LastIndexOf('/') + 1);
             string file = FindFile(path);
+            if (file == null && IsAbsent(path))
+            {
+                return null;
+            }
             if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = last };
@@ -58,6 +62,20 @@ namespace UnityEngine
         internal static GameObject MakePlaceholder(string name)
         {
             return new GameObject(name) { m_is_asset = true, m_placeholder = true };
+        }
+
+        // Resources/absent.txt lists path prefixes of optional art this build lacks (one a line,
+        // '#' starts a comment); Load gives null for them, as Unity does for an asset not in the build.
+        private static bool IsAbsent(string path)
+        {
+            string list = Path.Combine(Application.dataPath, "Resources", "absent.txt");
+            if (!File.Exists(list)) return false;
+            foreach (string line in File.ReadAllLines(list))
+            {
+                string prefix = line.Trim();
+                if (prefix.Length > 0 && !prefix.StartsWith("#") && path.StartsWith(prefix)) return true;
+            }
+            return false;
         }
 
         private static string FindFile(string path)
