@@ -5,7 +5,8 @@ using Xunit;
 public class HeroTest
 {
     // The lord (hero), two combat plans, a hero exp item, a knight exp item, one helm in the bag and
-    // two knights, the second holding post 1.
+    // two knights, the second holding post 1; items, skills and the city (with a forge) are the
+    // sample state's design data.
     static Dictionary<string, string> Tables(string player = "\"hero_status\": 0")
     {
         return new Dictionary<string, string>
@@ -19,17 +20,9 @@ public class HeroTest
             { "svr_equip_list", "[{\"e_id\": 5001, \"id\": 10011, \"pos\": -1, \"crystal\": [], \"buff\": {}, \"mistery_buff\": {}, \"plan\": {}}]" },
             { "svr_hero_plan", "{\"cur\": 1, \"list\": [{\"name\": \"Attack\", \"equip\": {}}, {\"name\": \"Defence\", \"equip\": {}}]}" },
             { "svr_knight_list", "[[1, 0, 150, 0, 0], [2, 1, 50, 0, 0]]" },
-            { "op_game_data", "{\"basic\": {\"consume_remind\": 1000, \"hero_icon_id_min\": 1, \"hero_icon_id_max\": 3}, "
-                + "\"level_exp\": {\"6\": 800}, "
-                + "\"item\": {\"208\": {\"a2\": 500, \"a5\": 1, \"a8\": 10025}, \"210\": {\"a2\": 200, \"a5\": 1, \"a8\": 10027}, "
-                + "\"213\": {\"a2\": 1000, \"a5\": 1, \"a8\": 10026}, \"301\": {\"a2\": 100, \"a5\": 1, \"a8\": 10028}, \"401\": {\"a2\": 50, \"a5\": 1, \"a8\": 10014}}, "
-                + "\"show_skill\": {\"0\": {\"a\": 101}}, "
-                + "\"skill\": {\"101\": {\"a\": {\"a0\": 2}, \"r\": [], \"b\": {\"b0\": [{\"1\": [0, 10, 0, 0]}, {\"1\": [0, 20, 0, 0]}]}}}, "
-                + "\"equipment\": {\"10011\": {\"b\": [0, 0, 1, 1, 0, 0, 0, 0, 1, 0, 0, 1]}}, "
-                + "\"knight_exp\": [100, 300, 600], \"knight_position\": {\"1\": {\"a0\": 10, \"a1\": 2}}}" },
             { "op_doc_data", "{\"label\": {\"6\": \"Lv.{0}\", \"8\": \"{0}/{1}\", \"20012\": \"Held by \"}, "
-                + "\"error\": {\"10032\": \"Same name\", \"10145\": \"No forge\", \"10204\": \"Hero is dead\", \"777\": \"Server says no\"}, "
-                + "\"hero_skill\": {\"101\": {\"name\": \"Iron Will\", \"desc\": \"\"}}, "
+                + "\"error\": {\"10032\": \"Same name\", \"10204\": \"Hero is dead\", \"777\": \"Server says no\"}, "
+                + "\"hero_skill\": {\"101\": {\"name\": \"Iron Will\", \"desc\": \"\"}}, \"monster_skill\": {\"201\": {\"name\": \"Beast Tamer\", \"desc\": \"\"}}, "
                 + "\"knight\": {\"1\": {\"name\": \"Gawain\"}, \"2\": {\"name\": \"Percival\"}}}" },
         };
     }
@@ -67,18 +60,20 @@ public class HeroTest
     }
 
     [Fact]
-    public void HeroEquipmentSlotNeedsAForgeAndALiveHero()
+    public void HeroEquipmentSlotOpensThePickerOnlyForALiveHero()
     {
         using (TestGame game = new TestGame(Tables()))
         {
-            game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item");
-            Assert.Equal("No forge", Text("Error_uiwindow/err_desc"));
+            // The hero wears plan 1, so the picker dresses that plan.
+            game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item", "click HeroSelectEquip_uiwindow/wear_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_equip key0=1 key1=5001 key2=1 key3=0 "));
         }
         using (TestGame game = new TestGame(Tables("\"hero_status\": 2")))
         {
             game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item");
             Assert.Equal("Hero is dead", Text("Error_uiwindow/err_desc"));
             Assert.True(Active("Hero_uiwindow/revive_root"));
+            Assert.False(Active("HeroSelectEquip_uiwindow"));
         }
     }
 
@@ -139,15 +134,12 @@ public class HeroTest
     }
 
     [Fact]
-    public void HeroSelectEquipPutsOnForTheHeroOrAPlan()
+    public void HeroSelectEquipPutsOnTheHeroWithoutAPlan()
     {
         using (TestGame game = new TestGame(Tables()))
         {
             game.Run("send Hero:action_open", "send HeroSelectEquip:action_open pos=1 plan_id=0", "click HeroSelectEquip_uiwindow/wear_btn");
             Assert.Contains(game.Requests(), r => r.StartsWith("equip_put_on key0=5001 key1=1 "));
-
-            game.Run("send HeroSelectEquip:action_open pos=1 plan_id=2", "click HeroSelectEquip_uiwindow/wear_btn");
-            Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_equip key0=2 key1=5001 key2=1 key3=0 "));
         }
     }
 
