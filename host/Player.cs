@@ -144,6 +144,7 @@ public class Player
             return;
         }
         input.value = text;
+        input.Submit();
     }
 
     /// <summary>

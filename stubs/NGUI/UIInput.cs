@@ -127,6 +127,11 @@ public class UIInput : MonoBehaviour
 
     void Init()
     {
+        // Placeholder art has no prefab link: the field shows its text in the label of its own object.
+        if (label == null && gameObject.IsPlaceholder)
+        {
+            label = GetComponent<UILabel>();
+        }
         if (mDoInit && label != null)
         {
             mDoInit = false;
