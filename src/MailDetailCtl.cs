@@ -187,8 +187,8 @@ public class MailDetailCtl : WindowBaseCtl
         List<long> list = new List<long>();
         list.Add(m_mail_detail.m_id);
 
-        // The star request is chosen from the current flag, and the flag is then flipped locally
-        // without waiting for a server reply.
+        // The star request is chosen from the current flag; the model flips the flag of this cached
+        // mail locally without waiting for a server reply.
         if (m_mail_detail.m_star == true)
         {
             MailModel.DetailMailListUnStar(m_mail_detail.m_display_type, list);
@@ -199,7 +199,6 @@ public class MailDetailCtl : WindowBaseCtl
         }
 
         TipModel.AddTips(null);
-        m_mail_detail.m_star = !m_mail_detail.m_star;
 
         RenderView(map);
         yield break;

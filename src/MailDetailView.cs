@@ -25,8 +25,8 @@ public class MailDetailView : WindowBaseView
     }
 
     /// <summary>
-    /// Opens on the page of the type; the page itself is drawn by the action it asks for, which
-    /// marks the mail read.
+    /// Opens on the page of the type; the page of a given mail is drawn by the action it asks for,
+    /// which marks the mail read.
     /// </summary>
     public override IEnumerator view_open(Hashtable map)
     {
@@ -42,7 +42,10 @@ public class MailDetailView : WindowBaseView
         else
         {
             m_page_tab_group.SetTab(m_ui_container["mail_detail_page"].transform);
-            MsgManager.Broadcast(MsgHelper.Action("MailDetail", "action_mail_detail_page"), param);
+            if (map.ContainsKey("mail_detail"))
+            {
+                MsgManager.Broadcast(MsgHelper.Action("MailDetail", "action_mail_detail_page"), param);
+            }
         }
         yield break;
     }
