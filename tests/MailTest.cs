@@ -116,6 +116,38 @@ public class MailTest
     }
 
     [Fact]
+    public void ConversationIsReloadedAfterAReplyAndBlocksTheOtherPlayerOnConfirm()
+    {
+        // Alice (2001) wrote to the player (uid 0); a conversation is display type 0.
+        string page = Page(Mail(601, 0, "Alice", 0, "[]").Replace(",3001,", ",0,"));
+        using (TestGame game = new TestGame(Tables("cmd/mail_detail_get", page)))
+        {
+            MailBrief brief = new MailBrief();
+            brief.m_display_type = 0;
+            brief.m_player_id.m_sender_id = 2001;
+            brief.m_icon_name = "player-3";
+            Hashtable open = new Hashtable();
+            open.Add("mail_type", 0);
+            open.Add("mail_brief", brief);
+            game.Player.Send("MailDetail:action_open", open);
+            Assert.False(WindowManager.GetAtive("MailDetail"));
+
+            game.Run("send MailDetail:action_reply_call_back");
+            Assert.True(Sent(game, "mail_detail_get key0=0 key1=2001 "));
+            Assert.True(Sent(game, "mail_read key0=0:601 "));
+            Assert.Equal("(KNT)Alice", Text(DETAIL + "/player_mail_page/player_name_lb"));
+            Assert.Equal("C601", Text(DETAIL + "/[0][601][0]mail_list_item/content_lb"));
+
+            game.Run("click " + DETAIL + "/block_btn", "click Error_uiwindow/right_btn");
+            Assert.True(Sent(game, "black_list_insert key0=2001 key1=Alice key2=3 "));
+            Assert.True(Player.Find(DETAIL + "/block_btn/block_icon").activeSelf);
+            game.Run("click " + DETAIL + "/block_btn");
+            Assert.True(Sent(game, "black_list_remove key0=2001 "));
+            Assert.False(Player.Find(DETAIL + "/block_btn/block_icon").activeSelf);
+        }
+    }
+
+    [Fact]
     public void MailWriteSendsTheTypedMailAndRefusesAnEmptyRecipient()
     {
         using (TestGame game = new TestGame())
