@@ -178,6 +178,21 @@ public class MailTest
     }
 
     [Fact]
+    public void BroadcastShowsTheRunningAdOfTheOwnAlliance()
+    {
+        string ad = "{\"id\":0,\"type\":0,\"end_time\":4102444800,\"content\":\"We recruit\",\"alliance\":{\"sid\":1,\"aid\":11,"
+            + "\"alname\":\"Knights\",\"oid\":1,\"oname\":\"Al\",\"member\":3,\"policy\":1,\"force\":0,\"force_kill\":0,"
+            + "\"desc\":\"\",\"lang\":0,\"gift_point\":0,\"al_nick\":\"KNT\"}}";
+        using (TestGame game = new TestGame(Tables("svr_adv", ad, "svr_alliance", "{\"base\":[11,\"Knights\"]}")))
+        {
+            game.Run("send Broadcast:action_open");
+            Assert.True(Player.Find("Broadcast_uiwindow/display_broadcast_status").activeSelf);
+            Assert.Equal("(KNT)Knights is recruiting", Text("Broadcast_uiwindow/broadcast_root/bc_title_desc"));
+            Assert.Equal("We recruit", Text("Broadcast_uiwindow/broadcast_root/bc_content_desc"));
+        }
+    }
+
+    [Fact]
     public void ChatIsFetchedAfterLoginWithoutBlockedSendersAndAgainFromTheNewestLine()
     {
         string chat = "{\"svr_black_list\":[[2002,\"Bob\",4]],"
