@@ -11,7 +11,7 @@ public class MailTest
 
     static string Mail(long id, int type, string from, int read, string reward, int star = 0)
     {
-        return "{\"base\":[" + id + ",1797250000,1,2001,\"" + from + "\",3001,0,0," + type + ",[],\"KNT\",3,4,\"Me\",\"\"],"
+        return "{\"base\":[" + id + ",1797250000,1,2001,\"" + from + "\",1001,0,0," + type + ",[],\"KNT\",3,4,\"Me\",\"\"],"
             + "\"text\":{\"title\":\"T" + id + "\",\"content\":\"C" + id + "\",\"url\":\"\"},"
             + "\"star\":" + star + ",\"read\":" + read + ",\"reward\":" + reward + ",\"collect\":0}";
     }
@@ -118,8 +118,8 @@ public class MailTest
     [Fact]
     public void ConversationIsReloadedAfterAReplyAndBlocksTheOtherPlayerOnConfirm()
     {
-        // Alice (2001) wrote to the player (uid 0); a conversation is display type 0.
-        string page = Page(Mail(601, 0, "Alice", 0, "[]").Replace(",3001,", ",0,"));
+        // Alice (2001) wrote to the player (1001 in the sample state); a conversation is display type 0.
+        string page = Page(Mail(601, 0, "Alice", 0, "[]"));
         using (TestGame game = new TestGame(Tables("cmd/mail_detail_get", page)))
         {
             MailBrief brief = new MailBrief();
