@@ -75,7 +75,13 @@ public class MaintainCtl : WindowBaseCtl
 		MaintainInfo maintain = MaintainModel.GetMaintain();
 		if (maintain.m_status == 0)
 		{
+			// Maintenance ended while its notice was up: login goes on, as the poll would do.
+			bool was_open = WindowManager.GetAtive("Maintain");
 			MsgManager.Broadcast(MsgHelper.Action("Maintain", "action_close"), new Hashtable());
+			if (was_open)
+			{
+				MsgManager.Broadcast(MsgHelper.Action("system", "action_maintain_over"), new Hashtable());
+			}
 			return;
 		}
 		// Status 4 and 1 notices wait until login is over and are skipped once already shown.
