@@ -68,11 +68,11 @@ public class MailDetailView : WindowBaseView
         page["next_page_btn"].active = idx >= 0 && idx < count - 1;
         page["jump_btn"].active = m_mail_detail.m_can_jump;
         page["alliance_root"].active = m_mail_detail.m_has_al_info;
+        page["accept_btn"].active = m_mail_detail.m_has_al_info && m_mail_detail.m_display_type == 9 && m_mail_detail.m_is_available;
         if (m_mail_detail.m_has_al_info)
         {
             page["alliance_root"]["alliance_name_lb"].text = m_mail_detail.m_alliance_info.m_name;
             page["alliance_root"]["alliance_bg"].icon = m_mail_detail.m_alliance_info.m_icon_name;
-            page["accept_btn"].active = m_mail_detail.m_display_type == 9 && m_mail_detail.m_is_available;
         }
         List<Transform> rewards = null;
         int reward_num = m_mail_detail.m_has_reward ? m_mail_detail.m_reward_list.Count : 0;
