@@ -149,6 +149,7 @@ public class Player
             return;
         }
         input.value = text;
+        input.Submit();
     }
 
     /// <summary>

@@ -95,20 +95,18 @@ namespace UnityEngine
             }
         }
 
-        // A blank placeholder list root ("..._root") asked for its children holds one, once: the row
-        // template it has in its prefab, a widget of NGUI's default size.
+        // A blank placeholder asked for its children holds one, once: the row template a list root has
+        // in its prefab. That template itself starts empty.
         private bool m_template_made;
 
         public int childCount
         {
             get
             {
-                if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null
-                    && m_game_object.m_name.EndsWith("root"))
+                if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
                 {
                     m_template_made = true;
-                    Transform template = AddPlaceholderChild("child0");
-                    template.gameObject.AddComponent<global::UIWidget>();
+                    AddPlaceholderChild("child0").m_template_made = true;
                 }
                 return m_children.Count;
             }
