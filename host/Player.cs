@@ -179,9 +179,8 @@ public class Player
         while (queue.Count > 0)
         {
             Transform cur = queue.Dequeue();
-            for (int i = 0; i < cur.childCount; i++)
+            foreach (Transform child in cur)
             {
-                Transform child = cur.GetChild(i);
                 if (child.name == name)
                 {
                     if (child.gameObject.activeInHierarchy)
@@ -227,6 +226,11 @@ public class Player
 
     private static void Print(StringBuilder sb, Transform trans, int depth)
     {
+        // A hidden, empty row template of placeholder art draws nothing.
+        if (trans.name == "child0" && !trans.gameObject.activeSelf && trans.GetComponentsInChildren<Transform>(true).Length == 1)
+        {
+            return;
+        }
         sb.Append(' ', depth * 2).Append(trans.name);
         if (!trans.gameObject.activeSelf)
         {
@@ -255,9 +259,9 @@ public class Player
         sb.Append('\n');
         if (trans.gameObject.activeSelf)
         {
-            for (int i = 0; i < trans.childCount; i++)
+            foreach (Transform child in trans)
             {
-                Print(sb, trans.GetChild(i), depth + 1);
+                Print(sb, child, depth + 1);
             }
         }
     }

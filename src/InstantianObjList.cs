@@ -128,8 +128,7 @@ public class InstantianObjList
         m_cur_root = panel;
         cur_parent = parent;
         // 从parent最底下一级的node计算，与其他子节点无关
-        // The template is taken by index, which placeholder art answers with a blank child.
-        if (parent.childCount > 0 || parent.GetChild(0) != null)
+        if (parent.childCount > 0)
         {
             Transform child_trans = parent.GetChild(0);
             create_item_list.Add(child_trans);

@@ -102,6 +102,7 @@ public class WindowBaseCtl : MonoBehaviour
         m_trans = (Transform)map["trans"];
         if (m_view != null)
         {
+            m_view.HoldCamera();
             m_view.view_init(map);
         }
         yield break;

@@ -144,6 +144,18 @@ public class WindowBaseView : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Scroll lists set up in view_init need some window's camera; with no window shown, this
+    /// window takes its own early and keeps it until it is first closed.
+    /// </summary>
+    public void HoldCamera()
+    {
+        if (UICameraManeger.GetInstance().GetUICamera() == null)
+        {
+            OnEnable();
+        }
+    }
+
     protected void OnDisable()
     {
         if (m_camera_obj != null)

@@ -106,7 +106,10 @@ namespace UnityEngine
                 if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
                 {
                     m_template_made = true;
-                    AddPlaceholderChild("child0").m_template_made = true;
+                    // Kept hidden, as a prefab keeps its row template.
+                    Transform template = AddPlaceholderChild("child0");
+                    template.m_template_made = true;
+                    template.m_game_object.SetActive(false);
                 }
                 return m_children.Count;
             }
