@@ -155,7 +155,12 @@ namespace UnityEngine
                         break;
                     }
                 }
-                if (next == null && create && t.m_game_object.m_placeholder) next = t.AddPlaceholderChild(part);
+                if (next == null && create && t.m_game_object.m_placeholder)
+                {
+                    next = t.AddPlaceholderChild(part);
+                    // A list root of the art holds the template row that list code clones (InstantianObjList).
+                    if (part.EndsWith("list_root")) next.AddPlaceholderChild("child0");
+                }
                 if (next == null) return null;
                 t = next;
             }
