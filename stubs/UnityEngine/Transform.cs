@@ -158,8 +158,9 @@ namespace UnityEngine
                 if (next == null && create && t.m_game_object.m_placeholder)
                 {
                     next = t.AddPlaceholderChild(part);
-                    // A list root of the art holds the template row that list code clones (InstantianObjList).
-                    if (part.EndsWith("list_root")) next.AddPlaceholderChild("child0");
+                    // A list root of the art holds the template row that list code clones and measures
+                    // (InstantianObjList): here one default-size (100x100) NGUI widget.
+                    if (part.EndsWith("list_root")) next.AddPlaceholderChild("child0").gameObject.AddComponent<UIWidget>();
                 }
                 if (next == null) return null;
                 t = next;
