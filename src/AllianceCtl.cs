@@ -26,7 +26,7 @@ public class AllianceCtl : WindowBaseCtl
         AddParam(hash_param, "status", status);
         PreRenderView(hash_param);
         AddParam(hash_param, "help_list", AllianceModel.GetAcitonDetailHelpList());
-        AddParam(hash_param, "re_pos", true);
+        AddParam(hash_param, "re_pos", hash_param.ContainsKey("re_pos") ? (bool)hash_param["re_pos"] : true);
         RenderView(hash_param);
     }
 
@@ -255,26 +255,16 @@ public class AllianceCtl : WindowBaseCtl
         yield break;
     }
 
-    IEnumerator action_accept_btn(Hashtable hash_param)
-    {
-        yield return StartCoroutine(HandleApply(true));
-    }
-
-    IEnumerator action_reject_btn(Hashtable hash_param)
-    {
-        yield return StartCoroutine(HandleApply(false));
-    }
-
     /// <summary>
     /// Nothing selected sends nothing; afterwards the request page is fetched again.
     /// </summary>
-    IEnumerator HandleApply(bool accept)
+    IEnumerator action_accept_btn(Hashtable hash_param)
     {
         if (m_select_list.Count == 0)
         {
             yield break;
         }
-        MdNetParam mdnp = accept ? AllianceModel.RequestAcceptJoin(m_select_list) : AllianceModel.RequestRejectJoin(m_select_list);
+        MdNetParam mdnp = AllianceModel.RequestAcceptJoin(m_select_list);
         yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
         NetProtocol.GetErrCode(mdnp, true);
         MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_alliance_request_btn"), new Hashtable());
