@@ -52,7 +52,7 @@ public class AllianceTest
         using (TestGame game = Start())
         {
             game.Run("send Alliance:action_open");
-            Assert.Equal("[IW]Iron Wolves", Text("Alliance_uiwindow/alliance_main_page/alliance_name_lb"));
+            Assert.Equal(DocmData.GetEscLabel(76, "IW&Iron Wolves"), Text("Alliance_uiwindow/alliance_main_page/alliance_name_lb"));
             Assert.Equal("3/100", Text("Alliance_uiwindow/alliance_main_page/alliance_member_lb"));
 
             game.Run("click Alliance_uiwindow/alliance_comment_list_item");
@@ -160,7 +160,7 @@ public class AllianceTest
                 "input AllianceListInfo_uiwindow/member_serach_lb Stone",
                 "click AllianceListInfo_uiwindow/search_btn");
             Assert.True(Sent(game, "al_list_get key0=2 key1=Stone"));
-            Assert.Equal("[SG]Stone Guard", Text("AllianceListInfo_uiwindow/[0]alliacne_info_item/name_desc"));
+            Assert.Equal(DocmData.GetEscLabel(76, "SG&Stone Guard"), Text("AllianceListInfo_uiwindow/[0]alliacne_info_item/name_desc"));
 
             int before = game.Requests().Count;
             game.Run("input AllianceListInfo_uiwindow/member_serach_lb ab", "click AllianceListInfo_uiwindow/search_btn");
@@ -272,7 +272,7 @@ public class AllianceTest
             input.value = "   ";
             game.Run("click PostNotice_uiwindow/send_btn");
             Assert.False(Sent(game, "al_wall_msg_add"));
-            Assert.Equal("Write something before posting.", Text("Error_uiwindow/err_desc"));
+            Assert.Equal(DocmData.GetErrorDesc(10201), Text("Error_uiwindow/err_desc"));
 
             game.Run("send Error:action_close", "input PostNotice_uiwindow/text_box Hello wall", "click PostNotice_uiwindow/send_btn");
             Assert.True(Sent(game, "al_wall_msg_add key0=Hello wall"));
