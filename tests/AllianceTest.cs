@@ -246,15 +246,15 @@ public class AllianceTest
             Assert.Equal("Speed-up 5 min", Text("AllianceStore_uiwindow/[201][0]alliance_shop_item/name_desc"));
 
             game.Run("click AllianceStore_uiwindow/catalog_tab_btn",
-                "click AllianceStore_uiwindow/[301][0]Chancellor_catalog_list_item/clear_btn");
-            Assert.True(Sent(game, "al_item_mark_clear key0=301"));
+                "click AllianceStore_uiwindow/[4001][0]Chancellor_catalog_list_item/clear_btn");
+            Assert.True(Sent(game, "al_item_mark_clear key0=4001"));
 
             // the buy button sits three levels inside its row in the art
-            game.Run("click AllianceStore_uiwindow/[301][0]Chancellor_catalog_list_item/can_buy_tab_btn/bg/root/chancellor_buy_btn");
+            game.Run("click AllianceStore_uiwindow/[4001][0]Chancellor_catalog_list_item/can_buy_tab_btn/bg/root/chancellor_buy_btn");
             Assert.Equal("Teleport", Text("AllianceStoreBuy_uiwindow/item_name_lb"));
             Assert.Equal("2,000", Text("AllianceStoreBuy_uiwindow/manage_page/own_lb"));
             game.Run("input AllianceStoreBuy_uiwindow/manage_desc 3", "click AllianceStoreBuy_uiwindow/manage_buy_btn");
-            Assert.True(Sent(game, "al_item_buy key0=301 key1=3"));
+            Assert.True(Sent(game, "al_item_buy key0=4001 key1=3"));
             Assert.False(WindowManager.GetAtive("AllianceStoreBuy"));
         }
     }

@@ -106,7 +106,10 @@ namespace UnityEngine
                 if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
                 {
                     m_template_made = true;
-                    AddPlaceholderChild("child0").m_template_made = true;
+                    // Kept hidden, as a prefab keeps its row template.
+                    Transform template = AddPlaceholderChild("child0");
+                    template.m_template_made = true;
+                    template.m_game_object.SetActive(false);
                 }
                 return m_children.Count;
             }
@@ -170,13 +173,7 @@ namespace UnityEngine
                         break;
                     }
                 }
-                if (next == null && create && t.m_game_object.m_placeholder)
-                {
-                    next = t.AddPlaceholderChild(part);
-                    // A list root of the art holds the template row that list code clones and measures
-                    // (InstantianObjList): here one default-size (100x100) NGUI widget.
-                    if (part.EndsWith("list_root")) next.AddPlaceholderChild("child0").gameObject.AddComponent<UIWidget>();
-                }
+                if (next == null && create && t.m_game_object.m_placeholder) next = t.AddPlaceholderChild(part);
                 if (next == null) return null;
                 t = next;
             }
