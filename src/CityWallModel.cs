@@ -95,6 +95,47 @@ public class CityWallModel
         return ActionModel.GetActionDetailList(ActionModel.ACTION_TYPE_CURE, FORT_CURE_CLASS).Count > 0;
     }
 
+    /// <summary>
+    /// Kinds of fort with damaged ones, m_own being the damaged count.
+    /// </summary>
+    public static List<CityWallBrief> GetWoundedBriefList()
+    {
+        List<CityWallBrief> list = new List<CityWallBrief>();
+        JSONObject base_json = UserData.GetBaseJson();
+        JSONObject wounded = base_json != null ? base_json["fort_wounded"] : null;
+        for (int i = 0; wounded != null && i < wounded.Count; i++)
+        {
+            if (wounded[i].l > 0)
+            {
+                CityWallBrief brief = GetCityWallBrief(i);
+                brief.m_own = (int)wounded[i].l;
+                list.Add(brief);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// The first training (or repair) job; m_id -1 when there is none.
+    /// </summary>
+    public static CityWallTrain GetCityWallTrain(bool heal)
+    {
+        CityWallTrain train = new CityWallTrain();
+        train.m_id = -1;
+        List<ActionDetail> list = heal ? ActionModel.GetActionDetailList(ActionModel.ACTION_TYPE_CURE, FORT_CURE_CLASS) : GetTrainActions();
+        if (list.Count > 0)
+        {
+            ActionParamTroop param = (ActionParamTroop)list[0].m_param;
+            train.m_id = param.m_id;
+            train.m_num = param.m_num;
+            train.m_action_id = list[0].m_action_id;
+            train.m_name = DocmData.GetCityWallName(param.m_id);
+            train.m_icon_name = DataUtil.GetIconName(ICON_TYPE.CITY_WALL, param.m_id);
+            train.action_btn_type = ActionModel.GetActionButtonType(list[0]);
+        }
+        return train;
+    }
+
     private static List<ActionDetail> GetTrainActions()
     {
         return ActionModel.GetActionDetailList(ActionModel.ACTION_TYPE_WALL_TRAIN, 0);
