@@ -11,7 +11,7 @@ public class HospitalHealView : WindowBaseView
     public override void view_init(Hashtable map)
     {
         m_ui_container["heal_slider"].sliderCallBack = OnHealSliderChange;
-        m_ui_container["heal_slider_input"].inputCallBack = HealInputOverCallBack;
+        m_ui_container["heal_slider_input"].inputChange = HealInputOverCallBack;
     }
 
     public override IEnumerator view_open(Hashtable map)
