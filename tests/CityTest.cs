@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Building windows of the city against the sample state: pos 2 hospital, 3 wall, 4 farm, 5 market;
-/// troop 0 with 100 owned, 30 wounded, 2,500 food, 300 population.
+/// Building windows of the city against the sample state: pos 10005 hospital, 30005 wall, 30003 farm,
+/// 20005 market, 20001 research; troop 0 with 100 owned, 30 wounded; 10,000 food; 300 population.
 /// A list needs a shown window's camera (the main HUD's in the game), so TroopDetail opens first.
 /// </summary>
 public class CityTest
@@ -38,11 +38,11 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            // 2,500 food at 100 a troop heals 25 of the 30 wounded.
+            // 10,000 food at 100 a troop would heal 100: all 30 wounded are offered.
             game.Run("send HospitalHeal:action_open troop_id=0");
-            Assert.Equal("25", Text(game, "HospitalHeal_uiwindow/num_lb"));
+            Assert.Equal("30", Text(game, "HospitalHeal_uiwindow/num_lb"));
             game.Run("click HospitalHeal_uiwindow/heal_btn");
-            Assert.True(Sent(game, "troop_heal key0=0 key1=25"));
+            Assert.True(Sent(game, "troop_heal key0=0 key1=30"));
 
             string error = null;
             MsgManager.AddListener("Error:action_open", (Hashtable map) => error = (string)map["content"]);
@@ -57,7 +57,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send Hospital:action_open building_pos=2");
+            game.Run("send TroopDetail:action_open troop_id=0", "send Hospital:action_open building_pos=10005");
             Assert.Equal("30/500", Text(game, "Hospital_uiwindow/progress_bar/Label"));
             Assert.Equal("0-Infantry", Text(game, "Hospital_uiwindow/heal_list_root/item_name"));
         }
@@ -68,7 +68,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send Citywall:action_open building_pos=3");
+            game.Run("send TroopDetail:action_open troop_id=0", "send Citywall:action_open building_pos=30005");
             Assert.Equal("10/1,000", Text(game, "Citywall_uiwindow/train_tab_btn/tab_selected_bg/progress_bar/desc"));
             Assert.Equal("5/1,000", Text(game, "Citywall_uiwindow/heal_tab_btn/tab_selected_bg/progress_bar/desc"));
             Assert.Equal("1", Text(game, "Citywall_uiwindow/has_heal_status/num_desc"));
@@ -81,9 +81,10 @@ public class CityTest
         using (TestGame game = new TestGame())
         {
             game.Run("send TroopDetail:action_open troop_id=0", "send TrainTroops:action_open troop_id=0 status=0");
-            Assert.Equal("25", Text(game, "TrainTroops_uiwindow/item_train_slider_input/num_lb"));
+            // 10,000 food at 100 a troop, under the population of 300.
+            Assert.Equal("100", Text(game, "TrainTroops_uiwindow/item_train_slider_input/num_lb"));
             game.Run("click TrainTroops_uiwindow/train_btn");
-            Assert.True(Sent(game, "troop_train key0=0 key1=25"));
+            Assert.True(Sent(game, "troop_train key0=0 key1=100"));
         }
     }
 
@@ -92,12 +93,12 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send Destroy:action_open building_pos=4", "click Destroy_uiwindow/can_destory_btn");
-            Assert.True(Sent(game, "building_remove key0=0 key1=4 key2=60"));
+            game.Run("send Destroy:action_open building_pos=30003", "click Destroy_uiwindow/can_destory_btn");
+            Assert.True(Sent(game, "building_remove key0=0 key1=30003"));
             Assert.False(WindowManager.GetAtive("Destroy"));
 
             game.Write("cmd/building_remove", "{\"res_header\":{\"ret_code\":5}}");
-            game.Run("send Destroy:action_open building_pos=4", "click Destroy_uiwindow/can_destory_btn");
+            game.Run("send Destroy:action_open building_pos=30003", "click Destroy_uiwindow/can_destory_btn");
             Assert.True(WindowManager.GetAtive("Destroy"));
         }
     }
@@ -107,12 +108,12 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send ResourceBuild:action_open building_pos=4");
+            game.Run("send TroopDetail:action_open troop_id=0", "send ResourceBuild:action_open building_pos=30003");
             Assert.Equal("10,000", Text(game, "ResourceBuild_uiwindow/total_cap_lb"));
-            Assert.Equal("4: 15: Farm", Text(game, "ResourceBuild_uiwindow/building_name_desc"));
+            Assert.Equal("30003: 15: Farm", Text(game, "ResourceBuild_uiwindow/building_name_desc"));
 
-            game.Run("send Market:action_open building_pos=5");
-            Assert.Equal("5: 10: Marketplace", Text(game, "Market_uiwindow/building_name_desc"));
+            game.Run("send Market:action_open building_pos=20005");
+            Assert.Equal("20005: 10: Marketplace", Text(game, "Market_uiwindow/building_name_desc"));
             Assert.True(Player.Find("Market_uiwindow/not_have_visit_status").activeSelf);
         }
     }

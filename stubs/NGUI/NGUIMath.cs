@@ -116,6 +116,11 @@ public static class NGUIMath
                 }
             }
         }
+        // A blank placeholder (a list row of art not written) measures as one default widget, 100x100.
+        if (!any && content.gameObject.IsPlaceholder)
+        {
+            b = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+        }
         return b;
     }
 }
