@@ -117,4 +117,58 @@ public class CityTest
             Assert.True(Player.Find("Market_uiwindow/not_have_visit_status").activeSelf);
         }
     }
+
+    [Fact]
+    public void ResearchStartsTheTechAndShowsTheServersRefusal()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send TroopDetail:action_open troop_id=0", "send Research:action_open building_pos=20001",
+                "send Research:action_open_research_detail tech_id=0");
+            Assert.Equal("More food", Text(game, "Research_uiwindow/research_detail_page/detail_cur_level_desc"));
+            game.Run("click Research_uiwindow/research_btn");
+            Assert.True(Sent(game, "research_upgrade key0=0"));
+            Assert.False(WindowManager.GetAtive("Research"));
+
+            string error = null;
+            MsgManager.AddListener("Error:action_open", (Hashtable map) => error = (string)map["content"]);
+            game.Write("cmd/research_upgrade", "{\"res_header\":{\"ret_code\":10009}}");
+            game.Run("send Research:action_open building_pos=20001", "send Research:action_open_research_detail tech_id=0",
+                "click Research_uiwindow/research_btn");
+            Assert.Equal("Choose at least one troop.", error);
+            Assert.True(WindowManager.GetAtive("Research"));
+
+            game.Run("send ResearchStatus:action_open tech_id=0");
+            Assert.Equal("0/2", Text(game, "ResearchStatus_uiwindow/level_desc"));
+        }
+    }
+
+    [Fact]
+    public void LevelUpItemBuysAndQueueAddSpeedsUpWithGems()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send TroopDetail:action_open troop_id=0", "send LevelUpItem:action_open item_id=1 needed_num=2");
+            Assert.Equal("1h", Text(game, "LevelUpItem_uiwindow/window_title_desc"));
+            game.Run("click LevelUpItem_uiwindow/items_list_root/[1]items_list_item/buy_item_status/buy_root/buy_btn");
+            Assert.True(Sent(game, "item_buy key0=1 key1=1 key2=50"));
+
+            game.Run("send QueueAdd:action_open status=3 cost_gems=20", "click QueueAdd_uiwindow/instant_btn");
+            Assert.True(Sent(game, "gem_speed_up key0=0 key1=20"));
+        }
+    }
+
+    [Fact]
+    public void EditDrivesTheCityScene()
+    {
+        using (TestGame game = new TestGame())
+        {
+            List<string> sent = new List<string>();
+            MsgManager.AddListener("FreeMap:action_edit_start", (Hashtable map) => sent.Add("start"));
+            MsgManager.AddListener("FreeMap:action_edit_save", (Hashtable map) => sent.Add("save"));
+            game.Run("send TroopDetail:action_open troop_id=0", "send Edit:action_open status=0", "click Edit_uiwindow/save_btn");
+            Assert.Equal(new[] { "start", "save" }, sent);
+            Assert.True(EditModel.isEdit);
+        }
+    }
 }
