@@ -171,4 +171,21 @@ public class CityTest
             Assert.True(EditModel.isEdit);
         }
     }
+
+    [Fact]
+    public void MarketStartsATradeMissionOnlyWhileOneIsLeft()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send TroopDetail:action_open troop_id=0", "send Market:action_open building_pos=20005");
+            Assert.Equal("Trade with Eastwatch", Text(game, "Market_uiwindow/trade_title_name_desc"));
+
+            // The trade's reply brings the table with no mission left; the window redraws from it.
+            game.Write("svr_trade", "{\"refresh_time\":4102444800,\"can_trade_num\":0,\"trade_list\":[{\"city_name\":\"Eastwatch\",\"reward_num\":20,\"trade_target_uid\":1002,\"trade_total_time\":600,\"trade_begin_time\":0,\"trade_end_time\":0,\"status\":0,\"type\":1}]}");
+            game.Run("click Market_uiwindow/ambassado_list_root/[0]child0/ambassado_start_tab_status/start_ambassado_btn");
+            Assert.True(Sent(game, "trade key0=0 key1=4102444800"));
+            Assert.False(Player.Find("Market_uiwindow/start_ambassado_btn").activeSelf);
+            Assert.True(Player.Find("Market_uiwindow/un_start_ambassado_btn").activeSelf);
+        }
+    }
 }
