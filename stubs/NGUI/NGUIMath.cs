@@ -116,10 +116,11 @@ public static class NGUIMath
                 }
             }
         }
-        // A blank placeholder (a list row of art not written) measures as one default widget, 100x100.
+        // Placeholder art: a blank node measures as one widget of NGUI's default size (100 x 100),
+        // so lists laid out by their template's size get a size to lay out by.
         if (!any && content.gameObject.IsPlaceholder)
         {
-            b = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+            b = new Bounds(relativeTo.InverseTransformPoint(content.position), new Vector3(100f, 100f, 0f));
         }
         return b;
     }
