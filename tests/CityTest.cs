@@ -7,7 +7,6 @@ using Xunit;
 /// <summary>
 /// Building windows of the city against the sample state: pos 10005 hospital, 30005 wall, 30003 farm,
 /// 20005 market, 20001 research; troop 0 with 100 owned, 30 wounded; 10,000 food; 300 population.
-/// A list needs a shown window's camera (the main HUD's in the game), so TroopDetail opens first.
 /// </summary>
 public class CityTest
 {
@@ -57,7 +56,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send Hospital:action_open building_pos=10005");
+            game.Run("send Hospital:action_open building_pos=10005");
             Assert.Equal("30/500", Text(game, "Hospital_uiwindow/progress_bar/Label"));
             Assert.Equal("0-Infantry", Text(game, "Hospital_uiwindow/heal_list_root/item_name"));
         }
@@ -68,7 +67,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send Citywall:action_open building_pos=30005");
+            game.Run("send Citywall:action_open building_pos=30005");
             Assert.Equal("10/1,000", Text(game, "Citywall_uiwindow/train_tab_btn/tab_selected_bg/progress_bar/desc"));
             Assert.Equal("5/1,000", Text(game, "Citywall_uiwindow/heal_tab_btn/tab_selected_bg/progress_bar/desc"));
             Assert.Equal("1", Text(game, "Citywall_uiwindow/has_heal_status/num_desc"));
@@ -80,7 +79,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send TrainTroops:action_open troop_id=0 status=0");
+            game.Run("send TrainTroops:action_open troop_id=0 status=0");
             // 10,000 food at 100 a troop, under the population of 300.
             Assert.Equal("100", Text(game, "TrainTroops_uiwindow/item_train_slider_input/num_lb"));
             game.Run("click TrainTroops_uiwindow/train_btn");
@@ -108,7 +107,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send ResourceBuild:action_open building_pos=30003");
+            game.Run("send ResourceBuild:action_open building_pos=30003");
             Assert.Equal("10,000", Text(game, "ResourceBuild_uiwindow/total_cap_lb"));
             Assert.Equal("30003: 15: Farm", Text(game, "ResourceBuild_uiwindow/building_name_desc"));
 
@@ -123,7 +122,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send Research:action_open building_pos=20001",
+            game.Run("send Research:action_open building_pos=20001",
                 "send Research:action_open_research_detail tech_id=0");
             Assert.Equal("More food", Text(game, "Research_uiwindow/research_detail_page/detail_cur_level_desc"));
             game.Run("click Research_uiwindow/research_btn");
@@ -148,7 +147,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send LevelUpItem:action_open item_id=1 needed_num=2");
+            game.Run("send LevelUpItem:action_open item_id=1 needed_num=2");
             Assert.Equal("1h", Text(game, "LevelUpItem_uiwindow/window_title_desc"));
             game.Run("click LevelUpItem_uiwindow/items_list_root/[1]items_list_item/buy_item_status/buy_root/buy_btn");
             Assert.True(Sent(game, "item_buy key0=1 key1=1 key2=50"));
@@ -166,7 +165,7 @@ public class CityTest
             List<string> sent = new List<string>();
             MsgManager.AddListener("FreeMap:action_edit_start", (Hashtable map) => sent.Add("start"));
             MsgManager.AddListener("FreeMap:action_edit_save", (Hashtable map) => sent.Add("save"));
-            game.Run("send TroopDetail:action_open troop_id=0", "send Edit:action_open status=0", "click Edit_uiwindow/save_btn");
+            game.Run("send Edit:action_open status=0", "click Edit_uiwindow/save_btn");
             Assert.Equal(new[] { "start", "save" }, sent);
             Assert.True(EditModel.isEdit);
         }
@@ -177,7 +176,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send TroopDetail:action_open troop_id=0", "send Market:action_open building_pos=20005");
+            game.Run("send Market:action_open building_pos=20005");
             Assert.Equal("Trade with Eastwatch", Text(game, "Market_uiwindow/trade_title_name_desc"));
 
             // The trade's reply brings the table with no mission left; the window redraws from it.
