@@ -38,29 +38,6 @@ public struct MapCacheNode
 
 public delegate void NodeDelegate(GraphNode node);
 
-/// <summary>
-/// Fitler is the spelling used throughout these JSON tool types.
-/// </summary>
-public struct NodeFitlerItem
-{
-    public string m_cur_dir;
-    public bool m_is_fitler_value;
-    public JSONObject.Type m_type;
-    public string m_field_name;
-    public JSONObject m_field_value;
-};
-
-public struct JsonFitlerItem
-{
-    public string m_json_name;
-};
-
-public struct JsonDirItem
-{
-    public JSONObject.Type m_type;
-    public string m_field_name;
-};
-
 public enum JSON_ERR_CODE
 {
     NONE            = 0,

@@ -36,8 +36,9 @@ public class TestHelper : MonoBehaviour
         //
         /////////////////////////////////////////////////////////////////
 
-        m_ss_base_url = "http://203.0.113.10:12510?";
-        m_ss_gt_acc_base_url = "http://203.0.113.11:9090/ops.example/wa_dev_account_sys/account/index_de.php?";
+        // The test server is a setting (Const.s_server_url), not a fixed address.
+        m_ss_base_url = Const.s_server_url + "?";
+        m_ss_gt_acc_base_url = Const.s_server_url + "?";
 
         // The server and user ids are captured here once, so a later account switch is only seen
         // after Init runs again.

@@ -25,7 +25,8 @@ public class LogManager : MonoBehaviour
     /// </summary>
     private static bool m_is_quiting = false;
 
-    private static readonly String CB_URL = "http://cb-collector.example/index.php?";
+    // The collector is the game server setting (Const.s_server_url), not a fixed address.
+    private static String CB_URL { get { return Const.s_server_url + "?command=cb_log&"; } }
     /// <summary>
     /// Matches GenLogString output, but only when the type value is a single digit.
     /// </summary>
