@@ -1,6 +1,4 @@
-public struct HotelBrief {
-    public float m_march_speed_rate;
-}
+
 
 public class HoteldModel {
     public HoteldModel() {

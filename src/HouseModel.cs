@@ -1,10 +1,4 @@
-public struct HouseBrief {
-    public int m_self_bouns;
-    public float m_self_train_speed;
-    public int m_total_bouns;
-    public int m_total_capacity;
-    public float m_total_train_speed;
-};
+
 
 public class HouseModel {
     public HouseModel() {

@@ -359,39 +359,6 @@ public class LotteryModel
     }
 }
 
-public struct LotteryInfo
-{
-    public bool m_need_show;
-    public int m_type;
-    public List<Reward> m_show_list;
-    public List<Reward> m_result_list;
-    public List<LotteryNormalBigItem> m_big_list;
-    public List<Reward> m_chest_show_list;
-    public List<int> m_chest_big_list;//是否是大奖
-    public long m_end_time;
-    public long m_start_time;
-    public int m_user_score;
-    public int m_prize_count;//结算次数
-    public int m_max_score;//最大积分
-    public int m_result;//出奖id
-    public int m_chest_result;//宝箱出奖id
-    public REQUIRE_STATUS m_normal_is_enough;//item是否足够
-    public REQUIRE_STATUS m_activity_is_once_enough;//item是否足够
-    public REQUIRE_STATUS m_activity_is_crazy_enough;//item是否足够
-    public List<LotteryEventGoal> m_goal_list;
-}
-public struct LotteryNormalBigItem
-{
-    public Reward m_reward;
-    public int m_sid;
-    public int m_uid;
-    public string m_uname;
-    public int m_collect_status;//0是没有收集，1是自己收集，2是其他人收集
-}
-public struct LotteryEventGoal
-{
-    public int m_id;
-    public int m_score;
-    public List<Reward> m_reward_list;
-    public int m_claim_status;// 0=not reach,  1=reach but not claim , 2= reach and already claim 
-}
+
+
+
