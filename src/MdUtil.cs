@@ -7,8 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class MdUtil
 {
-    // Windows that stay open when the others are closed.
-    private static string[] s_main_windows = { "Main", "Effect", "Tip" };
+    // Windows that stay open when the others are closed: the HUD, and the guide windows, which
+    // close the others when they open.
+    private static string[] s_main_windows = { "Main", "Effect", "Tip", "GuideWarning", "QuestGuide", "NewHandGuide" };
     // Windows that pop up over the world map.
     private static string[] s_map_windows = { "WorldmapTile", "MapMonster", "ThroneMap" };
 

@@ -116,6 +116,11 @@ public static class NGUIMath
                 }
             }
         }
+        if (!any && content.gameObject.IsPlaceholder)
+        {
+            // blank placeholder art measures as one widget of NGUI's default size
+            b = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+        }
         return b;
     }
 }

@@ -95,7 +95,21 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return m_children.Count; } }
+        // A placeholder list root ("..._root") asked for its children before it had any gets one blank
+        // child, once: the row template that it holds in a real prefab.
+        public int childCount
+        {
+            get
+            {
+                if (!m_template_made && m_game_object.m_placeholder && m_children.Count == 0 && m_game_object.m_name.EndsWith("_root"))
+                {
+                    AddPlaceholderChild("child0");
+                }
+                m_template_made = true;
+                return m_children.Count;
+            }
+        }
+        private bool m_template_made;
 
         public void SetParent(Transform p) { SetParent(p, true); }
 

@@ -1,0 +1,173 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Quests, the tutorial, tips, rewards, ranks and bounties.
+/// </summary>
+public class QuestTest
+{
+    const string BOUNTY = "{\"has_bounty\":1,\"next_refresh_time\":1900000000,"
+        + "\"goal\":{\"get_star\":4,\"s_stage\":[3,6,9],\"reward\":[[[1,0,100]],[[1,0,200]],[[1,0,300]]]},"
+        + "\"base\":{\"101\":[[2,5,1,0,1],5,0,1,1,[5,10,20],[[[1,0,50]],[[1,0,80]],[[1,0,100]]],1,[1,2,3]]},"
+        + "\"finish_node\":%NODE%,\"finish_bounty\":[]}";
+
+    static string Text(string path)
+    {
+        return Player.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static bool Shown(string path)
+    {
+        return Player.Find(path).activeSelf;
+    }
+
+    [Fact]
+    public void GuideWarningShowsTheTextAndContinueSendsTheCallback()
+    {
+        using (TestGame game = new TestGame())
+        {
+            bool called = false;
+            MsgManager.AddListener("test:guide_back", (Hashtable map) => called = true);
+            MainSceneOpen(game);
+            game.Run("send GuideWarning:action_open text=Hi call_back=test:guide_back");
+            Assert.Equal("Hi", Text("GuideWarning_uiwindow/new_hand_desc"));
+            game.Run("click GuideWarning_uiwindow/continue_btn");
+            Assert.True(called);
+        }
+    }
+
+    [Fact]
+    public void RankShowsTheChampionsAndClosesOnAServerError()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send Mask:action_open", "send Rank:action_open");
+            Assert.Contains(game.Requests(), r => r.StartsWith("rank key0=0"));
+            Assert.Equal("125,000", Text("Rank_uiwindow/rank_kingdom_list_root/[1]rank_item/kingdom_list_points"));
+            Assert.Equal("Arthur", Text("Rank_uiwindow/rank_kingdom_list_root/[1]rank_item/kingdom_list_rank"));
+
+            game.Write("cmd/rank", "{\"res_header\":{\"ret_code\":1}}");
+            game.Run("click Rank_uiwindow/kingdom_group_btn");
+            Assert.False(WindowManager.GetAtive("Rank"));
+        }
+    }
+
+    [Fact]
+    public void BountyShowsStarsAndGoalsAndClosesWithoutABounty()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send Mask:action_open", "send Bounty:action_open");
+            Assert.Equal("4/6", Text("Bounty_uiwindow/bounty_progress_bar/desc"));
+            Assert.EndsWith("Train troops", Text("Bounty_uiwindow/goals_list_root/info_desc"));
+        }
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "svr_bounty", "{\"has_bounty\":0}" } }))
+        {
+            game.Run("send Bounty:action_open");
+            Assert.False(WindowManager.GetAtive("Bounty"));
+        }
+    }
+
+    [Fact]
+    public void AFinishedBountyGoalPopsTheRewardOnceOnlyTheMainSceneIsOpen()
+    {
+        using (TestGame game = new TestGame())
+        {
+            MainSceneOpen(game);
+            game.Write("svr_bounty", BOUNTY.Replace("%NODE%", "[[101,0]]"));
+            MdUtil.RequestUpdate();
+            game.Run("wait 1");
+            Assert.True(WindowManager.GetAtive("BountyReward"));
+            Assert.EndsWith("Train troops", Text("BountyReward_uiwindow/goal_info_root/info_desc"));
+        }
+    }
+
+    [Fact]
+    public void HelpInfoShowsTheHelpTextOfItsSource()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send HelpInfo:action_open src_type=8");
+            Assert.Contains("Rankings", game.Player.Show("HelpInfo_uiwindow"));
+            Assert.Contains("The strongest lords of the kingdom.", game.Player.Show("HelpInfo_uiwindow"));
+        }
+    }
+
+    [Fact]
+    public void RewardShowOpensWhenAReplyCarriesARewardWindow()
+    {
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "svr_reward_window", "{\"type\":0,\"chest_id\":0,\"get_type\":0,\"reward\":[[3,1,500]]}" } }))
+        {
+            Assert.True(WindowManager.GetAtive("RewardShow"));
+            Assert.Contains("x500", game.Player.Show("RewardShow_uiwindow"));
+            game.Run("click RewardShow_uiwindow/reward_ok_btn");
+            Assert.False(WindowManager.GetAtive("RewardShow"));
+        }
+    }
+
+    [Fact]
+    public void DailyLoginShowsTheBoxesAndTheDaysStillNeeded()
+    {
+        using (TestGame game = new TestGame())
+        {
+            ConnLoginInfo info = new ConnLoginInfo();
+            info.m_conn_login_days = 2;
+            info.m_item_list = new List<ConnLoginItem>();
+            for (int i = 0; i < 5; i++)
+            {
+                ConnLoginItem item = new ConnLoginItem();
+                item.m_day_idx = i + 1;
+                item.m_status = i < 2 ? 2 : 0;
+                item.m_reward = DataUtil.ParseReward(new JSONObject("[3,1," + (i + 1) * 100 + "]"));
+                info.m_item_list.Add(item);
+            }
+            Hashtable map = new Hashtable();
+            map.Add("info", info);
+            game.Player.Send("DailyLogin:action_open", map);
+            game.Player.Settle();
+            Assert.Equal("Login days: 2", Text("DailyLogin_uiwindow/login_count_desc"));
+            game.Run("click DailyLogin_uiwindow/[4]item_giftbox");
+            Assert.Equal("X500", Text("DailyLogin_uiwindow/item_detail_status_root/item_count_desc"));
+            Assert.Equal("3 more days", Text("DailyLogin_uiwindow/item_detail_status_root/no_login_status/need_count_lb"));
+        }
+    }
+
+    [Fact]
+    public void TheTutorialRunsItsStepsAndReportsTheStageFinished()
+    {
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "op_guide_trigger", "{\"1\":{\"id\":1,\"priority\":1,\"o\":{\"a0\":0,\"a1\":0,\"a2\":0}}}" },
+            { "op_guide_config", "{\"1\":[" + Step(1) + "," + Step(2) + "]}" },
+        };
+        using (TestGame game = new TestGame(tables, false))
+        {
+            GuideModel.Init();
+            game.Player.Start();
+            Assert.True(WindowManager.GetAtive("NewHandGuide"));
+            Assert.Equal("Welcome, my lord", Text("NewHandGuide_uiwindow/new_hand_caption/new_hand_desc"));
+            game.Run("click NewHandGuide_uiwindow/new_hand_caption_next_button");
+            Assert.Equal("Build your city", Text("NewHandGuide_uiwindow/new_hand_caption/new_hand_desc"));
+            game.Run("click NewHandGuide_uiwindow/new_hand_caption_next_button");
+            Assert.Contains(game.Requests(), r => r.StartsWith("guide_finish "));
+            Assert.False(WindowManager.GetAtive("NewHandGuide"));
+        }
+    }
+
+    // Stands in for the end of login: the city scene is up and nothing covers it.
+    static void MainSceneOpen(TestGame game)
+    {
+        DataManager.LoginOver = true;
+        Util.SetActive(SceneManager.GetPluginTrans(Const.MAIN_SCENE_PLUGIN_NAME, true), true);
+        game.Run("send GuideWarning:action_close");
+    }
+
+    static string Step(int caption)
+    {
+        return "{\"click_object\":\"\",\"black_layer\":1,\"caption_status\":1,\"arrow\":0,\"caption\":" + caption
+            + ",\"target\":\"\",\"force_check\":0,\"camera\":\"\",\"action\":0,\"param\":\"\",\"sub_click_obj\":\"\",\"icon_name\":\"\"}";
+    }
+}
