@@ -44,7 +44,8 @@ public class QuestTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send Mask:action_open", "send Rank:action_open");
+            Hud();
+            game.Run("send Rank:action_open");
             Assert.Contains(game.Requests(), r => r.StartsWith("rank key0=0"));
             Assert.Equal("125,000", Text("Rank_uiwindow/rank_kingdom_list_root/[1]rank_item/kingdom_list_points"));
             Assert.Equal("Arthur", Text("Rank_uiwindow/rank_kingdom_list_root/[1]rank_item/kingdom_list_rank"));
@@ -60,7 +61,8 @@ public class QuestTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send Mask:action_open", "send Bounty:action_open");
+            Hud();
+            game.Run("send Bounty:action_open");
             Assert.Equal("4/6", Text("Bounty_uiwindow/bounty_progress_bar/desc"));
             Assert.EndsWith("Train troops", Text("Bounty_uiwindow/goals_list_root/info_desc"));
         }
@@ -82,6 +84,64 @@ public class QuestTest
             game.Run("wait 1");
             Assert.True(WindowManager.GetAtive("BountyReward"));
             Assert.EndsWith("Train troops", Text("BountyReward_uiwindow/goal_info_root/info_desc"));
+        }
+    }
+
+    [Fact]
+    public void AnEventRewardNoticePopsAndOkLetsTheNextOneCome()
+    {
+        string tip = "[{\"event_id\":7,\"event_type\":1,\"reward_type\":1,\"num\":3,\"score_get\":900,\"score_list\":[100],\"reward\":[[3,1,500]]}]";
+        using (TestGame game = new TestGame())
+        {
+            MainSceneOpen(game);
+            game.Write("svr_event_reward_window", tip);
+            MdUtil.RequestUpdate();
+            game.Run("wait 1");
+            Assert.True(WindowManager.GetAtive("EventRewardTip"));
+            Assert.Equal("3", Text("EventRewardTip_uiwindow/reward_type_root/rank_status/rank_no_desc"));
+            game.Run("click EventRewardTip_uiwindow/ok_btn");
+            Assert.False(WindowManager.GetAtive("EventRewardTip"));
+            Assert.False(PopTipsCtl.PopTipsShowing);
+        }
+    }
+
+    [Fact]
+    public void CountDownTicksTheBuffsTimeAndClosesWhenItRunsOut()
+    {
+        long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 90;
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "op_game_data", "{\"boost\":{\"201\":{\"a0\":1}}}" },
+            { "svr_action_list", "[{\"basic\":[1,0,0,0,0,0,0," + (end - 3600) + ",3600," + end + ",11,0],\"param\":[5,10,3600,201]}]" },
+        };
+        using (TestGame game = new TestGame(tables))
+        {
+            game.Run("send CountDown:action_open");
+            string before = Text("CountDown_uiwindow/normal_tab/normal_desc");
+            game.Run("wait 2");
+            Assert.StartsWith("Time left: 00:01:", before);
+            Assert.NotEqual(before, Text("CountDown_uiwindow/normal_tab/normal_desc"));
+        }
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send CountDown:action_open", "wait 2");
+            Assert.False(WindowManager.GetAtive("CountDown"));
+        }
+    }
+
+    [Fact]
+    public void RewardDialogDescribesTheTappedReward()
+    {
+        using (TestGame game = new TestGame())
+        {
+            Hashtable map = new Hashtable();
+            map.Add(KEY.REWARD, DataUtil.ParseReward(new JSONObject("[3,1,500]")));
+            map.Add(KEY.TRANS, WindowManager.s_root);
+            game.Player.Send("RewardDialog:action_open", map);
+            game.Player.Settle();
+            Assert.Equal("Wood", Text("RewardDialog_uiwindow/item_name"));
+            game.Run("send RewardDialog:action_close");
+            Assert.False(WindowManager.GetAtive("RewardDialog"));
         }
     }
 
@@ -157,9 +217,17 @@ public class QuestTest
         }
     }
 
-    // Stands in for the end of login: the city scene is up and nothing covers it.
+    // Stands in for the main HUD (not in this code base), whose window holds the UI camera that
+    // scroll lists take their viewport from.
+    static void Hud()
+    {
+        UICameraManeger.GetInstance().GetCamera(new GameObject("Main_uiwindow").transform, true);
+    }
+
+    // Stands in for the end of login: the city scene and the HUD are up and nothing covers them.
     static void MainSceneOpen(TestGame game)
     {
+        Hud();
         DataManager.LoginOver = true;
         Util.SetActive(SceneManager.GetPluginTrans(Const.MAIN_SCENE_PLUGIN_NAME, true), true);
         game.Run("send GuideWarning:action_close");
