@@ -80,8 +80,11 @@ public class QuestTest
         {
             MainSceneOpen(game);
             game.Write("svr_bounty", BOUNTY.Replace("%NODE%", "[[101,0]]"));
+            game.Run("send HelpInfo:action_open src_type=8");
             MdUtil.RequestUpdate();
             game.Run("wait 1");
+            Assert.False(WindowManager.GetAtive("BountyReward"));
+            game.Run("send HelpInfo:action_close", "wait 1");
             Assert.True(WindowManager.GetAtive("BountyReward"));
             Assert.EndsWith("Train troops", Text("BountyReward_uiwindow/goal_info_root/info_desc"));
         }
@@ -166,6 +169,10 @@ public class QuestTest
             game.Run("click RewardShow_uiwindow/reward_ok_btn");
             Assert.False(WindowManager.GetAtive("RewardShow"));
         }
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "svr_reward_window", "{\"type\":0,\"chest_id\":0,\"get_type\":0,\"reward\":[]}" } }))
+        {
+            Assert.False(WindowManager.GetAtive("RewardShow"));
+        }
     }
 
     [Fact]
@@ -201,7 +208,9 @@ public class QuestTest
         Dictionary<string, string> tables = new Dictionary<string, string>
         {
             { "op_guide_trigger", "{\"1\":{\"id\":1,\"priority\":1,\"o\":{\"a0\":0,\"a1\":0,\"a2\":0}}}" },
-            { "op_guide_config", "{\"1\":[" + Step(1) + "," + Step(2) + "]}" },
+            { "op_guide_config", "{\"1\":[" + Step(1).Replace("}", ",\"finish_quest_id\":11}") + "," + Step(2) + "]}" },
+            { "svr_quest", "{\"top_quest_list_to_claim\":[]}" },
+            { "cmd/guide_finish", "{\"res_header\":{\"ret_code\":1}}" },
         };
         using (TestGame game = new TestGame(tables, false))
         {
@@ -211,9 +220,46 @@ public class QuestTest
             Assert.Equal("Welcome, my lord", Text("NewHandGuide_uiwindow/new_hand_caption/new_hand_desc"));
             game.Run("click NewHandGuide_uiwindow/new_hand_caption_next_button");
             Assert.Equal("Build your city", Text("NewHandGuide_uiwindow/new_hand_caption/new_hand_desc"));
+            Assert.Equal("[11]", DataManager.GetTable("svr_quest").m_data["top_quest_list_to_claim"].ToString());
+
+            // while the tutorial runs, GuideModel answers the quest claim itself
+            NetProtocol.AsyncRequest(QuestModel.TopQuestToClaim(11));
+            game.Player.Settle();
+            Assert.DoesNotContain(game.Requests(), r => r.StartsWith("quest_claim"));
+            Assert.Equal("[]", DataManager.GetTable("svr_quest").m_data["top_quest_list_to_claim"].ToString());
+
+            // the stage is done only when the server takes guide_finish
             game.Run("click NewHandGuide_uiwindow/new_hand_caption_next_button");
             Assert.Contains(game.Requests(), r => r.StartsWith("guide_finish "));
+            Assert.True(WindowManager.GetAtive("NewHandGuide"));
+            game.Write("cmd/guide_finish", "{}");
+            game.Run("send NewHandGuide:action_guide_finish");
             Assert.False(WindowManager.GetAtive("NewHandGuide"));
+        }
+    }
+
+    [Fact]
+    public void QuestGuidePointsAtTheTargetAndReportsTheQuestWhenTapped()
+    {
+        string step = "{\"actiontype\":0,\"scenetype\":0,\"baseid\":0,\"click_button_type\":0,\"clickobj\":\"build_btn\",\"subclickobj\":\"\","
+            + "\"forcecheck\":true,\"camera\":\"uiCamera\",\"scrollcamera\":\"\",\"scrollcamerapos\":0,\"scrollcameradirection\":0,\"blacklayer\":true,"
+            + "\"labelid\":2,\"people\":\"\",\"captionstatus\":1,\"param\":\"\"}";
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "op_quest_guide_config", "{\"5\":[" + step + "]}" } }))
+        {
+            MainSceneOpen(game);
+            new GameObject("build_btn");
+            game.Run("send QuestGuide:action_open quest_guide_type=5 id=7", "wait 1");
+            Assert.Equal("Build your city", Text("QuestGuide_uiwindow/new_hand_desc"));
+            Assert.True(Shown("QuestGuide_uiwindow/fake_click_button"));
+            game.Run("click QuestGuide_uiwindow/fake_click_button");
+            Assert.Contains(game.Requests(), r => r.StartsWith("quest_finish key0=5 key1=7"));
+            Assert.False(WindowManager.GetAtive("QuestGuide"));
+
+            string error = null;
+            MsgManager.AddListener("Error:action_open", (Hashtable map) => error = (string)map["content"]);
+            game.Run("send QuestGuide:action_open quest_guide_type=103 id=7");
+            Assert.Equal("Build a barracks first.", error);
+            Assert.False(WindowManager.GetAtive("QuestGuide"));
         }
     }
 
