@@ -95,21 +95,25 @@ namespace UnityEngine
             }
         }
 
-        // A placeholder list root ("..._root") asked for its children before it had any gets one blank
-        // child, once: the row template that it holds in a real prefab.
+        // A blank placeholder asked for its children holds one, once: the row template a list root has
+        // in its prefab. That template itself starts empty.
+        private bool m_template_made;
+
         public int childCount
         {
             get
             {
-                if (!m_template_made && m_game_object.m_placeholder && m_children.Count == 0 && m_game_object.m_name.EndsWith("_root"))
+                if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
                 {
-                    AddPlaceholderChild("child0");
+                    m_template_made = true;
+                    // Kept hidden, as a prefab keeps its row template.
+                    Transform template = AddPlaceholderChild("child0");
+                    template.m_template_made = true;
+                    template.m_game_object.SetActive(false);
                 }
-                m_template_made = true;
                 return m_children.Count;
             }
         }
-        private bool m_template_made;
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
