@@ -44,7 +44,6 @@ public class QuestTest
     {
         using (TestGame game = new TestGame())
         {
-            Hud();
             game.Run("send Rank:action_open");
             Assert.Contains(game.Requests(), r => r.StartsWith("rank key0=0"));
             Assert.Equal("125,000", Text("Rank_uiwindow/rank_kingdom_list_root/[1]rank_item/kingdom_list_points"));
@@ -61,7 +60,6 @@ public class QuestTest
     {
         using (TestGame game = new TestGame())
         {
-            Hud();
             game.Run("send Bounty:action_open");
             Assert.Equal("4/6", Text("Bounty_uiwindow/bounty_progress_bar/desc"));
             Assert.EndsWith("Train troops", Text("Bounty_uiwindow/goals_list_root/info_desc"));
@@ -212,10 +210,8 @@ public class QuestTest
             { "svr_quest", "{\"top_quest_list_to_claim\":[]}" },
             { "cmd/guide_finish", "{\"res_header\":{\"ret_code\":1}}" },
         };
-        using (TestGame game = new TestGame(tables, false))
+        using (TestGame game = new TestGame(tables))
         {
-            GuideModel.Init();
-            game.Player.Start();
             Assert.True(WindowManager.GetAtive("NewHandGuide"));
             Assert.Equal("Welcome, my lord", Text("NewHandGuide_uiwindow/new_hand_caption/new_hand_desc"));
             game.Run("click NewHandGuide_uiwindow/new_hand_caption_next_button");
@@ -255,28 +251,20 @@ public class QuestTest
             Assert.Contains(game.Requests(), r => r.StartsWith("quest_finish key0=5 key1=7"));
             Assert.False(WindowManager.GetAtive("QuestGuide"));
 
-            string error = null;
-            MsgManager.AddListener("Error:action_open", (Hashtable map) => error = (string)map["content"]);
-            game.Run("send QuestGuide:action_open quest_guide_type=103 id=7");
-            Assert.Equal("Build a barracks first.", error);
+            // a step that is not forced ends on a tap outside its target, reporting nothing
+            game.Write("op_quest_guide_config", "{\"5\":[" + step.Replace("\"forcecheck\":true", "\"forcecheck\":false") + "]}");
+            MdUtil.RequestUpdate();
+            game.Run("send QuestGuide:action_open quest_guide_type=5 id=8", "wait 1", "click QuestGuide_uiwindow/ui_mask_layer_hide");
             Assert.False(WindowManager.GetAtive("QuestGuide"));
+            Assert.DoesNotContain(game.Requests(), r => r.StartsWith("quest_finish key0=5 key1=8"));
         }
     }
 
-    // Stands in for the main HUD (not in this code base), whose window holds the UI camera that
-    // scroll lists take their viewport from.
-    static void Hud()
-    {
-        UICameraManeger.GetInstance().GetCamera(new GameObject("Main_uiwindow").transform, true);
-    }
-
-    // Stands in for the end of login: the city scene and the HUD are up and nothing covers them.
+    // Popups wait for login to reach the city with nothing over it.
     static void MainSceneOpen(TestGame game)
     {
-        Hud();
-        DataManager.LoginOver = true;
-        Util.SetActive(SceneManager.GetPluginTrans(Const.MAIN_SCENE_PLUGIN_NAME, true), true);
-        game.Run("send GuideWarning:action_close");
+        Assert.True(DataManager.LoginOver);
+        Assert.Equal(Const.MAIN_SCENE_PLUGIN_NAME, SceneManager.GetCurScene());
     }
 
     static string Step(int caption)
