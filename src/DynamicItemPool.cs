@@ -72,18 +72,15 @@ public class DynamicItemPool
             Transform template;
             if (!m_template_dict.TryGetValue(key, out template) || template == null)
             {
-                // A template of that name under the root (placeholder art makes a blank one).
+                // A template not met at init is looked up under the root by name (blank in placeholder art).
                 template = m_root.Find(key);
-                if (template != null)
+                if (template == null)
                 {
-                    template.gameObject.SetActive(false);
-                    m_template_dict[key] = template;
+                    Debug.LogError("[DynamicItemPool] no template: " + name);
+                    return null;
                 }
-            }
-            if (template == null)
-            {
-                Debug.LogError("[DynamicItemPool] no template: " + name);
-                return null;
+                template.gameObject.SetActive(false);
+                m_template_dict[key] = template;
             }
             item = ((GameObject)GameObject.Instantiate(template.gameObject)).transform;
             item.parent = m_root;
