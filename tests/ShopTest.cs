@@ -119,11 +119,13 @@ public class ShopTest
     {
         using (TestGame game = new TestGame(Tables()))
         {
-            game.Run("send MysteryShopPassCurBox:action_open own_coin=2 need_coin=3 callback=IapDelayPurchase:action_open");
+            game.Run("send MysteryShopPassCurBox:action_open own_coin=5 need_coin=3 callback=IapDelayPurchase:action_open");
+            Assert.Equal("Skip?", Text("MysteryShopPassCurBox_uiwindow/remind_desc"));
+            game.Run("send MysteryShopPassCurBox:action_open own_coin=2");
             Assert.Equal("Too few coins", Text("MysteryShopPassCurBox_uiwindow/remind_desc"));
             Assert.False(Player.Find("MysteryShopPassCurBox_uiwindow/pass_btn").activeSelf);
 
-            game.Run("send MysteryShopPassCurBox:action_open own_coin=5 need_coin=3", "click MysteryShopPassCurBox_uiwindow/pass_btn");
+            game.Run("send MysteryShopPassCurBox:action_open own_coin=5", "click MysteryShopPassCurBox_uiwindow/pass_btn");
             Assert.False(WindowManager.GetAtive("MysteryShopPassCurBox"));
             Assert.True(WindowManager.GetAtive("IapDelayPurchase"));
         }
