@@ -44,9 +44,7 @@ public class FuncOpenModel
             if (json_data.HasField(func_open_type.ToString()))
             {
                 CheckRequirement check_result = ParseRequireList(json_data[func_open_type.ToString()]);
-                // Returns true when the requirement check is not CHECK_MEETED, so the result is
-                // the reverse of what the name reads as.
-                return (check_result.m_check_result == (int)CheckRequireResult.CHECK_MEETED) ? false : true;
+                return (check_result.m_check_result == (int)CheckRequireResult.CHECK_MEETED) ? true : false;
             }
         }
         // A missing requirement table or entry gives false, even when the feature is switched on.

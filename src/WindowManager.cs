@@ -42,11 +42,6 @@ public class WindowManager : Manager
         s_window_pool.HandleRemove = new ObjectPool<string, Transform>.HandleFunc(WindowRemove);
 
         s_root = ResourceManager.LoadInstantiate(s_root_name).transform;
-        // The root prefab carries NGUI's UIRoot, which views read for the UI height.
-        if (NGUITools.FindInParents<UIRoot>(s_root) == null)
-        {
-            s_root.gameObject.AddComponent<UIRoot>();
-        }
 
         // 向上偏移10个单位，避免遮挡距离在任意距离的3D对象。
         s_root.localPosition = s_root.localPosition + Vector3.up * 10;

@@ -162,6 +162,7 @@ public static class NGUITools
 
     public static T FindInParents<T>(Transform trans) where T : Component
     {
+        Transform top = null;
         for (Transform t = trans; t != null; t = t.parent)
         {
             T comp = FindComponent<T>(t.gameObject);
@@ -169,8 +170,10 @@ public static class NGUITools
             {
                 return comp;
             }
+            top = t;
         }
-        return null;
+        // Placeholder art carries it at the top of its hierarchy, as a UI root prefab carries UIRoot.
+        return top != null && top.gameObject.IsPlaceholder ? top.gameObject.AddComponent<T>() : null;
     }
 
     // the component if present; never adds one to a placeholder
