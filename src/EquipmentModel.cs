@@ -4,13 +4,15 @@ using System.Collections.Generic;
 /// The hero's equipment. Design data: GameData.GetEquipmentListJson() {"&lt;id&gt;": {"b": [table,
 /// basic buff, hero slot, level, title, suit id, series id, category (EQUIP_CATEORY),
 /// require level, cost gold, base time, display order], "r": requirements, "soul": [effect time,
-/// up effect time]}} (type = id / 10); op_game_data "equip_series" {"&lt;id&gt;": {a0 display order,
+/// up effect time], "c": [forge chance of quality 0-6], "q": {"&lt;quality&gt;": [[buff id, value,
+/// type]...]}} (type = id / 10); op_game_data "equip_series" {"&lt;id&gt;": {a0 display order,
 /// a1 [free types], a2 [suit ids], a3 [sub series ids]}} and "equip_suit" {"&lt;id&gt;": {a0 type,
 /// a1 [equipment types], a2/a3/a4/a5 the 3, 5, 7 pieces and special buffs [[buff id, value,
 /// research needed, display type]...]}}. Server data: svr_equip_list, an array of {e_id, id,
 /// pos (-1 = in the bag, else the hero slot 0-6), end_time, status, crystal [ids], buff
 /// {k: [id, value, type]}, mistery_buff, plan {"&lt;plan id&gt;": slot}}, and svr_equip {unlock_pos
-/// [hero slots open], unlock_special [slots whose special crystal socket is open], grid_gem}.
+/// [hero slots open], unlock_special [slots whose special crystal socket is open], grid (bag cells
+/// open), grid_gem}.
 /// </summary>
 public class EquipmentModel
 {
@@ -97,6 +99,87 @@ public class EquipmentModel
         brief.m_suit_id_list = IntList(json, "a2");
         brief.m_sub_series_list = IntList(json, "a3");
         return brief;
+    }
+
+    /// <summary>
+    /// The series that hold equipment of this category, by display order.
+    /// </summary>
+    public static List<SeriesBrief> GetSeriesBriefList(int category)
+    {
+        List<SeriesBrief> list = new List<SeriesBrief>();
+        List<int> ids = new List<int>();
+        foreach (GameEquipment ge in GetGameEquipmentList())
+        {
+            if (ge.m_category == category && !ids.Contains(ge.m_series_id))
+            {
+                ids.Add(ge.m_series_id);
+                list.Add(GetSeriesBrief(ge.m_series_id));
+            }
+        }
+        list.Sort((x, y) => x.m_display_order.CompareTo(y.m_display_order));
+        return list;
+    }
+
+    /// <summary>
+    /// What the forge offers of a series and category for a hero slot (0: every slot), by display
+    /// order: costs, the materials asked, the chance and buffs of each quality (0-6).
+    /// </summary>
+    public static List<EquipmentBrief1> GetEquipBriefList(int series_id, int category, int pos)
+    {
+        List<EquipmentBrief1> list = new List<EquipmentBrief1>();
+        JSONObject json_list = GameData.GetEquipmentListJson();
+        foreach (GameEquipment ge in GetGameEquipmentList())
+        {
+            if (ge.m_series_id != series_id || ge.m_category != category || (pos != 0 && ge.m_pos != pos))
+            {
+                continue;
+            }
+            JSONObject json = json_list[ge.m_id.ToString()];
+            EquipmentBrief1 eb = new EquipmentBrief1();
+            eb.m_ge = ge;
+            eb.m_equip_cost = new EquipCost();
+            eb.m_equip_cost.m_cost_gold = ge.m_cost_gold;
+            eb.m_equip_cost.m_cost_time = (int)ge.m_base_time;
+            eb.m_mat_list = new List<Matter>();
+            eb.m_mystery_mat_list = new List<Matter>();
+            foreach (Requirement req in ge.m_require_list)
+            {
+                if (req.m_type == (int)ForgeRequireType.Material)
+                {
+                    eb.m_mat_list.Add(MatterModel.GetMatterById((int)MATTER_TYPE.MATERIAL, req.m_id));
+                }
+            }
+            eb.m_forge_chance_list = new List<float>();
+            eb.m_buff_dic = new Dictionary<int, List<EquipBuffBrief>>();
+            for (int q = 0; q <= 6; q++)
+            {
+                JSONObject chance = json["c"];
+                eb.m_forge_chance_list.Add(chance != null && q < chance.Count ? (float)chance[q].n : 0f);
+                eb.m_buff_dic[q] = ParseBuffs(json["q"] != null ? json["q"][q.ToString()] : null);
+                if (eb.m_forge_chance_list[q] > eb.m_forge_chance_list[eb.m_max_chance_index])
+                {
+                    eb.m_max_chance_index = q;
+                }
+            }
+            list.Add(eb);
+        }
+        return list;
+    }
+
+    private static List<GameEquipment> GetGameEquipmentList()
+    {
+        List<GameEquipment> list = new List<GameEquipment>();
+        JSONObject json = GameData.GetEquipmentListJson();
+        for (int i = 0; JSONObject.IsValid(json) && i < json.keys.Count; i++)
+        {
+            int id;
+            if (int.TryParse(json.keys[i], out id))
+            {
+                list.Add(GetGameEquipment(id));
+            }
+        }
+        list.Sort((x, y) => x.m_display_order.CompareTo(y.m_display_order));
+        return list;
     }
 
     /// <summary>
@@ -239,6 +322,12 @@ public class EquipmentModel
     public static bool IsUnlockSpecialSlotByPos(int pos)
     {
         return ContainsInt(GetEquipInfo("unlock_special"), pos);
+    }
+
+    public static int GetEquipGridLimit()
+    {
+        JSONObject grid = GetEquipInfo("grid");
+        return grid != null ? (int)grid.l : 0;
     }
 
     public static int GetUnlockGridCostGem()
