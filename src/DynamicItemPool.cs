@@ -72,8 +72,15 @@ public class DynamicItemPool
             Transform template;
             if (!m_template_dict.TryGetValue(key, out template) || template == null)
             {
-                Debug.LogError("[DynamicItemPool] no template: " + name);
-                return null;
+                // A template not met at Init is looked up under the root by name.
+                template = m_root != null ? m_root.Find(key) : null;
+                if (template == null)
+                {
+                    Debug.LogError("[DynamicItemPool] no template: " + name);
+                    return null;
+                }
+                template.gameObject.SetActive(false);
+                m_template_dict[key] = template;
             }
             item = ((GameObject)GameObject.Instantiate(template.gameObject)).transform;
             item.parent = m_root;

@@ -166,6 +166,9 @@ namespace UnityEngine
         {
             var go = new GameObject(child_name) { m_placeholder = true, layer = m_game_object.layer };
             go.m_transform.SetParent(this, false);
+            // A list's container ("..._list_root") holds the template row its list copies: a blank
+            // widget of NGUI's default size.
+            if (child_name.EndsWith("list_root")) go.m_transform.AddPlaceholderChild("child0").gameObject.AddComponent<global::UIWidget>();
             return go.m_transform;
         }
 
