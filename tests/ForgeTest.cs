@@ -36,7 +36,7 @@ public class ForgeTest
         using (TestGame game = new TestGame(new Dictionary<string, string> { { "svr_action_list", FORGING } }))
         {
             game.Run("send Forge:action_open");
-            Assert.Equal("Lv.1/2", Text("Forge_uiwindow/building_level_desc"));
+            Assert.Equal("Lv.2/10", Text("Forge_uiwindow/building_level_desc"));
             Assert.True(Player.Find("Forge_uiwindow/forge_main_page/forging_equip_info_root").activeSelf);
 
             game.Run("click Forge_uiwindow/forging_cancel_btn", "click Error_uiwindow/ok_btn");
