@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Idle list items by template name (the name without parameter tokens). An item given back with
-/// hide_now false stays visible until SetActive(), so an item returned and taken again in the
-/// same pass does not flicker. The first item seen under a name is its template for new copies.
+/// hide_now false stays visible and is not handed out again before SetActive(), so the items a
+/// pass lays out keep their places. An item handed out again carries the template name, so the
+/// list fills it afresh. The first item seen under a name is its template for new copies.
 /// </summary>
 public class DynamicItemPool
 {
@@ -29,6 +30,20 @@ public class DynamicItemPool
         {
             m_template_dict[key] = item;
         }
+        if (hide_now)
+        {
+            item.gameObject.SetActive(false);
+            m_hide_list.Remove(item);
+            AddIdle(key, item);
+        }
+        else if (!m_hide_list.Contains(item))
+        {
+            m_hide_list.Add(item);
+        }
+    }
+
+    private void AddIdle(string key, Transform item)
+    {
         List<Transform> idle_list;
         if (!m_idle_dict.TryGetValue(key, out idle_list))
         {
@@ -38,15 +53,6 @@ public class DynamicItemPool
         if (!idle_list.Contains(item))
         {
             idle_list.Add(item);
-        }
-        if (hide_now)
-        {
-            item.gameObject.SetActive(false);
-            m_hide_list.Remove(item);
-        }
-        else if (!m_hide_list.Contains(item))
-        {
-            m_hide_list.Add(item);
         }
     }
 
@@ -65,6 +71,7 @@ public class DynamicItemPool
             {
                 item = idle_list[idle_list.Count - 1];
                 idle_list.RemoveAt(idle_list.Count - 1);
+                item.name = key;
             }
         }
         if (item == null)
@@ -103,7 +110,7 @@ public class DynamicItemPool
     }
 
     /// <summary>
-    /// Hides the items given back since the last call and still idle.
+    /// The items given back since the last call become idle; they stay where they are.
     /// </summary>
     public void SetActive()
     {
@@ -111,7 +118,7 @@ public class DynamicItemPool
         {
             if (m_hide_list[i] != null)
             {
-                m_hide_list[i].gameObject.SetActive(false);
+                AddIdle(Util.RemoveParam(m_hide_list[i].name), m_hide_list[i]);
             }
         }
         m_hide_list.Clear();

@@ -72,6 +72,10 @@ public class ForgeTest
             // The quality most likely to come out (40% for the sword) is shown first.
             Assert.True(sword.Find("equip_quality_root/[2]normal_equip_item_quality_btn/tab_selected_bg").gameObject.activeSelf);
             Assert.False(sword.Find("equip_quality_root/[1]normal_equip_item_quality_btn/tab_selected_bg").gameObject.activeSelf);
+
+            // Another quality shows its own buffs.
+            game.Run("click ForgeNormal_uiwindow/[10041]normal_equip_item/equip_quality_root/[3]normal_equip_item_quality_btn");
+            Assert.Equal("+15", Text("ForgeNormal_uiwindow/[10041]normal_equip_item/equip_quality_root/buff_root/num_desc"));
         }
     }
 
