@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The forge and its equipment windows against the sample state: the Iron series (helm 10011 and
-/// mail 10021 need 2 iron ore, sword 10041 needs 5; 3 are owned), helm e_id 1 in the bag with a
-/// ruby in slot 0, sword e_id 2 worn, crystals 301 x9 and 302 x1.
+/// mail 10021 need 2 iron ore, sword 10041 needs 5; 3 are owned), helms e_id 1 (a ruby in slot 0)
+/// and 5001 in the bag, sword e_id 2 worn, crystals 301 x9 and 302 x1.
 /// </summary>
 public class ForgeTest
 {
@@ -36,7 +36,7 @@ public class ForgeTest
         using (TestGame game = new TestGame(new Dictionary<string, string> { { "svr_action_list", FORGING } }))
         {
             game.Run("send Forge:action_open");
-            Assert.Equal("Lv.2/10", Text("Forge_uiwindow/building_level_desc"));
+            Assert.Equal("2/10", Text("Forge_uiwindow/building_level_desc"));
             Assert.True(Player.Find("Forge_uiwindow/forge_main_page/forging_equip_info_root").activeSelf);
 
             game.Run("click Forge_uiwindow/forging_cancel_btn", "click Error_uiwindow/ok_btn");
@@ -163,7 +163,7 @@ public class ForgeTest
             {
                 owned.Add(label.text);
             }
-            Assert.Equal(new[] { "Iron Helm", "Own: 1", "Iron Mail", "Own: 0", "Iron Sword", "Own: 1" }, owned);
+            Assert.Equal(new[] { "Iron Helm", "Owned: 2", "Iron Mail", "Owned: 0", "Iron Sword", "Owned: 1" }, owned);
 
             game.Run("send SuitDetail:action_close", "send SuitDetail:action_open suit_id=99");
             Assert.False(WindowManager.GetAtive("SuitDetail"));
