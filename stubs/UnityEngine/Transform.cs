@@ -106,7 +106,10 @@ namespace UnityEngine
                 if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
                 {
                     m_template_made = true;
-                    AddPlaceholderChild("child0").m_template_made = true;
+                    // Kept hidden, as a prefab keeps its row template.
+                    Transform template = AddPlaceholderChild("child0");
+                    template.m_template_made = true;
+                    template.m_game_object.SetActive(false);
                 }
                 return m_children.Count;
             }
@@ -181,9 +184,6 @@ namespace UnityEngine
         {
             var go = new GameObject(child_name) { m_placeholder = true, layer = m_game_object.layer };
             go.m_transform.SetParent(this, false);
-            // A list's container ("..._list_root") holds the template row its list copies: a blank
-            // widget of NGUI's default size.
-            if (child_name.EndsWith("list_root")) go.m_transform.AddPlaceholderChild("child0").gameObject.AddComponent<global::UIWidget>();
             return go.m_transform;
         }
 
