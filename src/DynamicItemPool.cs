@@ -79,8 +79,8 @@ public class DynamicItemPool
             Transform template;
             if (!m_template_dict.TryGetValue(key, out template) || template == null)
             {
-                // A template not met at Init is looked up under the root by name.
-                template = m_root != null ? m_root.Find(key) : null;
+                // A template not met at init is looked up under the root by name (blank in placeholder art).
+                template = m_root.Find(key);
                 if (template == null)
                 {
                     Debug.LogError("[DynamicItemPool] no template: " + name);
