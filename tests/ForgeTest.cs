@@ -126,6 +126,19 @@ public class ForgeTest
     }
 
     [Fact]
+    public void ARemovalTheServerRefusesKeepsTheWindowWithItsMessage()
+    {
+        using (TestGame game = OpenPack(new Dictionary<string, string> { { "cmd/equip_crystal_remove", "{\"res_header\": {\"ret_code\": 20002}}" } }))
+        {
+            game.Run("click ForgePack_uiwindow/[1]equip_pack_item",
+                "click ForgePack_uiwindow/crystal_info_root/[0]slot_crystal_info/move_status/move_crystal_btn",
+                "click ForgeRemoveCrystal_uiwindow/[0]remove_item_list_item/free_status/free_btn");
+            Assert.Equal("The crystal cannot be removed", Text("Error_uiwindow/err_desc"));
+            Assert.True(WindowManager.GetAtive("ForgeRemoveCrystal"));
+        }
+    }
+
+    [Fact]
     public void ComposeSendsTheChosenCrystalAndNeedsFourOfIt()
     {
         using (TestGame game = new TestGame())
