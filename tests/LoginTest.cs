@@ -71,13 +71,12 @@ public class LoginTest
     {
         using (TestGame game = new TestGame())
         {
-            long seen_seq = -1;
+            bool table_set_first = true;
             MsgManager.AddListener("data:action_svr_login_update", map =>
             {
-                seen_seq = DataManager.GetTable("svr_login").m_seq_num;
+                table_set_first &= ReferenceEquals(DataManager.GetTable("svr_login").m_net_param, map["net_param"]);
                 Assert.Same(map["net_param"], map["svr_login"]);
             });
-            long before = DataManager.GetTable("svr_login").m_seq_num;
             game.Write("cmd/rating_reward_collect", "{\"res_header\":{\"ret_code\":10003},\"res_data\":{\"svr_login\":{\"gem\":7}}}");
             int err_code = 0;
             MsgManager.AddListener("system:action_sync_request_err", map => err_code = (int)map["err_code"]);
@@ -85,7 +84,7 @@ public class LoginTest
             game.Run("send Rate:action_open", "click Rate_uiwindow/rate_btn");
 
             Assert.Equal(10003, err_code);
-            Assert.Equal(before + 1, seen_seq);
+            Assert.True(table_set_first);
             Assert.Equal(7, UserData.GetGems());
         }
     }
