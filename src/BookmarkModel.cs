@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The player's bookmarked tiles, from svr_bookmark: an array of {id, sid, pos, type, name, time}
 /// where pos is the tile id and type the group (BookmarkDefine).
@@ -34,6 +36,26 @@ public class BookmarkModel
             }
         }
         return false;
+    }
+
+    /// <summary>
+    /// The bookmarks of a group (BOOKMARK_TYPE), all of them for ALL, newest first.
+    /// </summary>
+    public static List<BookmarkBrief> GetBookmarkList(int type)
+    {
+        List<BookmarkBrief> bookmark_list = new List<BookmarkBrief>();
+        DataTable table = DataManager.GetTable("svr_bookmark");
+        JSONObject list = table != null ? table.m_data : null;
+        for (int i = 0; JSONObject.IsValid(list) && i < list.list.Count; i++)
+        {
+            BookmarkBrief bookmark = ParseBookmark(list[i]);
+            if (type == (int)BOOKMARK_TYPE.ALL || bookmark.m_type == type)
+            {
+                bookmark_list.Add(bookmark);
+            }
+        }
+        bookmark_list.Sort((a, b) => b.m_time.CompareTo(a.m_time));
+        return bookmark_list;
     }
 
     public static MdNetParam RequestAdd(int pos, int type, string name, int sid)

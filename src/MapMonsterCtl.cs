@@ -57,9 +57,9 @@ public class MapMonsterCtl : WindowBaseCtl
             m_mtb = MapModel.GetTile(m_coord);
         }
         //加载地图
-        if (m_mtb.m_server_type != (int)MapTileServerType.THRONE)
+        if (m_mtb.m_server_type != (int)SVR_WILD_TYPE.MONSTER)
         {
-            Debug.LogError("the map_tile_base type is not the throne, type=" + m_mtb.m_tile_type);
+            Debug.LogError("the map_tile_base type is not a monster, type=" + m_mtb.m_tile_type);
             // On a type mismatch the window closes itself and stops before other map windows are
             // closed or anything is rendered.
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
@@ -107,9 +107,9 @@ public class MapMonsterCtl : WindowBaseCtl
         m_coord = CityModel.IdToCoord(m_position_id);
         m_mtb = MapModel.GetTile(m_coord);
         //加载地图
-        if (m_mtb.m_server_type != (int)MapTileServerType.THRONE)
+        if (m_mtb.m_server_type != (int)SVR_WILD_TYPE.MONSTER)
         {
-            Debug.LogError("the map_tile_base type is not the throne, type=" + m_mtb.m_tile_type);
+            Debug.LogError("the map_tile_base type is not a monster, type=" + m_mtb.m_tile_type);
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
             yield break;
         }
