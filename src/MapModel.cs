@@ -219,6 +219,16 @@ public class MapModel
         tile.m_is_valid = true;
         tile.m_wild_base.m_server_tile_type = tile.m_tile_type;
         tile.m_wild_base.m_reward_list = new List<Reward>();
+        // A resource station (types 101 food to 105) yields its resource.
+        if (tile.m_server_type == (int)SVR_WILD_TYPE.RESOURCE_STATION)
+        {
+            Reward reward = new Reward();
+            reward.m_type = (int)REWARD_TYPE.RESOURCE;
+            reward.m_id = tile.m_tile_type - 101;
+            reward.m_name = DocmData.GetResourceName((int)reward.m_id);
+            reward.m_icon_name = DataUtil.GetIconName(ICON_TYPE.RESOURCE, (int)reward.m_id);
+            tile.m_wild_base.m_reward_list.Add(reward);
+        }
         tile.m_troop_limit.m_upper_limit_num = int.MaxValue;
         UpdateTileBelongType(ref tile);
         return tile;

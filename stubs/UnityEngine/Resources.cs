@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources. Files under <dataPath>/Resources load as TextAssets;
-// anything else is a blank placeholder asset (a GameObject template for prefabs).
+// anything else is a blank placeholder asset (a GameObject template for prefabs), unless the folder's assets.txt
+// (one name a line) leaves it out: then the asset is missing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,10 @@ namespace UnityEngine
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = last };
             }
+            if (file == null && IsUnlisted(path, last))
+            {
+                return null;
+            }
             if (type == typeof(Object) || type == typeof(GameObject))
             {
                 return MakePlaceholder(last);
@@ -58,6 +63,12 @@ namespace UnityEngine
         internal static GameObject MakePlaceholder(string name)
         {
             return new GameObject(name) { m_is_asset = true, m_placeholder = true };
+        }
+
+        private static bool IsUnlisted(string path, string name)
+        {
+            string list = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(path) ?? string.Empty, "assets.txt");
+            return File.Exists(list) && Array.IndexOf(File.ReadAllLines(list), name) < 0;
         }
 
         private static string FindFile(string path)
