@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Resources. Files under <dataPath>/Resources load as TextAssets;
-// anything else is a blank placeholder asset (a GameObject template for prefabs), unless the folder's assets.txt
-// (one name a line) leaves it out: then the asset is missing.
+// anything else is a blank placeholder asset (a GameObject template for prefabs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,13 +28,13 @@ namespace UnityEngine
         {
             string last = path.Substring(path.LastIndexOf('/') + 1);
             string file = FindFile(path);
+            if (file == null && IsAbsent(path))
+            {
+                return null;
+            }
             if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = last };
-            }
-            if (file == null && IsUnlisted(path, last))
-            {
-                return null;
             }
             if (type == typeof(Object) || type == typeof(GameObject))
             {
@@ -65,10 +64,18 @@ namespace UnityEngine
             return new GameObject(name) { m_is_asset = true, m_placeholder = true };
         }
 
-        private static bool IsUnlisted(string path, string name)
+        // Resources/absent.txt lists path prefixes of optional art this build lacks (one a line,
+        // '#' starts a comment); Load gives null for them, as Unity does for an asset not in the build.
+        private static bool IsAbsent(string path)
         {
-            string list = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(path) ?? string.Empty, "assets.txt");
-            return File.Exists(list) && Array.IndexOf(File.ReadAllLines(list), name) < 0;
+            string list = Path.Combine(Application.dataPath, "Resources", "absent.txt");
+            if (!File.Exists(list)) return false;
+            foreach (string line in File.ReadAllLines(list))
+            {
+                string prefix = line.Trim();
+                if (prefix.Length > 0 && !prefix.StartsWith("#") && path.StartsWith(prefix)) return true;
+            }
+            return false;
         }
 
         private static string FindFile(string path)
