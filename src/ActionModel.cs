@@ -156,7 +156,7 @@ public class ActionModel
 
     /// <summary>
     /// {troop: [id, num, id, num...], knight: [id, level, ...], hero: [name, icon, level],
-    /// target_wild_type, visit: [end, total, crystals, title, can receive]}.
+    /// target_wild_type, visit: [end, total, crystals, title, can receive], attacker, defender}.
     /// </summary>
     private static ActionParamMarch ParseMarchParam(JSONObject param)
     {
@@ -190,6 +190,8 @@ public class ActionModel
             march.m_hero.m_level = (int)GetLong(hero, 2);
             march.m_hero.m_icon_name = DataUtil.GetIconName(ICON_TYPE.AVATAR, march.m_hero.m_icon_id);
         }
+        march.m_attacker = ParseRallySide(param["attacker"]);
+        march.m_defender = ParseRallySide(param["defender"]);
         JSONObject visit = param["visit"];
         if (visit != null && visit.Count >= 5)
         {
@@ -200,6 +202,34 @@ public class ActionModel
             march.m_visit_brief.m_can_recieve = visit[4].l == 1;
         }
         return march;
+    }
+
+    /// <summary>
+    /// A rally side {total, reinforce, limit, slot: [[uid, action id, name, status, order]...]}.
+    /// </summary>
+    private static ActionParamMarch.RallySide ParseRallySide(JSONObject json)
+    {
+        ActionParamMarch.RallySide side = new ActionParamMarch.RallySide();
+        side.m_slot_list = new List<RallyWarSlot>();
+        if (!JSONObject.IsValid(json))
+        {
+            return side;
+        }
+        side.m_total_troop_num = (int)GetLong(json["total"]);
+        side.m_reinforce_troop_num = (int)GetLong(json["reinforce"]);
+        side.m_reinforce_troop_limit = (int)GetLong(json["limit"]);
+        JSONObject slot_list = json["slot"];
+        for (int i = 0; slot_list != null && i < slot_list.Count; i++)
+        {
+            RallyWarSlot slot = new RallyWarSlot();
+            slot.m_uid = GetLong(slot_list[i], 0);
+            slot.m_action_id = GetLong(slot_list[i], 1);
+            slot.m_uname = GetString(slot_list[i], 2);
+            slot.m_status = (int)GetLong(slot_list[i], 3);
+            slot.m_display_order = (int)GetLong(slot_list[i], 4);
+            side.m_slot_list.Add(slot);
+        }
+        return side;
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ public class RallyWarCtl : WindowBaseCtl
     {
         if (hash_param.ContainsKey("main_action_id"))
         {
-            m_main_action_id = (long)hash_param["main_action_id"];
+            m_main_action_id = System.Convert.ToInt64(hash_param["main_action_id"]);
         }
         yield return StartCoroutine(RenderDetail(hash_param));
     }

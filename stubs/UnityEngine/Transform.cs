@@ -95,7 +95,22 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return m_children.Count; } }
+        // A blank placeholder asked for its children holds one, once: the row template a list root has
+        // in its prefab. That template itself starts empty.
+        private bool m_template_made;
+
+        public int childCount
+        {
+            get
+            {
+                if (m_children.Count == 0 && !m_template_made && m_game_object.m_placeholder && m_parent != null)
+                {
+                    m_template_made = true;
+                    AddPlaceholderChild("child0").m_template_made = true;
+                }
+                return m_children.Count;
+            }
+        }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
