@@ -9,5 +9,6 @@ public static class MarchType
     public const int HERO_OCCUPY = (int)MARCH_TYPE.HERO_OCCUPY;
     public const int RALLY_ATTACK = (int)MARCH_TYPE.RALLY_WAR;
     public const int RALLY_REINFORCE = (int)MARCH_TYPE.RALLY_REINFORCE;
-    public const int ATTACK_MONSTER = 12;
+    // A monster is fought by the hero alone.
+    public const int ATTACK_MONSTER = (int)MARCH_TYPE.HERO_ATTACK;
 }
