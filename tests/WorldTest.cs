@@ -111,7 +111,7 @@ public class WorldTest
         {
             List<string> errors = Errors();
             game.Run("send MapMonster:action_open position_id=12003", "click MapMonster_uiwindow/hero_attack_btn");
-            Assert.Equal(new[] { "#error:10107" }, errors);
+            Assert.Equal(new[] { "All march queues are busy." }, errors);
             Assert.False(Sent(game, "march_hero_attack"));
         }
     }
@@ -246,7 +246,7 @@ public class WorldTest
             Assert.True(Sent(game, "bookmark_add key0=11004 key1=1"));
 
             game.Run("send WorldmapTile:action_open position_id=11004", "click WorldmapTile_uiwindow/resource_station_page/book_mark_btn",
-                "input BookmarkRename_uiwindow/input_bar  ", "click BookmarkRename_uiwindow/confirm_btn");
+                "input BookmarkRename_uiwindow/input_lb  ", "click BookmarkRename_uiwindow/confirm_btn");
             Assert.Equal("Enter a name for the bookmark.", errors.Single());
             Assert.Single(game.Requests(), r => r.StartsWith("bookmark_add"));
         }

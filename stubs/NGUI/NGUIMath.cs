@@ -96,13 +96,7 @@ public static class NGUIMath
         }
         bool any = false;
         Bounds b = new Bounds(Vector3.zero, Vector3.zero);
-        UIWidget[] widgets = content.GetComponentsInChildren<UIWidget>(considerInactive);
-        if (widgets.Length == 0 && content.gameObject.IsPlaceholder)
-        {
-            // A blank placeholder (a list's row template) measures as the widget it carries.
-            widgets = new UIWidget[] { content.GetComponent<UIWidget>() };
-        }
-        foreach (UIWidget w in widgets)
+        foreach (UIWidget w in content.GetComponentsInChildren<UIWidget>(considerInactive))
         {
             if (!Usable(w, considerInactive))
             {
