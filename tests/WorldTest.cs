@@ -182,11 +182,16 @@ public class WorldTest
     [Fact]
     public void RallyWarListsDetailsLocksAndTellsHistory()
     {
-        using (TestGame game = new TestGame())
+        // The rally field (building 7 at 20003) with its per-level rewards.
+        JsonObject game_data = (JsonObject)JsonNode.Parse(Sample("op_game_data"));
+        game_data["building"]["7"]["b"] = JsonNode.Parse("{\"b1\":[[],[],[]]}");
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "op_game_data", game_data.ToJsonString() } }))
         {
             List<string> opened = new List<string>();
             MsgManager.AddListener("Alliance:action_open", () => opened.Add("Alliance"));
-            game.Run("send RallyField:action_open", "send RallyField:action_rallywar_btn");
+            game.Run("send RallyField:action_open");
+            Assert.Equal("1,000 tiles", Text("RallyField_uiwindow/max_march_size_item/desc"));
+            game.Run("send RallyField:action_rallywar_btn");
             Assert.Equal(new[] { "Alliance" }, opened);
 
             game.Run("send RallyWar:action_open");
@@ -234,7 +239,6 @@ public class WorldTest
     {
         using (TestGame game = new TestGame())
         {
-            List<string> errors = Errors();
             game.Run("send ThroneMap:action_open position_id=400400", "send Bookmark:action_open");
             Assert.Equal("Wolves", Text("Bookmark_uiwindow/[1][12003]bookmark_item/normal_item_name"));
             game.Run("click Bookmark_uiwindow/[1][12003]bookmark_item");
@@ -245,10 +249,12 @@ public class WorldTest
             game.Run("click BookmarkRename_uiwindow/confirm_btn");
             Assert.True(Sent(game, "bookmark_add key0=11004 key1=1"));
 
+            // The server refuses the name: the dialog stays with its message.
+            game.Write("cmd/bookmark_add", "{\"res_header\":{\"ret_code\":10171}}");
             game.Run("send WorldmapTile:action_open position_id=11004", "click WorldmapTile_uiwindow/resource_station_page/book_mark_btn",
-                "input BookmarkRename_uiwindow/input_lb  ", "click BookmarkRename_uiwindow/confirm_btn");
-            Assert.Equal("Enter a name for the bookmark.", errors.Single());
-            Assert.Single(game.Requests(), r => r.StartsWith("bookmark_add"));
+                "click BookmarkRename_uiwindow/confirm_btn");
+            Assert.Equal("Enter a name for the bookmark.", Text("Error_uiwindow/err_desc"));
+            Assert.True(WindowManager.GetAtive("BookmarkRename"));
         }
     }
 
