@@ -187,14 +187,10 @@ public class WorldTest
         game_data["building"]["7"]["b"] = JsonNode.Parse("{\"b1\":[[],[],[]]}");
         using (TestGame game = new TestGame(new Dictionary<string, string> { { "op_game_data", game_data.ToJsonString() } }))
         {
-            List<string> opened = new List<string>();
-            MsgManager.AddListener("Alliance:action_open", () => opened.Add("Alliance"));
             game.Run("send RallyField:action_open");
             Assert.Equal("1,000 tiles", Text("RallyField_uiwindow/max_march_size_item/desc"));
+            // An alliance member goes on to the alliance's rallies.
             game.Run("send RallyField:action_rallywar_btn");
-            Assert.Equal(new[] { "Alliance" }, opened);
-
-            game.Run("send RallyWar:action_open");
             Assert.Equal("1", Text("RallyWar_uiwindow/war_page/attack_war_num/unread_num_lb"));
             Assert.NotNull(Player.Find("RallyWar_uiwindow/attack_list_root/[0][6001]child0"));
             game.Run("send RallyWar:action_refresh_war_detail main_action_id=6001");
