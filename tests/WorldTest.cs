@@ -10,51 +10,23 @@ using Xunit;
 /// <summary>
 /// The world map against the sample state: the city at 10001 (server 1), a farm at 11004, a wolf pack
 /// (monster) at 12003, Rival's city at 13005, the throne at 400400; own march 5001 and Brand's rally
-/// 6001 on Rival. A list needs a shown window's camera (the main HUD's in the game), so another window
+/// 6001 on Rival; troops 0 (100) and 1 (40) at home, two march queues of 1,000. A list needs a shown window's camera (the main HUD's in the game), so another window
 /// opens first where a list window is the first one.
 /// </summary>
 public class WorldTest
 {
-    // Troops 0 (100) and 1 (40) at home, two march queues, marches of 1,000 and a 1,000 reach.
-    static Dictionary<string, string> Army()
+    // Two march speed-up items (function 44), two of the first owned.
+    static Dictionary<string, string> Items()
     {
-        JsonArray buff = new JsonArray();
-        for (int i = 0; i < 65; i++)
-        {
-            buff.Add(i == 44 ? 2 : i == 48 ? 1000 : 0);
-        }
-        JsonArray city_list = (JsonArray)JsonNode.Parse(Sample("svr_city_list"));
-        JsonObject city = (JsonObject)city_list[0];
-        city["troop"] = new JsonArray(100, 40);
-        city["total_troop"] = new JsonArray(100, 40);
         JsonObject game_data = (JsonObject)JsonNode.Parse(Sample("op_game_data"));
-        game_data["troop"] = new JsonArray(Troop(0, 1), Troop(1, 2));
         game_data["item"] = JsonNode.Parse("{\"801\":{\"a2\":100,\"a5\":1,\"a8\":44},\"802\":{\"a2\":200,\"a5\":1,\"a8\":44}}");
-        return new Dictionary<string, string>
-        {
-            { "svr_buff", buff.ToJsonString() },
-            { "svr_city_list", city_list.ToJsonString() },
-            { "op_game_data", game_data.ToJsonString() },
-            { "svr_bag", "{\"item_list\":{\"801\":2}}" },
-        };
+        return new Dictionary<string, string> { { "op_game_data", game_data.ToJsonString() }, { "svr_bag", "{\"item_list\":{\"801\":2}}" } };
     }
 
-    static JsonObject Troop(int id, int order)
+    // No march queue at all.
+    static Dictionary<string, string> NoQueue()
     {
-        JsonObject a = new JsonObject();
-        for (int i = 0; i < 26; i++)
-        {
-            a["a" + i] = 0;
-        }
-        a["a0"] = id;
-        a["a3"] = 60;
-        a["a4"] = 10;
-        a["a10"] = new JsonArray();
-        a["a11"] = new JsonArray();
-        a["a16"] = order;
-        a["a24"] = order;
-        a["a25"] = order;
-        return new JsonObject { ["a"] = a, ["ab"] = JsonNode.Parse("{\"speed\":[]}") };
+        return new Dictionary<string, string> { { "svr_buff", "[]" } };
     }
 
     static string Sample(string table)
@@ -101,13 +73,13 @@ public class WorldTest
     [Fact]
     public void MonsterAttackSendsTheHeroOrSaysTheQueuesAreFull()
     {
-        using (TestGame game = new TestGame(Army()))
+        using (TestGame game = new TestGame())
         {
             game.Run("send MapMonster:action_open position_id=12003", "click MapMonster_uiwindow/hero_attack_btn");
             Assert.True(Sent(game, "march_hero_attack"));
             Assert.Contains(game.Requests(), r => r.Contains(" key1=12003 key2=0 "));
         }
-        using (TestGame game = new TestGame())
+        using (TestGame game = new TestGame(NoQueue()))
         {
             List<string> errors = Errors();
             game.Run("send MapMonster:action_open position_id=12003", "click MapMonster_uiwindow/hero_attack_btn");
@@ -119,7 +91,7 @@ public class WorldTest
     [Fact]
     public void CityAndThroneTilesShowOwnerAndRefuseAMarchWithoutQueue()
     {
-        using (TestGame game = new TestGame())
+        using (TestGame game = new TestGame(NoQueue()))
         {
             List<string> errors = Errors();
             game.Run("send WorldmapTile:action_open position_id=13005");
@@ -137,7 +109,7 @@ public class WorldTest
     [Fact]
     public void MarchSelectSendsTheChosenTroopsAndNeedsSome()
     {
-        using (TestGame game = new TestGame(Army()))
+        using (TestGame game = new TestGame())
         {
             List<string> errors = Errors();
             game.Run("send MarchSelect:action_open type=0 pos=13005");
@@ -156,7 +128,7 @@ public class WorldTest
     [Fact]
     public void MarchEffectUsesAnOwnedItem()
     {
-        using (TestGame game = new TestGame(Army()))
+        using (TestGame game = new TestGame(Items()))
         {
             game.Run("send MarchEffect:action_open status=0");
             Assert.Equal("2", Text("MarchEffect_uiwindow/[0][801]march_effect_item/own_num_desc"));
@@ -182,10 +154,7 @@ public class WorldTest
     [Fact]
     public void RallyWarListsDetailsLocksAndTellsHistory()
     {
-        // The rally field (building 7 at 20003) with its per-level rewards.
-        JsonObject game_data = (JsonObject)JsonNode.Parse(Sample("op_game_data"));
-        game_data["building"]["7"]["b"] = JsonNode.Parse("{\"b1\":[[],[],[]]}");
-        using (TestGame game = new TestGame(new Dictionary<string, string> { { "op_game_data", game_data.ToJsonString() } }))
+        using (TestGame game = new TestGame())
         {
             game.Run("send RallyField:action_open");
             Assert.Equal("1,000 tiles", Text("RallyField_uiwindow/max_march_size_item/desc"));
@@ -221,7 +190,7 @@ public class WorldTest
     [Fact]
     public void RallyTimeOffersTheWaitsAndGoesOnToTheMarch()
     {
-        using (TestGame game = new TestGame(Army()))
+        using (TestGame game = new TestGame())
         {
             game.Run("send RallyTime:action_open pos=13005 type=7");
             Assert.Equal("00:30", Text("RallyTime_uiwindow/item_list_root/[2]child0/time_desc"));
