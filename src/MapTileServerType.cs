@@ -1,5 +1,4 @@
 public enum MapTileServerType
 {
     CITY = (int)SVR_WILD_TYPE.CITY,
-    THRONE = (int)SVR_WILD_TYPE.THRONE,
 }
