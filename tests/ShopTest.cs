@@ -17,7 +17,7 @@ public class ShopTest
                 ""boost"":{""1"":{""a2"":[101],""a3"":1,""a4"":1}},
                 ""resource"":{""0"":[0,1],""1"":[0,1],""2"":[0,1],""3"":[0,1],""4"":[0,1]}}",
             ["svr_bag"] = @"{""item_list"":{""5"":1,""6"":3,""7"":2}}",
-            ["op_doc_data"] = @"{""label"":{""26013"":""Own: {0}"",""57018"":""Step {0} of {1}"",""57014"":""Too few coins"",""57015"":""Skip?""},
+            ["op_doc_data"] = @"{""label"":{""26013"":""Own: {0}"",""26005"":""Buy"",""57018"":""Step {0} of {1}"",""57014"":""Too few coins"",""57015"":""Skip?""},
                 ""error"":{""10038"":""Store refused"",""10014"":""Not credited"",""1201"":""Not enough gems""},
                 ""item"":{""3"":{""name"":""Shield""},""6"":{""name"":""Speed Up 5m""},""7"":{""name"":""Gold""}},
                 ""buff_reward"":{""1"":{""name"":""Troop Attack""}},
@@ -75,9 +75,9 @@ public class ShopTest
         {
             List<string> errors = Errors();
             game.Run("send Mask:action_open", "send Iap:action_open");
-            Assert.Contains(Player.Find("Iap_uiwindow/iap_list_panel").GetComponentsInChildren<Transform>(true), t => t.name == "[7][71][4000000000]normal_item");
+            Assert.Equal("Buy", Text("Iap_uiwindow/[7][71][4000000000]normal_item/promote_buy_btn/buy_lb"));
 
-            game.Run("send IapMoreInformation:action_open instant_id=7L project_id=71L");
+            game.Run("click Iap_uiwindow/[7][71][4000000000]normal_item/promote_buy_btn");
             Assert.Equal("Starter", Text("IapMoreInformation_uiwindow/win_title"));
             Assert.Equal("2", Text("IapMoreInformation_uiwindow/[3]reward_item/reward_num_lb"));
             game.Run("click IapMoreInformation_uiwindow/buy_btn");
