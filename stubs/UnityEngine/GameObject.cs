@@ -142,10 +142,7 @@ namespace UnityEngine
             if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
                 || type == typeof(MonoBehaviour) || type == typeof(Behaviour) || type == typeof(Component)) return null;
-            c = AddComponent(type);
-            // A placeholder's collider (a scroll view's area) covers the screen.
-            if (c is BoxCollider box) box.size = new Vector3(Screen.width, Screen.height, 0f);
-            return c;
+            return AddComponent(type);
         }
 
         public T GetComponent<T>() { return (T)(object)FindOrAddPlaceholder(typeof(T)); }
