@@ -337,10 +337,6 @@ public class DynamicScrollObjList
             for(int i = 0;i < item_list.Count;++i)
             {
                 Transform item = item_list[i];
-                if (item == null)
-                {
-                    continue;
-                }
                 item.parent = m_content_root;
                 item.localScale = Vector3.one;
                 m_item_pool.AddItem(item, false);

@@ -38,11 +38,11 @@ namespace UnityEngine
             }
             if (type == typeof(Object) || type == typeof(GameObject))
             {
-                return MakePlaceholder(last);
+                return MakeLaidOut(path, last);
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                return MakePlaceholder(last).GetComponent(type);
+                return MakeLaidOut(path, last).GetComponent(type);
             }
             if (type == typeof(TextAsset))
             {
@@ -59,6 +59,22 @@ namespace UnityEngine
         }
 
         // A blank prefab: a template for Instantiate, never active in the scene.
+        // Layout/<path>.txt beside Resources names children the missing prefab holds (one path a line,
+        // "a/b"), for code that finds them by going through the children rather than by name.
+        private static GameObject MakeLaidOut(string path, string name)
+        {
+            GameObject obj = MakePlaceholder(name);
+            string layout = Path.Combine(Application.dataPath, "Layout", path + ".txt");
+            if (File.Exists(layout))
+            {
+                foreach (string line in File.ReadAllLines(layout))
+                {
+                    if (line.Trim().Length > 0) obj.transform.FindChild(line.Trim(), true);
+                }
+            }
+            return obj;
+        }
+
         internal static GameObject MakePlaceholder(string name)
         {
             return new GameObject(name) { m_is_asset = true, m_placeholder = true };
