@@ -72,9 +72,10 @@ public class DebugTest
     [Fact]
     public void CmdWindowRunsTheCommandToolAndShowsItsAnswer()
     {
-        File.Delete(Path.Combine(Application.persistentDataPath, "TestTag.json"));
-        using (TestGame game = new TestGame())
+        using (TestGame game = new TestGame(null, false))
         {
+            File.Delete(Path.Combine(Application.persistentDataPath, "TestTag.json"));
+            game.Player.Start();
             string answer = "CMD_uiwindow/answer_lb";
             game.Run("send Debug:action_open", "click Debug_uiwindow/cmd_btn");
             game.Run("input CMD_uiwindow/cmd_input jsmd player", "click CMD_uiwindow/run_btn");

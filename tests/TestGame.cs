@@ -39,6 +39,8 @@ public class TestGame : IDisposable
         string url = "http://127.0.0.1:" + Server.Start(0) + "/";
         Const.s_server_url = Const.s_static_url = Const.s_chat_url = Const.m_rank_url = url;
         Player.Output = new StringWriter();
+        // Each test starts as a fresh install: nothing an earlier test saved carries over.
+        PlayerPrefs.DeleteAll();
         if (start)
         {
             Player.Start();
