@@ -36,12 +36,7 @@ public class TweenPosition : UITweener
         TweenPosition comp = Begin<TweenPosition>(go, duration);
         comp.from = comp.value;
         comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
@@ -50,12 +45,7 @@ public class TweenPosition : UITweener
         comp.worldSpace = worldSpace;
         comp.from = comp.value;
         comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }
 
@@ -83,12 +73,7 @@ public class TweenScale : UITweener
         TweenScale comp = Begin<TweenScale>(go, duration);
         comp.from = comp.value;
         comp.to = scale;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }
 
@@ -116,12 +101,7 @@ public class TweenRotation : UITweener
         TweenRotation comp = Begin<TweenRotation>(go, duration);
         comp.from = comp.value.eulerAngles;
         comp.to = rot.eulerAngles;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }
 
@@ -171,12 +151,7 @@ public class TweenAlpha : UITweener
         TweenAlpha comp = Begin<TweenAlpha>(go, duration);
         comp.from = comp.value;
         comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }
 
@@ -218,12 +193,7 @@ public class TweenColor : UITweener
         TweenColor comp = Begin<TweenColor>(go, duration);
         comp.from = comp.value;
         comp.to = color;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }
 
@@ -262,12 +232,7 @@ public class TweenWidth : UITweener
         TweenWidth comp = Begin<TweenWidth>(widget.gameObject, duration);
         comp.from = widget.width;
         comp.to = width;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }
 
@@ -306,11 +271,6 @@ public class TweenHeight : UITweener
         TweenHeight comp = Begin<TweenHeight>(widget.gameObject, duration);
         comp.from = widget.height;
         comp.to = height;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        return EndIfInstant(comp);
     }
 }

@@ -4,31 +4,16 @@ using UnityEngine;
 
 public class UITable : UIWidgetContainer
 {
-    public delegate void OnReposition();
-
     public enum Direction
     {
         Down,
         Up,
     }
 
-    public enum Sorting
-    {
-        None,
-        Alphabetic,
-        Horizontal,
-        Vertical,
-        Custom,
-    }
-
     public int columns = 0;
     public Direction direction = Direction.Down;
-    public Sorting sorting = Sorting.None;
     public bool hideInactive = true;
-    public bool keepWithinPanel = false;
     public Vector2 padding = Vector2.zero;
-    public OnReposition onReposition;
-    public System.Comparison<Transform> onCustomSort;
 
     protected bool mReposition = false;
 
@@ -55,22 +40,6 @@ public class UITable : UIWidgetContainer
             {
                 list.Add(c);
             }
-        }
-        if (sorting == Sorting.Alphabetic)
-        {
-            list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        else if (sorting == Sorting.Horizontal)
-        {
-            list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        }
-        else if (sorting == Sorting.Vertical)
-        {
-            list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        }
-        else if (sorting == Sorting.Custom && onCustomSort != null)
-        {
-            list.Sort(onCustomSort);
         }
         return list;
     }
@@ -109,10 +78,6 @@ public class UITable : UIWidgetContainer
                 x += col_w[c] + padding.x * 2f;
             }
             y += row_h[r] + padding.y * 2f;
-        }
-        if (onReposition != null)
-        {
-            onReposition();
         }
     }
 

@@ -261,6 +261,17 @@ public abstract class UITweener : MonoBehaviour
     }
 
     // the T on go (group 0), added if missing, restarted to run for duration
+    // A tween begun with no duration lands on its end value at once.
+    protected static T EndIfInstant<T>(T comp) where T : UITweener
+    {
+        if (comp.duration <= 0f)
+        {
+            comp.Sample(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
+
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T comp = null;
