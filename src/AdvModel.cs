@@ -25,16 +25,16 @@ public class AdvModel
             return detail;
         }
         detail.m_id = (int)json["id"].l;
-        detail.m_type = (int)GetLong(json, "type");
-        detail.m_status = (int)GetLong(json, "status");
-        detail.m_show_rate = (int)GetLong(json, "show_rate");
-        detail.m_start_time = GetLong(json, "start_time");
-        detail.m_end_time = GetLong(json, "end_time");
+        detail.m_type = (int)DataUtil.GetLong(json, "type");
+        detail.m_status = (int)DataUtil.GetLong(json, "status");
+        detail.m_show_rate = (int)DataUtil.GetLong(json, "show_rate");
+        detail.m_start_time = DataUtil.GetLong(json, "start_time");
+        detail.m_end_time = DataUtil.GetLong(json, "end_time");
         detail.m_title = DocmData.GetAdvTitle(detail.m_id);
         detail.m_content = JSONObject.IsValid(json["content"]) ? json["content"].str : DocmData.GetAdvContent(detail.m_id);
-        detail.m_btn_doc = GetString(json, "btn_doc");
-        detail.m_bg_icon = DataUtil.GetIconName(ICON_TYPE.ADV_BG, (int)GetLong(json, "bg_icon"));
-        detail.m_btn_action = GetString(json, "btn_action");
+        detail.m_btn_doc = DataUtil.GetString(json, "btn_doc");
+        detail.m_bg_icon = DataUtil.GetIconName(ICON_TYPE.ADV_BG, (int)DataUtil.GetLong(json, "bg_icon"));
+        detail.m_btn_action = DataUtil.GetString(json, "btn_action");
         if (detail.m_type == 0 && JSONObject.IsValid(json["alliance"]))
         {
             detail.m_obj_param = AllianceModel.ParseAllianceBrief(json["alliance"]);
@@ -51,15 +51,5 @@ public class AdvModel
         param.AddParam("key0", type);
         param.AddParam("key1", content);
         return param;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
-    }
-
-    private static string GetString(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].str : string.Empty;
     }
 }

@@ -29,7 +29,7 @@ public class BookmarkModel
         for (int i = 0; JSONObject.IsValid(list) && i < list.list.Count; i++)
         {
             JSONObject json = list[i];
-            if (GetLong(json, "sid") == sid && GetLong(json, "pos") == tile_id)
+            if (DataUtil.GetLong(json, "sid") == sid && DataUtil.GetLong(json, "pos") == tile_id)
             {
                 bookmark = ParseBookmark(json);
                 return true;
@@ -81,20 +81,15 @@ public class BookmarkModel
     private static BookmarkBrief ParseBookmark(JSONObject json)
     {
         BookmarkBrief bookmark = new BookmarkBrief();
-        bookmark.m_id = GetLong(json, "id");
-        bookmark.m_sid = (int)GetLong(json, "sid");
-        bookmark.m_pos = (int)GetLong(json, "pos");
+        bookmark.m_id = DataUtil.GetLong(json, "id");
+        bookmark.m_sid = (int)DataUtil.GetLong(json, "sid");
+        bookmark.m_pos = (int)DataUtil.GetLong(json, "pos");
         bookmark.m_coord = CityModel.IdToCoord(bookmark.m_pos);
-        bookmark.m_type = (int)GetLong(json, "type");
+        bookmark.m_type = (int)DataUtil.GetLong(json, "type");
         bookmark.m_name = JSONObject.IsValid(json["name"]) ? json["name"].str : string.Empty;
-        bookmark.m_time = GetLong(json, "time");
+        bookmark.m_time = DataUtil.GetLong(json, "time");
         bookmark.m_editable = true;
         bookmark.m_icon_name = DataUtil.GetIconName(ICON_TYPE.BOOKMARK_FLAG, bookmark.m_type);
         return bookmark;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
     }
 }

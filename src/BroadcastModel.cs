@@ -52,12 +52,12 @@ public class BroadcastModel
     {
         BroadcastBrief brief = new BroadcastBrief();
         brief.m_valid = true;
-        brief.m_tick_time = GetLong(json, "tick");
-        brief.m_category = (int)GetLong(json, "category");
-        brief.m_sub_category = (int)GetLong(json, "sub_category");
-        brief.m_type = (int)GetLong(json, "type");
-        brief.m_label_params = GetString(json, "params");
-        brief.m_action = GetString(json, "action");
+        brief.m_tick_time = DataUtil.GetLong(json, "tick");
+        brief.m_category = (int)DataUtil.GetLong(json, "category");
+        brief.m_sub_category = (int)DataUtil.GetLong(json, "sub_category");
+        brief.m_type = (int)DataUtil.GetLong(json, "type");
+        brief.m_label_params = DataUtil.GetString(json, "params");
+        brief.m_action = DataUtil.GetString(json, "action");
         brief.m_action_params = new Hashtable();
         JSONObject action_params = json["action_params"];
         for (int i = 0; JSONObject.IsValid(action_params) && action_params.keys != null && i < action_params.keys.Count; i++)
@@ -73,15 +73,5 @@ public class BroadcastModel
             }
         }
         return brief;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
-    }
-
-    private static string GetString(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].str : string.Empty;
     }
 }

@@ -17,7 +17,7 @@ public class BuffInfoModel
 
     public static int GetBuffRewardTypeById(int buff_id)
     {
-        return GetInt(GetBuffInfo(buff_id), "a3");
+        return DataUtil.GetInt(GetBuffInfo(buff_id), "a3");
     }
 
     public static BuffReward GetBuffRewardInfo(int buff_id, int value)
@@ -26,13 +26,13 @@ public class BuffInfoModel
         BuffReward buff = new BuffReward();
         buff.m_id = buff_id;
         buff.m_val = value;
-        buff.m_type = GetInt(info, "a3");
-        buff.m_category = GetInt(info, "a0");
-        buff.m_display_order = GetInt(info, "a1");
+        buff.m_type = DataUtil.GetInt(info, "a3");
+        buff.m_category = DataUtil.GetInt(info, "a0");
+        buff.m_display_order = DataUtil.GetInt(info, "a1");
         buff.m_display_val = DataUtil.GetBuffRewardRealVal(buff.m_type, value);
         buff.m_name = GetBuffName(buff_id);
         buff.m_icon_name = DataUtil.GetIconName(ICON_TYPE.BUFF_SMALL_ICON, buff_id);
-        buff.m_is_display = info == null || !info.HasField("a6") || GetInt(info, "a6") != 0;
+        buff.m_is_display = info == null || !info.HasField("a6") || DataUtil.GetInt(info, "a6") != 0;
         return buff;
     }
 
@@ -51,7 +51,7 @@ public class BuffInfoModel
                 continue;
             }
             BuffInfoBrief brief = GetBrief(id, boosts[i]);
-            if (brief.m_in_bonus || GetInt(boosts[i], "a4") != 0)
+            if (brief.m_in_bonus || DataUtil.GetInt(boosts[i], "a4") != 0)
             {
                 list.Add(brief);
             }
@@ -74,7 +74,7 @@ public class BuffInfoModel
         {
             detail.m_item_list = ItemModel.GetItemsByFunction(detail.m_brief.m_function_list);
         }
-        detail.m_is_show_alliance = GetInt(boost, "a7") != 0 && AllianceModel.HasJoin();
+        detail.m_is_show_alliance = DataUtil.GetInt(boost, "a7") != 0 && AllianceModel.HasJoin();
         return detail;
     }
 
@@ -96,22 +96,22 @@ public class BuffInfoModel
         brief.m_name = DocmData.GetBuffRewardName(boost_id);
         brief.m_desc = DocmData.GetBuffRewardHelpDesc(boost_id);
         brief.m_icon_name = DataUtil.GetIconName(ICON_TYPE.BUFF_INFO, boost_id);
-        brief.m_display_order = GetInt(boost, "a0");
-        brief.m_bound_type = GetInt(boost, "a1");
-        brief.m_show_detail = GetInt(boost, "a3") != 0;
+        brief.m_display_order = DataUtil.GetInt(boost, "a0");
+        brief.m_bound_type = DataUtil.GetInt(boost, "a1");
+        brief.m_show_detail = DataUtil.GetInt(boost, "a3") != 0;
         brief.m_function_list = new List<int>();
         JSONObject functions = boost != null ? boost["a2"] : null;
         for (int i = 0; functions != null && i < functions.Count; i++)
         {
             brief.m_function_list.Add((int)functions[i].l);
         }
-        int title = GetInt(boost, "a5");
+        int title = DataUtil.GetInt(boost, "a5");
         if (title > 0)
         {
             brief.m_is_manor = true;
             List<int> titles = PlayerModel.GetSelfPlayerDetail().m_title_list;
             brief.m_in_bonus = titles != null && titles.Contains(title);
-            brief.m_bonus = BuffModel.GetTotalBuff(GetInt(boost, "a6"), true);
+            brief.m_bonus = BuffModel.GetTotalBuff(DataUtil.GetInt(boost, "a6"), true);
             brief.m_end_time = long.MaxValue;
             brief.m_time_total = long.MaxValue;
             return brief;
@@ -140,11 +140,5 @@ public class BuffInfoModel
         JSONObject json = GameData.GetBuffInfoList();
         JSONObject info = JSONObject.IsValid(json) ? json[buff_id.ToString()] : null;
         return JSONObject.IsValid(info) ? info : null;
-    }
-
-    private static int GetInt(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? (int)value.l : 0;
     }
 }

@@ -148,20 +148,14 @@ public class CityWallModel
         brief.m_id = id;
         brief.m_name = DocmData.GetCityWallName(id);
         brief.m_icon_name = DataUtil.GetIconName(ICON_TYPE.CITY_WALL, id);
-        brief.m_category = (int)GetLong(attr, "a5");
+        brief.m_category = (int)DataUtil.GetLong(attr, "a5");
         brief.m_category_icon_name = DataUtil.GetIconName(ICON_TYPE.TROOP_CATEGORY, brief.m_category);
-        brief.m_tier = (int)GetLong(attr, "a6");
-        brief.m_display_order = (int)GetLong(attr, "a16");
+        brief.m_tier = (int)DataUtil.GetLong(attr, "a6");
+        brief.m_display_order = (int)DataUtil.GetLong(attr, "a16");
         brief.m_can_train = json != null && DataUtil.IsRequireMeeted(json["r"], 0, 0);
         JSONObject base_json = UserData.GetBaseJson();
         JSONObject fort = base_json != null ? base_json["fort"] : null;
         brief.m_own = fort != null && id < fort.Count ? (int)fort[id].l : 0;
         return brief;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? value.l : 0;
     }
 }

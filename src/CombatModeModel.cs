@@ -13,7 +13,7 @@ public class CombatModeModel
         HeroPlanDetail detail = new HeroPlanDetail();
         detail.m_plan_brief_list = new List<HeroPlanBrief>();
         JSONObject json = GetPlanJson();
-        detail.m_cur_plan_id = json != null ? (int)GetLong(json, "cur") : 0;
+        detail.m_cur_plan_id = json != null ? (int)DataUtil.GetLong(json, "cur") : 0;
         JSONObject list = json != null ? json["list"] : null;
         for (int i = 0; list != null && i < list.Count; i++)
         {
@@ -60,11 +60,11 @@ public class CombatModeModel
         bool is_hero = type == (int)SkillType.HERO;
         if (remain_point == -1)
         {
-            remain_point = (int)GetLong(plan, is_hero ? "remain_point" : "remain_monster_point");
+            remain_point = (int)DataUtil.GetLong(plan, is_hero ? "remain_point" : "remain_monster_point");
         }
         HeroSkillBrief brief = HeroSkillModel.GetSkillBrief(id, show_id, type, remain_point);
         JSONObject points = plan != null ? plan[is_hero ? "skill" : "monster_skill"] : null;
-        brief.m_cur_point = (int)GetLong(points, id.ToString());
+        brief.m_cur_point = (int)DataUtil.GetLong(points, id.ToString());
         brief.m_next_point = brief.m_cur_point < brief.m_top_point ? brief.m_cur_point + 1 : brief.m_cur_point;
         JSONObject game = is_hero ? GameData.GetSkillJson(id) : GameData.GetMonsterSkillJson(id);
         if (brief.m_cur_point >= brief.m_top_point)
@@ -129,8 +129,8 @@ public class CombatModeModel
         JSONObject equip = plan != null ? plan["equip"] : null;
         for (int i = 0; equip != null && i < equip.Count; i++)
         {
-            GameEquipment ge = EquipmentModel.GetGameEquipment((int)GetLong(equip[i], "id"));
-            long end = GetLong(equip[i], "end_time");
+            GameEquipment ge = EquipmentModel.GetGameEquipment((int)DataUtil.GetLong(equip[i], "id"));
+            long end = DataUtil.GetLong(equip[i], "end_time");
             if (ge.m_category == (int)EQUIP_CATEORY.SOUL && (end == 0 || end > TimerManager.GameTime()))
             {
                 return true;
@@ -245,11 +245,5 @@ public class CombatModeModel
         JSONObject json = GetPlanJson();
         JSONObject list = json != null ? json["list"] : null;
         return list != null && plan_id >= 1 && plan_id <= list.Count ? list[plan_id - 1] : null;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? value.l : 0;
     }
 }

@@ -438,6 +438,29 @@ public class DataUtil
         }
     }
 
+    /// <summary>
+    /// A number field of a server or design entry; 0 when the entry or the field is missing.
+    /// </summary>
+    public static long GetLong(JSONObject json, string field)
+    {
+        JSONObject value = json != null ? json[field] : null;
+        return JSONObject.IsValid(value) ? value.l : 0;
+    }
+
+    public static int GetInt(JSONObject json, string field)
+    {
+        return (int)GetLong(json, field);
+    }
+
+    /// <summary>
+    /// A text field of a server or design entry; empty when the entry or the field is missing.
+    /// </summary>
+    public static string GetString(JSONObject json, string field)
+    {
+        JSONObject value = json != null ? json[field] : null;
+        return JSONObject.IsValid(value) && value.str != null ? value.str : string.Empty;
+    }
+
     // ---- helpers ----
     private static Requirement ParseRequire(JSONObject json, float reduce)
     {

@@ -94,7 +94,7 @@ public class EquipmentModel
         brief.m_id = series_id;
         brief.m_name = DocmData.GetSubSeriesName(series_id);
         brief.m_icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT, series_id);
-        brief.m_display_order = (int)GetLong(json, "a0");
+        brief.m_display_order = (int)DataUtil.GetLong(json, "a0");
         brief.m_free_type_list = IntList(json, "a1");
         brief.m_suit_id_list = IntList(json, "a2");
         brief.m_sub_series_list = IntList(json, "a3");
@@ -190,7 +190,7 @@ public class EquipmentModel
         JSONObject json = GetGameData("equip_suit", suit_id);
         SuitSeriesBrief brief = new SuitSeriesBrief();
         brief.m_id = json != null ? suit_id : -1;
-        brief.m_type = (int)GetLong(json, "a0");
+        brief.m_type = (int)DataUtil.GetLong(json, "a0");
         brief.m_equip_type_list = IntList(json, "a1");
         brief.m_buff3 = ParseSuitBuff(json, "a2");
         brief.m_buff5 = ParseSuitBuff(json, "a3");
@@ -275,7 +275,7 @@ public class EquipmentModel
         List<JSONObject> list = GetEquipJson();
         for (int i = 0; i < list.Count; i++)
         {
-            int type = (int)GetLong(list[i], "id") / 10;
+            int type = (int)DataUtil.GetLong(list[i], "id") / 10;
             int num;
             dic.TryGetValue(type, out num);
             dic[type] = num + 1;
@@ -288,7 +288,7 @@ public class EquipmentModel
     /// </summary>
     public static bool HasSmeltingEquip()
     {
-        return GetEquipJson().Exists(x => GetLong(x, "status") == (int)EQUIPMENT_STATUS.UPGRADING);
+        return GetEquipJson().Exists(x => DataUtil.GetLong(x, "status") == (int)EQUIPMENT_STATUS.UPGRADING);
     }
 
     /// <summary>
@@ -301,7 +301,7 @@ public class EquipmentModel
         List<JSONObject> list = GetEquipJson();
         for (int i = 0; i < list.Count; i++)
         {
-            long end = GetLong(list[i], "end_time");
+            long end = DataUtil.GetLong(list[i], "end_time");
             if (end > now && end < nearest)
             {
                 nearest = end;
@@ -460,11 +460,11 @@ public class EquipmentModel
     private static SvrEquipment ParseSvrEquipment(JSONObject json, int plan_id)
     {
         SvrEquipment equip = new SvrEquipment();
-        equip.m_svr_equip_id = GetLong(json, "e_id");
-        equip.m_id = (int)GetLong(json, "id");
-        equip.m_pos = json.HasField("pos") ? (int)GetLong(json, "pos") : -1;
-        equip.m_end_time = GetLong(json, "end_time");
-        equip.m_status = (int)GetLong(json, "status");
+        equip.m_svr_equip_id = DataUtil.GetLong(json, "e_id");
+        equip.m_id = (int)DataUtil.GetLong(json, "id");
+        equip.m_pos = json.HasField("pos") ? (int)DataUtil.GetLong(json, "pos") : -1;
+        equip.m_end_time = DataUtil.GetLong(json, "end_time");
+        equip.m_status = (int)DataUtil.GetLong(json, "status");
         equip.m_ge = GetGameEquipment(equip.m_id);
         equip.m_baisc = equip.m_ge.m_baisc;
         equip.m_can_reslove = equip.m_pos == -1;
@@ -573,12 +573,6 @@ public class EquipmentModel
             list.Add((int)array[i].l);
         }
         return list;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? value.l : 0;
     }
 
     private static long At(JSONObject json, int index)

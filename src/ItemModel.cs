@@ -31,20 +31,20 @@ public class ItemModel
         JSONObject json = GetItemJson(item_id);
         Item item = new Item();
         item.m_id = item_id;
-        item.m_type = GetInt(json, "a0");
-        item.m_category = GetInt(json, "a1");
-        item.m_price = GetInt(json, "a2");
-        item.m_sale_price = GetInt(json, "a3");
-        item.m_is_sale = GetInt(json, "a4") == 1;
-        item.m_is_show = GetInt(json, "a5") == 1;
-        item.m_loyalty_price = GetInt(json, "a6");
-        item.m_alliancestore_order = GetInt(json, "a7");
-        item.m_function_type = GetInt(json, "a8");
-        item.m_function_last_time = GetInt(json, "a9");
-        item.m_display_order = GetInt(json, "a11");
+        item.m_type = DataUtil.GetInt(json, "a0");
+        item.m_category = DataUtil.GetInt(json, "a1");
+        item.m_price = DataUtil.GetInt(json, "a2");
+        item.m_sale_price = DataUtil.GetInt(json, "a3");
+        item.m_is_sale = DataUtil.GetInt(json, "a4") == 1;
+        item.m_is_show = DataUtil.GetInt(json, "a5") == 1;
+        item.m_loyalty_price = DataUtil.GetInt(json, "a6");
+        item.m_alliancestore_order = DataUtil.GetInt(json, "a7");
+        item.m_function_type = DataUtil.GetInt(json, "a8");
+        item.m_function_last_time = DataUtil.GetInt(json, "a9");
+        item.m_display_order = DataUtil.GetInt(json, "a11");
         item.m_name = DocmData.GetItemName(item_id);
         item.m_desc = string.Empty;
-        item.m_icon_name = DataUtil.GetIconName(ICON_TYPE.ITEM, GetInt(json, "a10"));
+        item.m_icon_name = DataUtil.GetIconName(ICON_TYPE.ITEM, DataUtil.GetInt(json, "a10"));
         item.m_own = GetItemOwn(item_id);
         item.m_reward_list = json != null && JSONObject.IsValid(json["a12"]) ? DataUtil.ParseRewardList(json["a12"]) : new List<Reward>();
         return item;
@@ -53,7 +53,7 @@ public class ItemModel
     public static string GetItemIconName(int item_id)
     {
         JSONObject json = GetItemJson(item_id);
-        return DataUtil.GetIconName(ICON_TYPE.ITEM, json != null ? GetInt(json, "a10") : item_id);
+        return DataUtil.GetIconName(ICON_TYPE.ITEM, json != null ? DataUtil.GetInt(json, "a10") : item_id);
     }
 
     public static int GetItemOwn(int item_id)
@@ -219,7 +219,7 @@ public class ItemModel
         chest.m_type = item.m_type;
         chest.m_name = item.m_name;
         chest.m_desc = item.m_desc;
-        chest.m_get_type = GetInt(json, "a15");
+        chest.m_get_type = DataUtil.GetInt(json, "a15");
         chest.m_price = item.m_price;
         chest.m_sale_price = item.m_sale_price;
         chest.m_is_sale = item.m_is_sale;
@@ -342,9 +342,9 @@ public class ItemModel
         player_item.m_desc = item.m_desc;
         player_item.m_own = item.m_own;
         player_item.m_icon_name = item.m_icon_name;
-        player_item.m_icon_id = GetInt(json, "a10");
+        player_item.m_icon_id = DataUtil.GetInt(json, "a10");
         player_item.m_icon_type = (int)ICON_TYPE.ITEM;
-        player_item.m_display_order = GetInt(json, "a11");
+        player_item.m_display_order = DataUtil.GetInt(json, "a11");
         JSONObject open = json != null ? json["a13"] : null;
         bool need_key = open != null && open.Count > 0;
         List<int> keys = new List<int>();
@@ -358,7 +358,7 @@ public class ItemModel
 
     private static int GetDisplayOrder(int item_id)
     {
-        return GetInt(GetItemJson(item_id), "a11");
+        return DataUtil.GetInt(GetItemJson(item_id), "a11");
     }
 
     /// <summary>
@@ -411,11 +411,5 @@ public class ItemModel
             json = item_list[item_id];
         }
         return JSONObject.IsValid(json) ? json : null;
-    }
-
-    private static int GetInt(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? (int)value.l : 0;
     }
 }

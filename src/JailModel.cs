@@ -84,18 +84,13 @@ public class JailModel
             brief.m_hero_icon_name = DataUtil.GetIconName(ICON_TYPE.HERO_BIG, brief.m_hero_icon_id);
             brief.m_hero_small_icon_name = DataUtil.GetIconName(ICON_TYPE.HERO_SMALL, brief.m_hero_icon_id);
         }
-        brief.m_jail_time_stamp.m_join_time = (int)GetLong(json, "join_time");
-        brief.m_jail_time_stamp.m_can_kill_time = (int)GetLong(json, "can_kill_time");
-        brief.m_jail_time_stamp.m_auto_release_time = (int)GetLong(json, "auto_release_time");
-        brief.m_jail_time_stamp.m_action_id = GetLong(json, "action_id");
-        brief.m_jail_action_time.m_start_time = (int)GetLong(json, "start_time");
-        brief.m_jail_action_time.m_end_time = (int)GetLong(json, "end_time");
+        brief.m_jail_time_stamp.m_join_time = (int)DataUtil.GetLong(json, "join_time");
+        brief.m_jail_time_stamp.m_can_kill_time = (int)DataUtil.GetLong(json, "can_kill_time");
+        brief.m_jail_time_stamp.m_auto_release_time = (int)DataUtil.GetLong(json, "auto_release_time");
+        brief.m_jail_time_stamp.m_action_id = DataUtil.GetLong(json, "action_id");
+        brief.m_jail_action_time.m_start_time = (int)DataUtil.GetLong(json, "start_time");
+        brief.m_jail_action_time.m_end_time = (int)DataUtil.GetLong(json, "end_time");
         brief.m_jail_action_time.m_cost_time = brief.m_jail_action_time.m_end_time - brief.m_jail_action_time.m_start_time;
         return brief;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
     }
 }

@@ -150,7 +150,7 @@ public class KnightModel
         {
             JSONObject position = GetGameData("knight_position");
             position = position != null ? position[position_id.ToString()] : null;
-            detail.m_salary = (int)(GetLong(position, "a0") + GetLong(position, "a1") * (detail.m_level - 1));
+            detail.m_salary = (int)(DataUtil.GetLong(position, "a0") + DataUtil.GetLong(position, "a1") * (detail.m_level - 1));
             detail.m_pos_icon = DataUtil.GetIconName(ICON_TYPE.KNIGHT_POS, position_id);
         }
         return detail;
@@ -163,8 +163,8 @@ public class KnightModel
         position.m_name = DocmData.GetKnightPosName(position_id);
         position.m_desc = string.Empty;
         position.m_incumbent = string.Empty;
-        position.m_salary = (int)GetLong(json, "a0");
-        position.m_salary_per_level = (int)GetLong(json, "a1");
+        position.m_salary = (int)DataUtil.GetLong(json, "a0");
+        position.m_salary_per_level = (int)DataUtil.GetLong(json, "a1");
         position.m_icon_name = DataUtil.GetIconName(ICON_TYPE.KNIGHT_POS, position_id);
         position.m_pos_icon = DataUtil.GetIconName(ICON_TYPE.KNIGHT_MIN_POS, position_id);
         position.m_status = POSITION_FREE;
@@ -200,11 +200,5 @@ public class KnightModel
     private static long At(JSONObject json, int index)
     {
         return json != null && json.type == JSONObject.Type.ARRAY && index < json.Count ? json[index].l : 0;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? value.l : 0;
     }
 }

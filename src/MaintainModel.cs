@@ -17,21 +17,11 @@ public class MaintainModel
         {
             return info;
         }
-        info.m_status = (int)GetLong(json, "status");
-        info.m_begin_time = GetLong(json, "begin_time");
-        info.m_end_time = GetLong(json, "end_time");
-        info.m_app_url = GetString(json, "app_url");
-        info.m_maintain_info = GetString(json, "info");
+        info.m_status = (int)DataUtil.GetLong(json, "status");
+        info.m_begin_time = DataUtil.GetLong(json, "begin_time");
+        info.m_end_time = DataUtil.GetLong(json, "end_time");
+        info.m_app_url = DataUtil.GetString(json, "app_url");
+        info.m_maintain_info = DataUtil.GetString(json, "info");
         return info;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
-    }
-
-    private static string GetString(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].str : string.Empty;
     }
 }

@@ -19,8 +19,8 @@ public class ManorModel
         JSONObject json = GetTitleJson(title_id);
         if (JSONObject.IsValid(json))
         {
-            title.m_type = (int)GetLong(json, "type");
-            title.m_icon_name = DataUtil.GetIconName(ICON_TYPE.HONOR_TITLE, (int)GetLong(json, "icon"));
+            title.m_type = (int)DataUtil.GetLong(json, "type");
+            title.m_icon_name = DataUtil.GetIconName(ICON_TYPE.HONOR_TITLE, (int)DataUtil.GetLong(json, "icon"));
             JSONObject buff_json = json["buff"];
             for (int i = 0; JSONObject.IsValid(buff_json) && i < buff_json.list.Count; i++)
             {
@@ -32,12 +32,12 @@ public class ManorModel
         if (holder != null)
         {
             title.m_has_occupy = true;
-            title.m_oocupy_player_id = (int)GetLong(holder, "uid");
-            title.m_occupy_player_name = GetString(holder, "uname");
-            title.m_occupy_al_nick = GetString(holder, "al_nick");
-            title.m_oocupy_alliance_id = (int)GetLong(holder, "aid");
-            title.m_grant_alliance_id = (int)GetLong(holder, "grant_aid");
-            title.m_grant_player_id = (int)GetLong(holder, "grant_uid");
+            title.m_oocupy_player_id = (int)DataUtil.GetLong(holder, "uid");
+            title.m_occupy_player_name = DataUtil.GetString(holder, "uname");
+            title.m_occupy_al_nick = DataUtil.GetString(holder, "al_nick");
+            title.m_oocupy_alliance_id = (int)DataUtil.GetLong(holder, "aid");
+            title.m_grant_alliance_id = (int)DataUtil.GetLong(holder, "grant_aid");
+            title.m_grant_player_id = (int)DataUtil.GetLong(holder, "grant_uid");
         }
         return title;
     }
@@ -51,9 +51,9 @@ public class ManorModel
         JSONObject holders = GetHolderList();
         for (int i = 0; JSONObject.IsValid(holders) && i < holders.list.Count; i++)
         {
-            if (GetLong(holders[i], "uid") == uid)
+            if (DataUtil.GetLong(holders[i], "uid") == uid)
             {
-                list.Add(GetTitle((int)GetLong(holders[i], "id")));
+                list.Add(GetTitle((int)DataUtil.GetLong(holders[i], "id")));
             }
         }
         return list;
@@ -87,7 +87,7 @@ public class ManorModel
             {
                 if (buff_json[j][0].l == buff_type)
                 {
-                    return (int)GetLong(titles.list[i], "tile_id");
+                    return (int)DataUtil.GetLong(titles.list[i], "tile_id");
                 }
             }
         }
@@ -99,7 +99,7 @@ public class ManorModel
         for (int i = 0; title_id_list != null && i < title_id_list.Count; i++)
         {
             JSONObject json = GetTitleJson(title_id_list[i]);
-            if (JSONObject.IsValid(json) && GetLong(json, "type") == (int)type)
+            if (JSONObject.IsValid(json) && DataUtil.GetLong(json, "type") == (int)type)
             {
                 return true;
             }
@@ -128,7 +128,7 @@ public class ManorModel
         JSONObject holders = GetHolderList();
         for (int i = 0; JSONObject.IsValid(holders) && i < holders.list.Count; i++)
         {
-            if (GetLong(holders[i], "id") == title_id)
+            if (DataUtil.GetLong(holders[i], "id") == title_id)
             {
                 return holders[i];
             }
@@ -160,15 +160,5 @@ public class ManorModel
         JSONObject titles = table != null && JSONObject.IsValid(table.m_data) ? table.m_data["title"] : null;
         JSONObject entry = JSONObject.IsValid(titles) ? titles[title_id.ToString()] : null;
         return JSONObject.IsValid(entry) && JSONObject.IsValid(entry[field]) ? entry[field].str : "#title:" + title_id;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
-    }
-
-    private static string GetString(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].str : string.Empty;
     }
 }

@@ -16,11 +16,11 @@ public class MysteryShopModel
         JSONObject json = GetShopJson();
         MysteryShopDetail detail = new MysteryShopDetail();
         detail.m_tab = tab;
-        detail.m_index_num = GetInt(json, "index");
-        detail.m_max_num = GetInt(json, "max");
+        detail.m_index_num = DataUtil.GetInt(json, "index");
+        detail.m_max_num = DataUtil.GetInt(json, "max");
         detail.m_refresh_time = json != null && JSONObject.IsValid(json["refresh_time"]) ? json["refresh_time"].l : 0;
-        detail.m_refresh_price = GetInt(json, "pass_price");
-        detail.m_is_pass_btn_vaild = GetInt(json, "pass") == 1;
+        detail.m_refresh_price = DataUtil.GetInt(json, "pass_price");
+        detail.m_is_pass_btn_vaild = DataUtil.GetInt(json, "pass") == 1;
         detail.m_own_purple_coin = PlayerModel.GetSelfPlayerDetail().m_purple_coin_num;
         detail.m_need_list = new List<Reward>();
         JSONObject goods = json != null ? json["goods"] : null;
@@ -38,7 +38,7 @@ public class MysteryShopModel
     {
         JSONObject json = GetShopJson();
         MercenaryDetail detail = new MercenaryDetail();
-        detail.m_is_mercenary_open = GetInt(json, "mercenary_open") == 1;
+        detail.m_is_mercenary_open = DataUtil.GetInt(json, "mercenary_open") == 1;
         detail.m_own_purple_coin = PlayerModel.GetSelfPlayerDetail().m_purple_coin_num;
         detail.m_need_list = new List<TroopBrief>();
         JSONObject troops = json != null ? json["mercenary"] : null;
@@ -95,11 +95,5 @@ public class MysteryShopModel
     {
         DataTable table = DataManager.GetTable("svr_mystery_shop");
         return table != null && JSONObject.IsValid(table.m_data) ? table.m_data : null;
-    }
-
-    private static int GetInt(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? (int)value.l : 0;
     }
 }

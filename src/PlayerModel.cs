@@ -39,43 +39,43 @@ public class PlayerModel
         }
         JSONObject json = table.m_data;
         PlayerDetail detail = new PlayerDetail();
-        detail.m_user_id = (int)GetLong(json, "uid");
-        detail.m_user_name = GetString(json, "uname");
-        detail.m_level = (int)GetLong(json, "level");
-        detail.m_exp = (int)GetLong(json, "exp");
-        detail.m_age = (int)GetLong(json, "age");
-        detail.m_purple_coin_num = (int)GetLong(json, "purple_coin");
-        detail.m_force = GetLong(json, "force");
-        detail.m_force_kill = GetLong(json, "force_kill");
-        detail.m_svr_id = json.HasField("sid") ? (int)GetLong(json, "sid") : UserData.GetServerId();
-        detail.m_kid = (int)GetLong(json, "kid");
+        detail.m_user_id = (int)DataUtil.GetLong(json, "uid");
+        detail.m_user_name = DataUtil.GetString(json, "uname");
+        detail.m_level = (int)DataUtil.GetLong(json, "level");
+        detail.m_exp = (int)DataUtil.GetLong(json, "exp");
+        detail.m_age = (int)DataUtil.GetLong(json, "age");
+        detail.m_purple_coin_num = (int)DataUtil.GetLong(json, "purple_coin");
+        detail.m_force = DataUtil.GetLong(json, "force");
+        detail.m_force_kill = DataUtil.GetLong(json, "force_kill");
+        detail.m_svr_id = json.HasField("sid") ? (int)DataUtil.GetLong(json, "sid") : UserData.GetServerId();
+        detail.m_kid = (int)DataUtil.GetLong(json, "kid");
         detail.m_city_pos = UserData.GetCityId();
-        detail.m_alliance_id = (int)GetLong(json, "aid");
-        detail.m_alliance_name = GetString(json, "al_name");
-        detail.m_alliance_nick_name = GetString(json, "al_nick");
-        detail.m_alliance_position_id = (int)GetLong(json, "al_pos");
+        detail.m_alliance_id = (int)DataUtil.GetLong(json, "aid");
+        detail.m_alliance_name = DataUtil.GetString(json, "al_name");
+        detail.m_alliance_nick_name = DataUtil.GetString(json, "al_nick");
+        detail.m_alliance_position_id = (int)DataUtil.GetLong(json, "al_pos");
         JSONObject loyalty = json["loyalty"];
         detail.m_cur_loyalty = (int)GetAt(loyalty, 0);
         detail.m_daily_loyalty = (int)GetAt(loyalty, 1);
         detail.m_today_loyalty = (int)GetAt(loyalty, 2);
         detail.m_total_loyalty = (int)GetAt(loyalty, 3);
-        detail.m_vip_level = (int)GetLong(json, "vip_level");
-        detail.m_vip_point = (int)GetLong(json, "vip_point");
-        detail.m_vip_end_time = GetLong(json, "vip_etime");
-        detail.m_player_icon_id = (int)GetLong(json, "avatar");
+        detail.m_vip_level = (int)DataUtil.GetLong(json, "vip_level");
+        detail.m_vip_point = (int)DataUtil.GetLong(json, "vip_point");
+        detail.m_vip_end_time = DataUtil.GetLong(json, "vip_etime");
+        detail.m_player_icon_id = (int)DataUtil.GetLong(json, "avatar");
         detail.m_player_icon_name = DataUtil.GetIconName(ICON_TYPE.AVATAR, detail.m_player_icon_id);
         detail.m_user_icon_name = detail.m_player_icon_name;
-        detail.m_hero_name = GetString(json, "hero_name");
-        detail.m_hero_icon_id = (int)GetLong(json, "hero_avatar");
+        detail.m_hero_name = DataUtil.GetString(json, "hero_name");
+        detail.m_hero_icon_id = (int)DataUtil.GetLong(json, "hero_avatar");
         detail.m_hero_icon_name = DataUtil.GetIconName(ICON_TYPE.AVATAR, detail.m_hero_icon_id);
         detail.m_hero_icon_name_big = DataUtil.GetIconName(ICON_TYPE.HERO, detail.m_hero_icon_id);
-        detail.m_hero_status = (int)GetLong(json, "hero_status");
-        detail.m_hero_plan_id = (int)GetLong(json, "hero_plan_id");
-        detail.m_remain_point = (int)GetLong(json, "remain_point");
-        detail.m_remain_monster_point = (int)GetLong(json, "remain_monster_point");
+        detail.m_hero_status = (int)DataUtil.GetLong(json, "hero_status");
+        detail.m_hero_plan_id = (int)DataUtil.GetLong(json, "hero_plan_id");
+        detail.m_remain_point = (int)DataUtil.GetLong(json, "remain_point");
+        detail.m_remain_monster_point = (int)DataUtil.GetLong(json, "remain_monster_point");
         detail.m_equip_json = json["equip"];
-        detail.m_newhand_alliance_status = (int)GetLong(json, "newhand_al_status");
-        detail.m_player_desc = GetString(json, "desc");
+        detail.m_newhand_alliance_status = (int)DataUtil.GetLong(json, "newhand_al_status");
+        detail.m_player_desc = DataUtil.GetString(json, "desc");
         detail.m_is_on_line = true;
         detail.m_title_list = new List<int>();
         JSONObject title = json["title"];
@@ -91,7 +91,7 @@ public class PlayerModel
     public static int Age()
     {
         DataTable table = DataManager.GetTable("svr_player");
-        return table != null ? (int)GetLong(table.m_data, "age") : 0;
+        return table != null ? (int)DataUtil.GetLong(table.m_data, "age") : 0;
     }
 
     /// <summary>
@@ -116,31 +116,19 @@ public class PlayerModel
     public static long GetHeroStatusUpdateTime()
     {
         DataTable table = DataManager.GetTable("svr_player");
-        long time = table != null ? GetLong(table.m_data, "hero_status_etime") : 0;
+        long time = table != null ? DataUtil.GetLong(table.m_data, "hero_status_etime") : 0;
         return time > TimerManager.GameTime() ? time : -1;
     }
 
     public static bool HasHelpBubble()
     {
         DataTable table = DataManager.GetTable("svr_player");
-        return table != null && GetLong(table.m_data, "help_bubble") > 0;
+        return table != null && DataUtil.GetLong(table.m_data, "help_bubble") > 0;
     }
 
     public static MdNetParam RequestReviveSelfHero()
     {
         return new MdNetParam(Const.s_server_url, "hero_revive");
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? value.l : 0;
-    }
-
-    private static string GetString(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) && value.str != null ? value.str : string.Empty;
     }
 
     private static long GetAt(JSONObject json, int index)

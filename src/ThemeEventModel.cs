@@ -68,11 +68,11 @@ public class ThemeEventModel
         brief.m_icon_name = DataUtil.GetIconName(ICON_TYPE.EVENT_TYPE, KVK_EVENT_TYPE);
         if (JSONObject.IsValid(basic))
         {
-            brief.m_id = GetLong(basic, "id");
-            brief.m_event_status = (int)GetLong(basic, "status");
-            brief.m_begin_time = GetLong(basic, "begin");
-            brief.m_end_time = GetLong(basic, "end");
-            brief.m_order = (int)GetLong(basic, "order");
+            brief.m_id = DataUtil.GetLong(basic, "id");
+            brief.m_event_status = (int)DataUtil.GetLong(basic, "status");
+            brief.m_begin_time = DataUtil.GetLong(basic, "begin");
+            brief.m_end_time = DataUtil.GetLong(basic, "end");
+            brief.m_order = (int)DataUtil.GetLong(basic, "order");
         }
         return brief;
     }
@@ -85,14 +85,14 @@ public class ThemeEventModel
         {
             return detail;
         }
-        detail.m_basic.m_id = GetLong(basic, "id");
-        detail.m_basic.m_theme_status = (int)GetLong(basic, "status");
-        detail.m_basic.m_begin_time = GetLong(basic, "begin");
-        detail.m_basic.m_end_time = GetLong(basic, "end");
+        detail.m_basic.m_id = DataUtil.GetLong(basic, "id");
+        detail.m_basic.m_theme_status = (int)DataUtil.GetLong(basic, "status");
+        detail.m_basic.m_begin_time = DataUtil.GetLong(basic, "begin");
+        detail.m_basic.m_end_time = DataUtil.GetLong(basic, "end");
         detail.m_basic.m_is_kingdom = 1;
-        detail.m_basic.m_title = GetString(basic, "title");
-        detail.m_basic.m_content = GetString(basic, "content");
-        detail.m_basic.m_theme_info = GetString(basic, "theme_info");
+        detail.m_basic.m_title = DataUtil.GetString(basic, "title");
+        detail.m_basic.m_content = DataUtil.GetString(basic, "content");
+        detail.m_basic.m_theme_info = DataUtil.GetString(basic, "theme_info");
         return detail;
     }
 
@@ -100,15 +100,5 @@ public class ThemeEventModel
     {
         DataTable table = DataManager.GetTable("svr_kvk_event_list");
         return table != null && JSONObject.IsValid(table.m_data) ? table.m_data["basic"] : null;
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].l : 0;
-    }
-
-    private static string GetString(JSONObject json, string field)
-    {
-        return JSONObject.IsValid(json[field]) ? json[field].str : string.Empty;
     }
 }

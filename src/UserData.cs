@@ -364,13 +364,13 @@ public class UserData
     public static long GetUserMaterialNum(int material_id)
     {
         JSONObject list = GetField("svr_bag", "material_list");
-        return GetLong(list, material_id.ToString());
+        return DataUtil.GetLong(list, material_id.ToString());
     }
 
     public static long GetUserCrystalNum(int crystal_id)
     {
         JSONObject list = GetField("svr_bag", "crystal_list");
-        return GetLong(list, crystal_id.ToString());
+        return DataUtil.GetLong(list, crystal_id.ToString());
     }
 
     // ---- other tables ----
@@ -428,13 +428,7 @@ public class UserData
 
     private static long GetLong(string table_name, string field)
     {
-        return GetLong(GetData(table_name), field);
-    }
-
-    private static long GetLong(JSONObject json, string field)
-    {
-        JSONObject value = json != null ? json[field] : null;
-        return JSONObject.IsValid(value) ? value.l : 0;
+        return DataUtil.GetLong(GetData(table_name), field);
     }
 
     private static string GetString(string table_name, string field)
