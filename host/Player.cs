@@ -17,10 +17,12 @@ public class Player
 
     public TextWriter Output = Console.Out;
     private GameObject m_start;
+    private long m_start_time;
 
     public void Start()
     {
         EngineLoop.Reset();
+        m_start_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         m_start = new GameObject("GameMain");
         m_start.AddComponent<GameMain>();
         Settle();
@@ -33,6 +35,15 @@ public class Player
             Manager.ManagerUnInit();
         }
         EngineLoop.Reset();
+    }
+
+    /// <summary>
+    /// The game's clock in unix seconds: the wall clock at Start, then the frames' time, which wait runs
+    /// faster than the wall clock. The host hands it to the server stand-in for its replies' ret_time.
+    /// </summary>
+    public long Clock()
+    {
+        return m_start_time + (long)Time.realtimeSinceStartup;
     }
 
     /// <summary>

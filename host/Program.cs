@@ -28,10 +28,12 @@ public static class Program
             }
         }
 
+        Player player = new Player();
         GameServer server = null;
         if (state != null)
         {
             server = new GameServer(state);
+            server.Clock = player.Clock;
             port = server.Start(port);
             Console.WriteLine("server: http://127.0.0.1:" + port + "/ state " + server.StateDir);
         }
@@ -40,7 +42,6 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
         }
 
-        Player player = new Player();
         player.Start();
         TextReader reader = file != null ? new StreamReader(file) : Console.In;
         string line;

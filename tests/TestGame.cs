@@ -36,6 +36,7 @@ public class TestGame : IDisposable
             Write(table.Key, table.Value);
         }
         Server = new GameServer(StateDir);
+        Server.Clock = Player.Clock;
         string url = "http://127.0.0.1:" + Server.Start(0) + "/";
         Const.s_server_url = Const.s_static_url = Const.s_chat_url = Const.m_rank_url = url;
         Player.Output = new StringWriter();

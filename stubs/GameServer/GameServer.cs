@@ -22,6 +22,9 @@ public class GameServer
 
     public string StateDir { get; private set; }
 
+    // Stamps each reply's ret_time (unix seconds): the wall clock, or the game's clock a host hands it.
+    public Func<long> Clock = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
     // One line per request as printed ("<command> key0=.. key1=.. other=.."); lock it while reading.
     public readonly List<string> Requests = new List<string>();
 
@@ -182,7 +185,7 @@ public class GameServer
         }
         if (!header.ContainsKey("ret_time"))
         {
-            header["ret_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            header["ret_time"] = Clock();
         }
         if (!header.ContainsKey("seq"))
         {
