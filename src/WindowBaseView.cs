@@ -59,6 +59,15 @@ public class WindowBaseView : MonoBehaviour
     }
 
     /// <summary>
+    /// Runs the view's coroutine method of that name on the runner too, so a window still hidden can
+    /// start it; StopCoroutine(name) stops it.
+    /// </summary>
+    public new void StartCoroutine(string name)
+    {
+        CallView(name, null);
+    }
+
+    /// <summary>
     /// Also stops view methods still running under that name.
     /// </summary>
     public new void StopCoroutine(string name)
@@ -126,7 +135,7 @@ public class WindowBaseView : MonoBehaviour
         }
         running.m_done = true;
         m_running_hash[name].Remove(running);
-        if (!name.StartsWith("preview_") && m_trans != null)
+        if (name.StartsWith("view_") && m_trans != null)
         {
             MsgManager.Broadcast(m_trans.name + ":" + name + ":end", param);
         }
