@@ -193,11 +193,10 @@ public class DebugView : WindowBaseView {
                 if (m_keyword == string.Empty || 
                     match_result[i].Groups[3].Value.ToUpper().Contains(m_keyword.ToUpper())) {
 
-                    // The timestamp group is parsed as a yyyymmddhhmmss number, e.g.
-                    // 20240101120000.
-                    long yyyymmddhhmmss = long.Parse(match_result[i].Groups[2].Value);
+                    // The timestamp group is the game time in unix seconds.
+                    long time_stamp = long.Parse(match_result[i].Groups[2].Value);
 
-                    m_content.Append("<" + ((LOG_TYPE)type) + ">" + "<" + Util.GetYearMonthDayTime(yyyymmddhhmmss) + ">" + "\n" + 
+                    m_content.Append("<" + ((LOG_TYPE)type) + ">" + "<" + Util.GetYearMonthDayTime(time_stamp) + ">" + "\n" + 
                         match_result[i].Groups[3].Value + "\n\n");
                 }
             }

@@ -400,13 +400,11 @@ public static class Util
     }
 
     /// <summary>
-    /// 20240101120000 gives "2024-01-01 12:00:00".
+    /// A unix time (the game time) as "yyyy-MM-dd HH:mm:ss".
     /// </summary>
     public static string GetYearMonthDayTime(long time)
     {
-        string str = time.ToString(CultureInfo.InvariantCulture).PadLeft(14, '0');
-        return str.Substring(0, 4) + "-" + str.Substring(4, 2) + "-" + str.Substring(6, 2) + " "
-            + str.Substring(8, 2) + ":" + str.Substring(10, 2) + ":" + str.Substring(12, 2);
+        return SecToYMDHMS(time);
     }
 
     /// <summary>
@@ -467,9 +465,12 @@ public static class Util
         return EnumErrType.none;
     }
 
+    /// <summary>
+    /// True when str1 contains str2, ignoring case; an empty str2 keeps every name.
+    /// </summary>
     public static bool CompareStringCaseInsensitive(string str1, string str2)
     {
-        return string.Equals(str1, str2, StringComparison.OrdinalIgnoreCase);
+        return str1 != null && str1.IndexOf(str2, StringComparison.OrdinalIgnoreCase) >= 0;
     }
     #endregion
 
