@@ -4,6 +4,7 @@
 /// </summary>
 public class MdNetParam : NetParam
 {
+    // sent as "page" when set; pages start at 1
     public int m_cur_page;
 
     public MdNetParam(string url, string command)

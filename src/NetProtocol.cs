@@ -104,6 +104,11 @@ public class NetProtocol : NetProtoBase
         fields.Add(new KeyValuePair<string, string>("seq", param.m_seq_num.ToString()));
         fields.Add(new KeyValuePair<string, string>("login", param.m_is_login.ToString()));
         fields.Add(new KeyValuePair<string, string>("rtype", param.m_request_type.ToString()));
+        MdNetParam md_param = param as MdNetParam;
+        if (md_param != null && md_param.m_cur_page > 0)
+        {
+            fields.Add(new KeyValuePair<string, string>("page", md_param.m_cur_page.ToString()));
+        }
         List<string> keys = new List<string>();
         foreach (object key in param.m_params.Keys)
         {
