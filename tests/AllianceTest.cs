@@ -244,6 +244,8 @@ public class AllianceTest
         {
             game.Run("send AllianceStore:action_open");
             Assert.Equal("Speed-up 5 min", Text("AllianceStore_uiwindow/[201][0]alliance_shop_item/name_desc"));
+            game.Run("click AllianceStore_uiwindow/history_tab_btn", "click AllianceStore_uiwindow/funds_tab_btn");
+            Assert.Equal("800", Text("AllianceStore_uiwindow/[Ann]history_loyalty_list_item/funds_desc"));
 
             game.Run("click AllianceStore_uiwindow/catalog_tab_btn",
                 "click AllianceStore_uiwindow/[4001][0]Chancellor_catalog_list_item/clear_btn");

@@ -41,6 +41,7 @@ public class DebugTest
             LogManager.DebugLog("second line");
             game.Run("send Log:action_open", "click Log_uiwindow/log_group_btn");
             Assert.Contains("first line", Text("Log_uiwindow/log_content_lb"));
+            Assert.Contains("<" + System.DateTimeOffset.FromUnixTimeSeconds(TimerManager.GameTime()).ToString("yyyy-MM-dd "), Text("Log_uiwindow/log_content_lb"));
 
             // The prefab's input writes into keyword_lb.
             Player.Find("Log_uiwindow/keyword_input").GetComponent<UIInput>().label = Player.Find("Log_uiwindow/keyword_lb").GetComponent<UILabel>();

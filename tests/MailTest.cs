@@ -67,6 +67,18 @@ public class MailTest
     }
 
     [Fact]
+    public void LoadMoreAsksForTheNextPage()
+    {
+        string page = Page(Mail(501, 1, "Alice", 0, "[]")).Replace("\"total_num\":1", "\"total_num\":25");
+        using (TestGame game = new TestGame(Tables("cmd/mail_detail_get", page)))
+        {
+            OpenList(game);
+            game.Run("send MailListInfo:action_add_more_mail_item");
+            Assert.Contains(game.Requests(), r => r.StartsWith("mail_detail_get key0=1 ") && r.EndsWith(" page=2"));
+        }
+    }
+
+    [Fact]
     public void MailWithRewardIsDeletedOnlyAfterCollecting()
     {
         string page = Page(Mail(501, 1, "Alice", 0, "[[3,1,500]]"), Mail(502, 1, "Bob", 1, "[]"));

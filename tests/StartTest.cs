@@ -15,6 +15,18 @@ public class StartTest
 
             game.Run("send Mask:action_open");
             Assert.True(WindowManager.GetAtive("Mask"));
+            Assert.True(Player.Find("Mask_uiwindow/ui-load").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void DataRefreshFiresOnTheGameClock()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("wait 120");
+            Assert.Contains(game.Requests(), r => r.StartsWith("login_get "));
+            Assert.Contains(game.Requests(), r => r.StartsWith("update "));
         }
     }
 
