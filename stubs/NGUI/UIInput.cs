@@ -127,10 +127,22 @@ public class UIInput : MonoBehaviour
 
     void Init()
     {
-        // Placeholder art has no prefab link: the field shows its text in the label of its own object.
+        // Placeholder art has no prefab link: the field shows its text in the label the layout puts
+        // below it, else in a label of its own object.
         if (label == null && gameObject.IsPlaceholder)
         {
-            label = GetComponent<UILabel>();
+            foreach (UILabel below in GetComponentsInChildren<UILabel>(true))
+            {
+                if (below.m_laid_out)
+                {
+                    label = below;
+                    break;
+                }
+            }
+            if (label == null)
+            {
+                label = GetComponent<UILabel>();
+            }
         }
         if (mDoInit && label != null)
         {

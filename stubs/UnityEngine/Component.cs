@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         [ThreadStatic] internal static GameObject s_pending_owner;
         internal GameObject m_game_object;
+        internal bool m_laid_out;      // placed by the layout of placeholder art (Resources)
 
         public Component()
         {

@@ -142,6 +142,11 @@ namespace UnityEngine
             if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
                 || type == typeof(MonoBehaviour) || type == typeof(Behaviour) || type == typeof(Component)) return null;
+            // One the layout put on a node below (an input's label) belongs to that node, not to this one.
+            foreach (Component below in GetComponentsInChildren(type, true))
+            {
+                if (below.m_laid_out) return null;
+            }
             return AddComponent(type);
         }
 

@@ -60,7 +60,9 @@ namespace UnityEngine
 
         // A blank prefab: a template for Instantiate, never active in the scene.
         // Layout/<path>.txt beside Resources names children the missing prefab holds (one path a line,
-        // "a/b"), for code that finds them by going through the children rather than by name.
+        // "a/b"), for code that finds them by going through the children rather than by name: row
+        // templates, tab groups. After a colon come the components the node carries ("a/b: UILabel",
+        // an input's label; ": T" for the prefab's own root).
         private static GameObject MakeLaidOut(string path, string name)
         {
             GameObject obj = MakePlaceholder(name);
@@ -69,10 +71,27 @@ namespace UnityEngine
             {
                 foreach (string line in File.ReadAllLines(layout))
                 {
-                    if (line.Trim().Length > 0) obj.transform.FindChild(line.Trim(), true);
+                    if (line.Trim().Length == 0) continue;
+                    string[] parts = line.Split(':');
+                    GameObject node = obj.transform.FindChild(parts[0].Trim(), true).m_game_object;
+                    string[] types = parts.Length > 1 ? parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    foreach (string type_name in types)
+                    {
+                        node.AddComponent(FindComponentType(type_name)).m_laid_out = true;
+                    }
                 }
             }
             return obj;
+        }
+
+        private static Type FindComponentType(string type_name)
+        {
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(type_name) ?? assembly.GetType("UnityEngine." + type_name);
+                if (type != null && typeof(Component).IsAssignableFrom(type)) return type;
+            }
+            throw new ArgumentException("Layout names no component type " + type_name);
         }
 
         internal static GameObject MakePlaceholder(string name)
