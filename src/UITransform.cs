@@ -422,20 +422,12 @@ public class UITransform
             m_transform.gameObject.SetActive(true);
             return;
         }
-        // Placeholder art has no tab layout: there only the siblings already used as tabs are hidden.
-        s_tab_set.Add(m_transform);
-        bool placeholder = parent_trans.gameObject.IsPlaceholder;
         for (int i = 0; i < parent_trans.childCount; i++)
         {
             Transform child = parent_trans.GetChild(i);
-            if (child == m_transform || !placeholder || s_tab_set.Contains(child))
-            {
-                child.gameObject.SetActive(child == m_transform);
-            }
+            child.gameObject.SetActive(child == m_transform);
         }
     }
-
-    private static HashSet<Transform> s_tab_set = new HashSet<Transform>();
 
     /// <summary>
     /// Marks this button as the selected one of the buttons under its parent.

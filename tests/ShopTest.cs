@@ -121,6 +121,7 @@ public class ShopTest
         {
             game.Run("send MysteryShopPassCurBox:action_open own_coin=5 need_coin=3 callback=IapDelayPurchase:action_open");
             Assert.Equal("Skip?", Text("MysteryShopPassCurBox_uiwindow/remind_desc"));
+            Assert.False(Player.Find("MysteryShopPassCurBox_uiwindow/cant_pass_btn").activeSelf);
             game.Run("send MysteryShopPassCurBox:action_open own_coin=2");
             Assert.Equal("Too few coins", Text("MysteryShopPassCurBox_uiwindow/remind_desc"));
             Assert.False(Player.Find("MysteryShopPassCurBox_uiwindow/pass_btn").activeSelf);
@@ -152,9 +153,9 @@ public class ShopTest
         using (TestGame game = new TestGame(tables))
         {
             game.Run("send Mask:action_open", "send SpeedUp:action_open action_id=900L action_type=4");
-            Assert.Equal("Speed Up 5m", Text("SpeedUp_uiwindow/[6]child0/title"));
+            Assert.Equal("Speed Up 5m", Text("SpeedUp_uiwindow/[6]speedup_list_item/title"));
 
-            game.Run("click SpeedUp_uiwindow/[6]child0/a/b/use_item_btn");
+            game.Run("click SpeedUp_uiwindow/[6]speedup_list_item/use_item_btn");
             Assert.True(Sent(game, "item_use key0=6 key1=900"));
         }
     }
@@ -187,9 +188,9 @@ public class ShopTest
             List<string> errors = Errors();
             game.Write("cmd/mystery_shop_pass", @"{""res_data"":{""svr_mystery_shop"":{""index"":2,""max"":5,""refresh_time"":4000000000,""goods"":[[0,7,1,2]]}}}");
             game.Run("send Mask:action_open", "send MysteryShop:action_open", "send Mask:action_close");
-            Assert.Equal("Speed Up 5m * 2", Text("MysteryShop_uiwindow/[1]child0/item_name_desc"));
+            Assert.Equal("Speed Up 5m * 2", Text("MysteryShop_uiwindow/[1]mystery_list_item/item_name_desc"));
 
-            game.Run("click MysteryShop_uiwindow/[1]child0/buy_btn", "click MysteryShop_uiwindow/[0]child0/buy_btn");
+            game.Run("click MysteryShop_uiwindow/[1]mystery_list_item/cant_buy_btn", "click MysteryShop_uiwindow/[0]mystery_list_item/buy_btn");
             Assert.Equal("Too few coins", errors.Last());
             Assert.Equal(1, game.Requests().Count(r => r.StartsWith("mystery_shop_buy")));
             Assert.True(Sent(game, "mystery_shop_buy key0=0 key1=4"));
@@ -197,6 +198,7 @@ public class ShopTest
             game.Run("click MysteryShop_uiwindow/pass_btn", "click MysteryShopPassCurBox_uiwindow/pass_btn");
             Assert.True(Sent(game, "mystery_shop_pass key0=3"));
             Assert.Equal("Step 2 of 5", Text("MysteryShop_uiwindow/static_info_root/shop_info/progress_desc"));
+            Assert.True(Player.Find("MysteryShop_uiwindow/static_info_root/shop_info/progress_desc").activeInHierarchy);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         // Stand-in only: true for the blank placeholder art objects (Resources.Load with no file) and all under them.
-        public bool IsPlaceholder { get { return m_placeholder; } }
+        internal bool IsPlaceholder { get { return m_placeholder; } }
 
         public GameObject() : this("New Game Object") { }
 
