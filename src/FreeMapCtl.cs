@@ -16,13 +16,6 @@ public class FreeMapCtl : WindowBaseCtl
     {
         yield return StartCoroutine(base.action_init(map));
 
-        // The footprint cell of the prefab is an ObjBlockControl.
-        GameObject block = (GameObject)ResourceManager.Load(s_scene_path + "free_obj_under_block");
-        if (block.GetComponents<FreeCellControl>().Length == 0)
-        {
-            block.AddComponent<ObjBlockControl>();
-        }
-
         Transform camera = m_trans.Find("scene_camera");
         FreeMapCamera map_camera = camera.GetComponent<FreeMapCamera>();
         map_camera.SetLayer(m_trans.gameObject.layer);
