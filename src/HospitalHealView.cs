@@ -7,11 +7,13 @@ public class HospitalHealView : WindowBaseView
 {
     TroopWoundedBrief m_brief;
     TroopDetail m_detail;
+    ObjInstantian m_resource_list = new ObjInstantian();
 
     public override void view_init(Hashtable map)
     {
         m_ui_container["heal_slider"].sliderCallBack = OnHealSliderChange;
         m_ui_container["heal_slider_input"].inputChange = HealInputOverCallBack;
+        m_resource_list.Init(m_ui_container["resource_req_list"].transform);
     }
 
     public override IEnumerator view_open(Hashtable map)
@@ -74,11 +76,12 @@ public class HospitalHealView : WindowBaseView
         m_ui_container["heal_slider_input"]["num_lb"].text = Util.LongValueToCommaString(num);
         m_ui_container["time_lb"].text = Util.SecToDHMS(HospitalModel.GetRealTrainTime(m_detail.m_id, num));
         m_ui_container["gem_lb"].text = Util.LongValueToCommaString(HospitalModel.GetHealGems(m_detail.m_id, num));
-        Transform list = m_ui_container["resource_req_list"].transform;
+        List<Transform> rows = new List<Transform>();
+        m_resource_list.Instantiate(m_detail.m_requirement.Count, ref rows);
         for (int i = 0; i < m_detail.m_requirement.Count; i++)
         {
             Requirement req = HospitalModel.UpdateRequirementMeet(m_detail.m_requirement[i], num);
-            Transform row_trans = list.GetChild(i);
+            Transform row_trans = rows[i];
             row_trans.name = Util.AddParam(i) + "resource_item";
             UITransform row = m_ui_container[row_trans];
             row["item_icon"].icon = req.m_icon_name;

@@ -147,27 +147,13 @@ public class MailListInfoCtl : WindowBaseCtl
     }
 
     /// <summary>
-    /// Tapping the body of a row ("[index][mail id]" row) opens that mail; its Back returns here.
+    /// A row ("[index][mail id]mail_list_item") opens that mail; its Back returns here.
     /// </summary>
-    public IEnumerator action_normal_mail_status(Hashtable map)
+    public IEnumerator action__d__d_mail_list_item(Hashtable map)
     {
-        OpenMail((Transform)map["button"]);
-        yield break;
-    }
-
-    public IEnumerator action_invite_mail_status(Hashtable map)
-    {
-        OpenMail((Transform)map["button"]);
-        yield break;
-    }
-
-    private void OpenMail(Transform tran)
-    {
-        while (!tran.name.Contains("["))
-        {
-            tran = tran.parent;
-        }
-        int idx = int.Parse(Util.GetParamList(tran.name)[0]);
+        Transform tran = (Transform)map["button"];
+        List<string> param = Util.GetParamList(tran.name);
+        int idx = int.Parse(param[0]);
         Hashtable open_param = new Hashtable();
         open_param.Add("mail_type", m_display_type);
         open_param.Add("mail_brief", m_mail_brief);
@@ -176,6 +162,7 @@ public class MailListInfoCtl : WindowBaseCtl
         open_param.Add("cache_detail_mail", m_detail_mail_list);
         MsgManager.Broadcast(MsgHelper.Action("MailListInfo", "action_close"), null);
         MsgManager.Broadcast(MsgHelper.Action("MailDetail", "action_open"), open_param);
+        yield break;
     }
 
     private static long GetMailId(Transform tran)

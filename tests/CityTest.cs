@@ -38,14 +38,14 @@ public class CityTest
         using (TestGame game = new TestGame())
         {
             // 10,000 food at 100 a troop would heal 100: all 30 wounded are offered.
-            game.Run("send HospitalHeal:action_open troop_id=0");
+            game.Run("send Hospital:action_open building_pos=10005", "click Hospital_uiwindow/[0]heal_list_item");
             Assert.Equal("30", Text(game, "HospitalHeal_uiwindow/num_lb"));
             game.Run("click HospitalHeal_uiwindow/heal_btn");
             Assert.True(Sent(game, "troop_heal key0=0 key1=30"));
 
             string error = null;
             MsgManager.AddListener("Error:action_open", (Hashtable map) => error = (string)map["content"]);
-            game.Run("send HospitalHeal:action_open troop_id=0", "input HospitalHeal_uiwindow/heal_slider_input 0", "click HospitalHeal_uiwindow/heal_btn");
+            game.Run("click Hospital_uiwindow/[0]heal_list_item", "input HospitalHeal_uiwindow/heal_slider_input 0", "click HospitalHeal_uiwindow/heal_btn");
             Assert.Equal("Choose at least one troop.", error);
             Assert.Single(game.Requests(), r => r.StartsWith("troop_heal"));
         }
@@ -58,7 +58,7 @@ public class CityTest
         {
             game.Run("send Hospital:action_open building_pos=10005");
             Assert.Equal("30/500", Text(game, "Hospital_uiwindow/progress_bar/Label"));
-            Assert.Equal("0-Infantry", Text(game, "Hospital_uiwindow/heal_list_root/item_name"));
+            Assert.Equal("0-Infantry", Text(game, "Hospital_uiwindow/[0]heal_list_item/item_name"));
         }
     }
 
@@ -122,8 +122,9 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            game.Run("send Research:action_open building_pos=20001",
-                "send Research:action_open_research_detail tech_id=0");
+            game.Run("send Research:action_open building_pos=20001");
+            Assert.Equal("Economy", Text(game, "Research_uiwindow/[0]research_list_item/tech_type_meet_name_desc"));
+            game.Run("click Research_uiwindow/[0]research_list_item", "click Research_uiwindow/[0]tech_item");
             Assert.Equal("More food", Text(game, "Research_uiwindow/research_detail_page/detail_cur_level_desc"));
             game.Run("click Research_uiwindow/research_btn");
             Assert.True(Sent(game, "research_upgrade key0=0"));
@@ -132,8 +133,8 @@ public class CityTest
             string error = null;
             MsgManager.AddListener("Error:action_open", (Hashtable map) => error = (string)map["content"]);
             game.Write("cmd/research_upgrade", "{\"res_header\":{\"ret_code\":10009}}");
-            game.Run("send Research:action_open building_pos=20001", "send Research:action_open_research_detail tech_id=0",
-                "click Research_uiwindow/research_btn");
+            game.Run("send Research:action_open building_pos=20001", "click Research_uiwindow/[0]research_list_item",
+                "click Research_uiwindow/[0]tech_item", "click Research_uiwindow/research_btn");
             Assert.Equal("Choose at least one troop.", error);
             Assert.True(WindowManager.GetAtive("Research"));
 

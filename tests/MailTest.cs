@@ -56,13 +56,13 @@ public class MailTest
         {
             OpenList(game);
             Assert.True(Sent(game, "mail_detail_get key0=1 "));
-            Assert.Equal("C501", Text(LIST + "/[0][501]child0/have_unread_status/content_lb"));
-            Assert.Equal("Bob", Text(LIST + "/[1][502]child0/no_unread_status/title_lb"));
+            Assert.Equal("C501", Text(LIST + "/[0][501]mail_list_item/have_unread_status/content_lb"));
+            Assert.Equal("Bob", Text(LIST + "/[1][502]mail_list_item/no_unread_status/title_lb"));
 
             game.Run("click " + LIST + "/mail_readed_btn");
             Assert.True(Sent(game, "mail_read key0=0:501 "));
             Assert.False(Sent(game, "mail_read key0=0:502"));
-            Assert.Equal("Alice", Text(LIST + "/[0][501]child0/no_unread_status/title_lb"));
+            Assert.Equal("Alice", Text(LIST + "/[0][501]mail_list_item/no_unread_status/title_lb"));
         }
     }
 
@@ -73,7 +73,7 @@ public class MailTest
         using (TestGame game = new TestGame(Tables("cmd/mail_detail_get", page)))
         {
             OpenList(game);
-            game.Run("click " + LIST + "/[0][501]child0/normal_mail_status");
+            game.Run("click " + LIST + "/[0][501]mail_list_item");
             Assert.Equal("T501", Text(DETAIL + "/mail_detail_page/title_lb"));
             Assert.True(Sent(game, "mail_read key0=0:501 "));
             Assert.False(Player.Find(DETAIL + "/mail_detail_page/last_page_btn").activeSelf);
@@ -89,8 +89,8 @@ public class MailTest
 
             game.Run("click " + DETAIL + "/delete_btn", "click Error_uiwindow/ok_btn");
             Assert.True(Sent(game, "mail_del key0=0:501 "));
-            Assert.Equal("Bob", Text(LIST + "/[0][502]child0/no_unread_status/title_lb"));
-            Assert.False(Player.Find(LIST + "/[1][502]child0").activeSelf);
+            Assert.Equal("Bob", Text(LIST + "/[0][502]mail_list_item/no_unread_status/title_lb"));
+            Assert.False(Player.Find(LIST + "/[1][502]mail_list_item").activeSelf);
         }
     }
 
@@ -101,7 +101,7 @@ public class MailTest
         using (TestGame game = new TestGame(Tables("cmd/mail_detail_get", page, "cmd/mail_del", "{\"res_header\":{\"ret_code\":7}}")))
         {
             OpenList(game);
-            game.Run("click " + LIST + "/[1][502]child0/normal_mail_status", "click " + DETAIL + "/mark_btn");
+            game.Run("click " + LIST + "/[1][502]mail_list_item", "click " + DETAIL + "/mark_btn");
             Assert.True(Sent(game, "mail_star key0=0:502 "));
             Assert.True(Player.Find(DETAIL + "/mail_detail_page/mark_btn/star_icon").activeSelf);
             game.Run("click " + DETAIL + "/delete_btn");

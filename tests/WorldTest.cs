@@ -161,8 +161,8 @@ public class WorldTest
             // An alliance member goes on to the alliance's rallies.
             game.Run("send RallyField:action_rallywar_btn");
             Assert.Equal("1", Text("RallyWar_uiwindow/war_page/attack_war_num/unread_num_lb"));
-            Assert.NotNull(Player.Find("RallyWar_uiwindow/attack_list_root/[0][6001]child0"));
-            game.Run("send RallyWar:action_refresh_war_detail main_action_id=6001");
+            Assert.Equal("100/1,100", Text("RallyWar_uiwindow/[0][6001]attack_list_item/force_progress_bar/desc"));
+            game.Run("click RallyWar_uiwindow/[0][6001]attack_list_item");
             Assert.True(Sent(game, "rally_war_info key0=6001 key1=0"));
             Assert.True(Player.Find("RallyWar_uiwindow/war_detail_page").activeSelf);
 
