@@ -157,13 +157,13 @@ public class AllianceTest
         using (TestGame game = Start())
         {
             game.Run("send AllianceListInfo:action_open select_tab=0",
-                "input AllianceListInfo_uiwindow/member_serach_lb Stone",
+                "input AllianceListInfo_uiwindow/member_input_item Stone",
                 "click AllianceListInfo_uiwindow/search_btn");
             Assert.True(Sent(game, "al_list_get key0=2 key1=Stone"));
             Assert.Equal(DocmData.GetEscLabel(76, "SG&Stone Guard"), Text("AllianceListInfo_uiwindow/[0]alliacne_info_item/name_desc"));
 
             int before = game.Requests().Count;
-            game.Run("input AllianceListInfo_uiwindow/member_serach_lb ab", "click AllianceListInfo_uiwindow/search_btn");
+            game.Run("input AllianceListInfo_uiwindow/member_input_item ab", "click AllianceListInfo_uiwindow/search_btn");
             Assert.Equal(before, game.Requests().Count);
             Assert.Equal("Names need at least 3 letters.", Text("Error_uiwindow/err_desc"));
         }
@@ -265,9 +265,6 @@ public class AllianceTest
         using (TestGame game = Start())
         {
             game.Run("send PostNotice:action_open");
-            // in the art the text box's label is alliance_desc
-            Player.Find("PostNotice_uiwindow/text_box").GetComponent<UIInput>().label = Player.Find("PostNotice_uiwindow/alliance_desc").GetComponent<UILabel>();
-
             UIInput input = Player.Find("PostNotice_uiwindow/text_box").GetComponent<UIInput>();
             input.value = "   ";
             game.Run("click PostNotice_uiwindow/send_btn");

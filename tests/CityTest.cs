@@ -82,8 +82,8 @@ public class CityTest
             game.Run("send TrainTroops:action_open troop_id=0 status=0");
             // 10,000 food at 100 a troop, under the population of 300.
             Assert.Equal("100", Text(game, "TrainTroops_uiwindow/item_train_slider_input/num_lb"));
-            game.Run("click TrainTroops_uiwindow/train_btn");
-            Assert.True(Sent(game, "troop_train key0=0 key1=100"));
+            game.Run("input TrainTroops_uiwindow/item_train_slider_input 40", "click TrainTroops_uiwindow/train_btn");
+            Assert.True(Sent(game, "troop_train key0=0 key1=40"));
         }
     }
 
