@@ -20,7 +20,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         // Stand-in only: true for the blank placeholder art objects (Resources.Load with no file) and all under them.
-        public bool IsPlaceholder { get { return m_placeholder; } }
+        internal bool IsPlaceholder { get { return m_placeholder; } }
 
         public GameObject() : this("New Game Object") { }
 
@@ -142,6 +142,11 @@ namespace UnityEngine
             if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
                 || type == typeof(MonoBehaviour) || type == typeof(Behaviour) || type == typeof(Component)) return null;
+            // One the layout put on a node below (an input's label) belongs to that node, not to this one.
+            foreach (Component below in GetComponentsInChildren(type, true))
+            {
+                if (below.m_laid_out) return null;
+            }
             return AddComponent(type);
         }
 
