@@ -40,8 +40,11 @@ public class EditCtl : WindowBaseCtl {
 		}
 		m_is_erase_model = false;
 		m_show_pick_up = false;
-		// -1 means no building is selected yet.
+		// -1 means no building is selected yet; single edit is given its building.
 		m_pos_id = -1;
+		if (map.ContainsKey ("pos_id")) {
+			m_pos_id = (int)map ["pos_id"];
+		}
 		EditModel.Init ();
 		EditModel.isEdit = true;
 		ClearParam (map);
@@ -147,6 +150,7 @@ public class EditCtl : WindowBaseCtl {
 	}
 
 	private IEnumerator action_single_edit_page (Hashtable map) {
+		AddParam (map, "pos_id", m_pos_id);
 		RenderView (map);
 		yield break;
 	}

@@ -158,16 +158,26 @@ public class CityTest
     }
 
     [Fact]
-    public void EditDrivesTheCityScene()
+    public void EditSavesTheMovedBuildingsPlacesAndCancelPutsThemBack()
     {
         using (TestGame game = new TestGame())
         {
-            List<string> sent = new List<string>();
-            MsgManager.AddListener("FreeMap:action_edit_start", (Hashtable map) => sent.Add("start"));
-            MsgManager.AddListener("FreeMap:action_edit_save", (Hashtable map) => sent.Add("save"));
-            game.Run("send Edit:action_open status=0", "click Edit_uiwindow/save_btn");
-            Assert.Equal(new[] { "start", "save" }, sent);
-            Assert.True(EditModel.isEdit);
+            // Erase mode picks the tapped farm up; its row in the list settles it on a free place.
+            game.Run("send Edit:action_open", "click Edit_uiwindow/erase_model_btn", "click FreeMap_scene/building_root/30003");
+            Transform row = Player.Find("Edit_uiwindow/building_list_root").transform.GetChild(0);
+            Assert.Equal("Farm", row.Find("item_name").GetComponent<UILabel>().text);
+            Assert.False(Player.Find("FreeMap_scene/building_root/30003").activeSelf);
+            MsgManager.Broadcast("Edit:action__d_building_list_item", new Hashtable { { "button", row } });
+            game.Run("click Edit_uiwindow/save_btn");
+            Assert.Single(game.Requests(), r => r.StartsWith("building_edit key0=30003:11004 "));
+            Assert.False(EditModel.isEdit);
+
+            // Single edit picks up the building it was given; cancel sends nothing and puts it back.
+            game.Run("send Edit:action_open status=1 pos_id=20005", "click Edit_uiwindow/pick_up_btn");
+            Assert.False(Player.Find("FreeMap_scene/building_root/20005").activeSelf);
+            game.Run("send Edit:action_edit_cancle");
+            Assert.True(Player.Find("FreeMap_scene/building_root/20005").activeSelf);
+            Assert.Single(game.Requests(), r => r.StartsWith("building_edit"));
         }
     }
 
