@@ -1,4 +1,4 @@
 public static class InstantType
 {
-    public const int Remove_Goldnot = 1;
+    public const int Remove_Goldnot = (int)ItemStatus.ITEM_STATUS_INSTATNT_ACTION;
 }
