@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class MarketCtl : BuildingBaseCtl
 {
+    public static void Init()
+    {
+        MsgManager.AddListener("data:action_svr_trade_update", MsgHelper.Action("Market", "action_data_refresh_window"), false);
+    }
+
     public override IEnumerator action_open(Hashtable map)
     {
         yield return StartCoroutine(base.action_open(map));
@@ -23,6 +28,15 @@ public class MarketCtl : BuildingBaseCtl
     public IEnumerator action_refresh_window(Hashtable map)
     {
         AddCountParam(map);
+        RenderView(map);
+        yield break;
+    }
+
+    /// <summary>
+    /// A trade table update redraws the open tab.
+    /// </summary>
+    public IEnumerator action_data_refresh_window(Hashtable map)
+    {
         RenderView(map);
         yield break;
     }
