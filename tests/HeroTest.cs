@@ -1,18 +1,18 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class HeroTest
 {
-    // The lord (hero), two combat plans, a hero exp item, a knight exp item, one helm in the bag and
-    // two knights, the second holding post 1; items, skills and the city (with a forge) are the
-    // sample state's design data.
-    static Dictionary<string, string> Tables(string player = "\"hero_status\": 0")
+    // The sample lord (hero) Aldric, two combat plans, a hero exp item, a knight exp item, one helm in
+    // the bag and two knights, the second holding post 1; items, skills and the city (with a forge)
+    // are the sample state's design data.
+    static Dictionary<string, string> Tables(string hero_status = null)
     {
-        return new Dictionary<string, string>
+        Dictionary<string, string> tables = new Dictionary<string, string>
         {
-            { "svr_player", "{\"uid\": 1001, \"uname\": \"Lord\", \"level\": 5, \"exp\": 300, \"hero_name\": \"Arthur\", \"hero_avatar\": 1, "
-                + "\"hero_plan_id\": 1, \"remain_point\": 2, \"remain_monster_point\": 0, \"equip\": {}, " + player + "}" },
             { "svr_bag", "{\"item_list\": {\"208\": 1, \"301\": 2, \"401\": 1}}" },
             { "svr_skill", "{\"101\": 1}" },
             { "svr_monster_skill", "{}" },
@@ -25,6 +25,12 @@ public class HeroTest
                 + "\"hero_skill\": {\"101\": {\"name\": \"Iron Will\", \"desc\": \"\"}}, \"monster_skill\": {\"201\": {\"name\": \"Beast Tamer\", \"desc\": \"\"}}, "
                 + "\"knight\": {\"1\": {\"name\": \"Gawain\"}, \"2\": {\"name\": \"Percival\"}}}" },
         };
+        if (hero_status != null)
+        {
+            string player = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "svr_player.json"));
+            tables.Add("svr_player", player.Replace("\"hero_status\": 0", "\"hero_status\": " + hero_status));
+        }
+        return tables;
     }
 
     static string Text(string path)
@@ -44,15 +50,15 @@ public class HeroTest
         using (TestGame game = new TestGame(Tables()))
         {
             game.Run("send Hero:action_open");
-            Assert.Equal("Arthur", Text("Hero_uiwindow/hero_name_lb"));
-            Assert.Equal("300/800", Text("Hero_uiwindow/exp_lb"));
+            Assert.Equal("Aldric", Text("Hero_uiwindow/hero_name_lb"));
+            Assert.Equal("120/800", Text("Hero_uiwindow/exp_lb"));
             Assert.Equal("Attack", Text("Hero_uiwindow/hero_page/plan_name_lb"));
 
             game.Run("click Hero_uiwindow/skill_point_btn");
             Assert.True(Active("Hero_uiwindow/skill_tree_page"));
             Assert.Equal("Iron Will", Text("Hero_uiwindow/[0]tech_item/skill_name_lb"));
             Assert.Equal("1/2", Text("Hero_uiwindow/[0]tech_item/skill_point_lb"));
-            Assert.Equal("2", Text("Hero_uiwindow/remain_point_lb"));
+            Assert.Equal("0", Text("Hero_uiwindow/remain_point_lb"));
 
             game.Run("click Hero_uiwindow/skill_tree_back_btn", "click Hero_uiwindow/list_expand_head_btn", "click Hero_uiwindow/[2]plan_list_item");
             Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_change key0=2 "));
@@ -68,7 +74,7 @@ public class HeroTest
             game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item", "click HeroSelectEquip_uiwindow/wear_btn");
             Assert.Contains(game.Requests(), r => r.StartsWith("hero_plan_equip key0=1 key1=5001 key2=1 key3=0 "));
         }
-        using (TestGame game = new TestGame(Tables("\"hero_status\": 2")))
+        using (TestGame game = new TestGame(Tables("2")))
         {
             game.Run("send Hero:action_open", "click Hero_uiwindow/[1]equipment_item");
             Assert.Equal("Hero is dead", Text("Error_uiwindow/err_desc"));
@@ -110,7 +116,7 @@ public class HeroTest
     {
         using (TestGame game = new TestGame(Tables()))
         {
-            game.Run("send HeroChangeName:action_open", "input HeroChangeName_uiwindow/change_name_input/label Arthur",
+            game.Run("send HeroChangeName:action_open", "input HeroChangeName_uiwindow/change_name_input/label Aldric",
                 "click HeroChangeName_uiwindow/use_btn");
             Assert.Equal("Same name", Text("Error_uiwindow/err_desc"));
             Assert.DoesNotContain(game.Requests(), r => r.StartsWith("hero_name_change"));
