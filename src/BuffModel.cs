@@ -7,6 +7,8 @@ using System.Collections.Generic;
 /// </summary>
 public class BuffModel
 {
+    private const int PROFILE_BUFF_CATEGORY_NUM = 7;
+
     public static int GetTotalBuff(int buff_id)
     {
         return GetTotalBuff(buff_id, true);
@@ -34,6 +36,32 @@ public class BuffModel
             return (int)total;
         }
         return (int)buff.l;
+    }
+
+    /// <summary>
+    /// The player's shown buffs by category (0-6), by display order: the profile's boost page.
+    /// </summary>
+    public static Dictionary<int, List<BuffReward>> GetProfileBuff()
+    {
+        Dictionary<int, List<BuffReward>> dic = new Dictionary<int, List<BuffReward>>();
+        for (int i = 0; i < PROFILE_BUFF_CATEGORY_NUM; i++)
+        {
+            dic[i] = new List<BuffReward>();
+        }
+        JSONObject buff_json = UserData.GetBuffEffectNumJson();
+        for (int buff_id = 0; buff_json != null && buff_id < buff_json.Count; buff_id++)
+        {
+            BuffReward buff = BuffInfoModel.GetBuffRewardInfo(buff_id, GetTotalBuff(buff_id));
+            if (buff.m_val != 0 && buff.m_is_display && dic.ContainsKey(buff.m_category))
+            {
+                dic[buff.m_category].Add(buff);
+            }
+        }
+        foreach (List<BuffReward> list in dic.Values)
+        {
+            list.Sort((x, y) => x.m_display_order.CompareTo(y.m_display_order));
+        }
+        return dic;
     }
 
     /// <summary>

@@ -37,7 +37,34 @@ public class PlayerModel
         {
             return s_detail;
         }
-        JSONObject json = table.m_data;
+        s_detail = ParsePlayerDetail(table.m_data);
+        s_detail_seq = table.m_seq_num;
+        return s_detail;
+    }
+
+    /// <summary>
+    /// Another player's record, svr_player_info (the answer to RequestPlayerInfo), in svr_player's layout.
+    /// </summary>
+    public static PlayerDetail GetPlayerDetail()
+    {
+        DataTable table = DataManager.GetTable("svr_player_info");
+        JSONObject json = table != null && JSONObject.IsValid(table.m_data) ? table.m_data : new JSONObject(JSONObject.Type.OBJECT);
+        return ParsePlayerDetail(json);
+    }
+
+    public static MdNetParam RequestPlayerInfo(int uid)
+    {
+        MdNetParam param = new MdNetParam(Const.s_server_url, "player_info_get");
+        param.AddParam("key0", uid);
+        return param;
+    }
+
+    /// <summary>
+    /// stat: the profile's numbers by section [[...], ...]; hero_captor: who holds the hero {uid,
+    /// al_nick, uname, can_kill, join_time, can_kill_time, auto_release_time, pos (tile id), sid}.
+    /// </summary>
+    private static PlayerDetail ParsePlayerDetail(JSONObject json)
+    {
         PlayerDetail detail = new PlayerDetail();
         detail.m_user_id = (int)DataUtil.GetLong(json, "uid");
         detail.m_user_name = DataUtil.GetString(json, "uname");
@@ -83,8 +110,26 @@ public class PlayerModel
         {
             detail.m_title_list.Add((int)title[i].l);
         }
-        s_detail = detail;
-        s_detail_seq = table.m_seq_num;
+        detail.m_stat_data = new Dictionary<int, List<long>>();
+        JSONObject stat = json["stat"];
+        for (int i = 0; stat != null && i < stat.Count; i++)
+        {
+            detail.m_stat_data[i] = new List<long>();
+            for (int j = 0; j < stat[i].Count; j++)
+            {
+                detail.m_stat_data[i].Add(stat[i][j].l);
+            }
+        }
+        JSONObject captor = json["hero_captor"];
+        detail.m_hero_captor_brief.m_uid = DataUtil.GetLong(captor, "uid");
+        detail.m_hero_captor_brief.m_alliance_nickname = DataUtil.GetString(captor, "al_nick");
+        detail.m_hero_captor_brief.m_playr_name = DataUtil.GetString(captor, "uname");
+        detail.m_hero_captor_brief.m_can_kill = DataUtil.GetInt(captor, "can_kill");
+        detail.m_hero_captor_brief.m_join_time = DataUtil.GetLong(captor, "join_time");
+        detail.m_hero_captor_brief.m_can_kill_time = DataUtil.GetLong(captor, "can_kill_time");
+        detail.m_hero_captor_brief.m_auto_release_time = DataUtil.GetLong(captor, "auto_release_time");
+        detail.m_hero_captor_brief.m_pos_id = DataUtil.GetInt(captor, "pos");
+        detail.m_hero_captor_brief.m_sid = DataUtil.GetInt(captor, "sid");
         return detail;
     }
 

@@ -66,6 +66,27 @@ public class HeroTest
     }
 
     [Fact]
+    public void ProfileShowsTheLordOrAnotherPlayerWhoseHeroShowsHisEquipment()
+    {
+        Dictionary<string, string> tables = Tables();
+        tables.Add("cmd/player_info_get", "{\"svr_player_info\": {\"uid\": 2, \"uname\": \"Arthur\", \"force\": 125000, \"hero_name\": \"Gareth\", "
+            + "\"equip\": {\"2\": {\"e_id\": 7, \"id\": 10021, \"end_time\": 0, \"crystal\": [], \"buff\": {}, \"mistery_buff\": {}}}}}");
+        using (TestGame game = new TestGame(tables))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/setting_btn");
+            Assert.Equal("1,500", Text("PlayerInfo_uiwindow/king_force_desc"));
+
+            game.Run("send PlayerInfo:action_open player_id=2");
+            Assert.Contains(game.Requests(), r => r.StartsWith("player_info_get key0=2 "));
+            Assert.Equal("125,000", Text("PlayerInfo_uiwindow/king_force_desc"));
+
+            game.Run("click PlayerInfo_uiwindow/hero_btn", "click Hero_uiwindow/[2]equipment_item");
+            Assert.Equal("Gareth", Text("Hero_uiwindow/hero_name_lb"));
+            Assert.True(Active("ForgeOthersEquipBrief_uiwindow"));
+        }
+    }
+
+    [Fact]
     public void HeroEquipmentSlotOpensThePickerOnlyForALiveHero()
     {
         using (TestGame game = new TestGame(Tables()))
