@@ -121,6 +121,20 @@ public class EquipmentModel
     }
 
     /// <summary>
+    /// A sub series of a series is one of its suits, named and drawn as the suit.
+    /// </summary>
+    public static SubSeriesBrief GetSubSeriesBrief(int series_id, int sub_series_id)
+    {
+        SubSeriesBrief brief = new SubSeriesBrief();
+        brief.m_id = sub_series_id;
+        brief.m_series_id = series_id;
+        brief.m_name = DocmData.GetSubSeriesName(sub_series_id);
+        brief.m_icon_name = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT, sub_series_id);
+        brief.m_free_type_list = GetSuitSeriesBrief(sub_series_id).m_equip_type_list;
+        return brief;
+    }
+
+    /// <summary>
     /// What the forge offers of a series and category for a hero slot (0: every slot), by display
     /// order: costs, the materials asked, the chance and buffs of each quality (0-6).
     /// </summary>
@@ -140,6 +154,7 @@ public class EquipmentModel
             eb.m_equip_cost = new EquipCost();
             eb.m_equip_cost.m_cost_gold = ge.m_cost_gold;
             eb.m_equip_cost.m_cost_time = (int)ge.m_base_time;
+            eb.m_equip_cost.m_cost_gem = DataUtil.TimeToGem(eb.m_equip_cost.m_cost_time);
             eb.m_mat_list = new List<Matter>();
             eb.m_mystery_mat_list = new List<Matter>();
             foreach (Requirement req in ge.m_require_list)

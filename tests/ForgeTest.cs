@@ -80,6 +80,28 @@ public class ForgeTest
     }
 
     [Fact]
+    public void ForgeNormalPieceOpensItsForgingDetailsAndBackReturnsToTheList()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send Forge:action_open", "click Forge_uiwindow/forge_main_page/common_equip_info_root",
+                "click ForgeNormal_uiwindow/[1]series_list_item", "click ForgeNormal_uiwindow/weapon_tab_btn",
+                "click ForgeNormal_uiwindow/normal_equip_list_root/[10041]normal_equip_item");
+            Assert.Equal("Iron Sword", Text("ForgeNormal_uiwindow/forge_forging_details_page/window_top_root/title_desc"));
+            Assert.Equal("Gold: 10K/9K", Text("ForgeNormal_uiwindow/forge_base_info_status/gold_num_root/desc"));
+            Assert.Equal("02:00:00", Text("ForgeNormal_uiwindow/forge_footer_status/res_num/desc"));
+            // The ore the sword asks for fills the first slot; a second slot takes one more of it.
+            Assert.Equal("2", Text("ForgeNormal_uiwindow/matter_list_root/[601]material_item/num_desc"));
+            game.Run("click ForgeNormal_uiwindow/[1]forge_material_info", "click ForgeNormal_uiwindow/matter_list_root/[601]material_item");
+            Assert.Equal("1", Text("ForgeNormal_uiwindow/matter_list_root/[601]material_item/num_desc"));
+
+            game.Run("click ForgeNormal_uiwindow/forging_details_page_back_btn");
+            Assert.True(Player.Find("ForgeNormal_uiwindow/forge_normal_free_page").activeSelf);
+            Assert.False(Player.Find("ForgeNormal_uiwindow/forge_forging_details_page").activeSelf);
+        }
+    }
+
+    [Fact]
     public void ForgePackListsTheBagByTabAndShowsAPiece()
     {
         using (TestGame game = OpenPack())
