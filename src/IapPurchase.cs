@@ -10,6 +10,9 @@ public class IapPurchase
 
     private static int s_last_error_code = 0;
 
+    // The product the store paid for and the server has not credited yet: the only one a retry may send.
+    private static string s_paid_product_id = null;
+
     public static void AsyncInitIapUtil()
     {
         s_last_error_code = 0;
@@ -24,11 +27,12 @@ public class IapPurchase
     public static IEnumerator Purchase(string product_id, long instant_id, long project_id, bool is_retry)
     {
         s_last_error_code = 0;
-        if (!is_retry && !AppStore.Purchase(product_id))
+        if (is_retry ? s_paid_product_id == null || s_paid_product_id != product_id : !AppStore.Purchase(product_id))
         {
             s_last_error_code = ERR_STORE_FAILED;
             yield break;
         }
+        s_paid_product_id = product_id;
 
         MdNetParam param = new MdNetParam(Const.s_server_url, "iap_purchase");
         param.AddParam("key0", product_id);
@@ -40,6 +44,7 @@ public class IapPurchase
             s_last_error_code = ERR_SERVER_FAILED;
             yield break;
         }
+        s_paid_product_id = null;
         MsgManager.Broadcast(MsgHelper.Action("system", "action_iap_purchase_success"), new Hashtable());
     }
 }

@@ -82,6 +82,8 @@ public class ShopTest
             Assert.Equal("2", Text("IapMoreInformation_uiwindow/[3]reward_item/reward_num_lb"));
             game.Run("click IapMoreInformation_uiwindow/buy_btn");
             Assert.Equal("Store refused", errors.Last());
+            // A retry with no store-paid purchase waiting fails like the refusal.
+            game.Run("send Iap:action_retry");
             Assert.False(Sent(game, "iap_purchase"));
 
             AppStore.s_test_pay_result = true;
