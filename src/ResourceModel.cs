@@ -64,11 +64,10 @@ public class ResourceModel
 			
 			brief.m_resource_list.Sort(
 				delegate (ResourceItemBrief x, ResourceItemBrief y) {
-					// Meant to put resource 0 last. It only returns 1 when x is 0, so the result
-					// can depend on argument order; the other ids sort ascending.
-					if (x.m_id == 0)
+					// Puts resource 0 last; the other ids sort ascending.
+					if (x.m_id == 0 || y.m_id == 0)
 					{
-						return 1;
+						return y.m_id.CompareTo(x.m_id);
 					}
 					else
 					{

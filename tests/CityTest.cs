@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Building windows of the city against the sample state: pos 10005 hospital, 30005 wall, 30003 farm,
-/// 20005 market, 20001 research; troop 0 with 100 owned, 30 wounded; 10,000 food; 300 population.
+/// 20005 market, 20001 research; troop 0 with 100 owned, 30 wounded; 10,000 gold; 300 population.
 /// </summary>
 public class CityTest
 {
@@ -37,7 +37,7 @@ public class CityTest
     {
         using (TestGame game = new TestGame())
         {
-            // 10,000 food at 100 a troop would heal 100: all 30 wounded are offered.
+            // 10,000 gold at 100 a troop would heal 100: all 30 wounded are offered.
             game.Run("send HospitalHeal:action_open troop_id=0");
             Assert.Equal("30", Text(game, "HospitalHeal_uiwindow/num_lb"));
             game.Run("click HospitalHeal_uiwindow/heal_btn");
@@ -80,7 +80,7 @@ public class CityTest
         using (TestGame game = new TestGame())
         {
             game.Run("send TrainTroops:action_open troop_id=0 status=0");
-            // 10,000 food at 100 a troop, under the population of 300.
+            // 10,000 gold at 100 a troop, under the population of 300.
             Assert.Equal("100", Text(game, "TrainTroops_uiwindow/item_train_slider_input/num_lb"));
             game.Run("click TrainTroops_uiwindow/train_btn");
             Assert.True(Sent(game, "troop_train key0=0 key1=100"));

@@ -140,7 +140,7 @@ public class QuestTest
             map.Add(KEY.TRANS, WindowManager.s_root);
             game.Player.Send("RewardDialog:action_open", map);
             game.Player.Settle();
-            Assert.Equal("Wood", Text("RewardDialog_uiwindow/item_name"));
+            Assert.Equal("Food", Text("RewardDialog_uiwindow/item_name"));
             game.Run("send RewardDialog:action_close");
             Assert.False(WindowManager.GetAtive("RewardDialog"));
         }
