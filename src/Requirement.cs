@@ -3,11 +3,12 @@
 /// </summary>
 public class Requirement
 {
+    // The codes of REWARD_TYPE: an item 0, a resource 3, a building level 7.
     public enum REQUIRE_TYPE
     {
-        RESOURCE = 0,
-        BUILDING = 1,
-        PROP = 2,
+        PROP = 0,
+        RESOURCE = 3,
+        BUILDING = 7,
     }
 
     public int m_type;

@@ -67,8 +67,8 @@ public class ForgeTest
             Transform sword = Player.Find("ForgeNormal_uiwindow/normal_equip_list_root/[10041]normal_equip_item").transform;
             Assert.Equal("Iron Sword", sword.Find("name_desc").GetComponent<UILabel>().text);
             Assert.True(sword.Find("cannot_forge_status").gameObject.activeSelf);
-            Assert.True(sword.Find("equip_require_root/[2][601]require_item/lack_status").gameObject.activeSelf);
-            Assert.False(sword.Find("equip_require_root/[2][601]require_item/own_status").gameObject.activeSelf);
+            Assert.True(sword.Find("equip_require_root/[0][601]require_item/lack_status").gameObject.activeSelf);
+            Assert.False(sword.Find("equip_require_root/[0][601]require_item/own_status").gameObject.activeSelf);
             // The quality most likely to come out (40% for the sword) is shown first.
             Assert.True(sword.Find("equip_quality_root/[2]normal_equip_item_quality_btn/tab_selected_bg").gameObject.activeSelf);
             Assert.False(sword.Find("equip_quality_root/[1]normal_equip_item_quality_btn/tab_selected_bg").gameObject.activeSelf);

@@ -235,6 +235,23 @@ public class QuestTest
     }
 
     [Fact]
+    public void TheTutorialAnswersTrainingItself()
+    {
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "op_guide_trigger", "{\"1\":{\"id\":1,\"priority\":1,\"o\":{\"a0\":0,\"a1\":0,\"a2\":0}}}" },
+            { "op_guide_config", "{\"1\":[" + Step(1) + "]}" },
+        };
+        using (TestGame game = new TestGame(tables))
+        {
+            game.Run("send TrainTroops:action_open troop_id=0 status=0", "click TrainTroops_uiwindow/train_btn");
+            // GuideModel trains the one troop the guide sets and takes its 100 gold (requirement [3, 0, 100]).
+            Assert.DoesNotContain(game.Requests(), r => r.StartsWith("troop_train"));
+            Assert.Equal(9900, DataManager.GetTable("svr_city_list").m_data[0]["resource"][0].l);
+        }
+    }
+
+    [Fact]
     public void QuestGuidePointsAtTheTargetAndReportsTheQuestWhenTapped()
     {
         string step = "{\"actiontype\":0,\"scenetype\":0,\"baseid\":0,\"click_button_type\":0,\"clickobj\":\"build_btn\",\"subclickobj\":\"\","
