@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using LuaInterface;
 
 /// <summary>
 /// Delivers messages: "Plugin:action" reaches the plugin's Ctl method, and every message reaches the
@@ -54,6 +55,14 @@ public class MsgManager
         Listener listener = new Listener();
         listener.m_void_callback = callback;
         Add(msg, listener);
+    }
+
+    /// <summary>
+    /// A Lua script's listener (TestLuaUtil's sample).
+    /// </summary>
+    public static void AddListener(string msg, LuaFunction func)
+    {
+        AddListener(msg, (Hashtable map) => func.Call(map));
     }
 
     public static void RemoveListener(string msg, Callback<Hashtable> callback)

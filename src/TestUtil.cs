@@ -31,7 +31,7 @@ public class TestUtil
     }
 
     /// <summary>
-    /// Lua scripts log to the CMD window through this.
+    /// Lua scripts log to the CMD window through this; what their listeners log shows with the next lua answer.
     /// </summary>
     public static void LuaCallback(string log)
     {
@@ -266,14 +266,15 @@ public class TestUtil
         {
             s_lua = new TestLuaUtil();
         }
-        s_lua_log = string.Empty;
         string ret = s_lua.Run(file);
+        string log = s_lua_log;
+        s_lua_log = string.Empty;
         LUA_ERR_CODE code = s_lua.GetErrCode();
         if (code != LUA_ERR_CODE.NONE)
         {
-            return ErrString(TEST_ERR_CODE.LUA_SCRIPT_ERR, code + ": " + s_lua.GetErrString());
+            return log + ErrString(TEST_ERR_CODE.LUA_SCRIPT_ERR, code + ": " + s_lua.GetErrString());
         }
-        return s_lua_log + ret;
+        return log + ret;
     }
 
     /// <summary>

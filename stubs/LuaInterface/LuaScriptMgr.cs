@@ -74,7 +74,7 @@ public class LuaScriptMgr
         return m_lua.m_script;
     }
 
-    private static object[] Run(Func<DynValue> call, string source)
+    internal static object[] Run(Func<DynValue> call, string source)
     {
         DynValue ret;
         try
