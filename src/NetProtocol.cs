@@ -99,7 +99,13 @@ public class NetProtocol : NetProtoBase
         List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         fields.Add(new KeyValuePair<string, string>("did", Util.GetDeviceId()));
         fields.Add(new KeyValuePair<string, string>("sid", UserData.GetServerId().ToString()));
-        fields.Add(new KeyValuePair<string, string>("uid", UserData.GetUserId().ToString()));
+        int uid = UserData.GetUserId();
+        // Before login, the Debug window's quick login stands in for the player with its uid.
+        if (uid == 0 && ConfigUtil.GetBoolField(ConfigType.USE_QUICK_LOGIN))
+        {
+            uid = ConfigUtil.GetIntField(ConfigType.QUICK_LOGIN_KEY);
+        }
+        fields.Add(new KeyValuePair<string, string>("uid", uid.ToString()));
         fields.Add(new KeyValuePair<string, string>("command", param.m_command));
         fields.Add(new KeyValuePair<string, string>("seq", param.m_seq_num.ToString()));
         fields.Add(new KeyValuePair<string, string>("login", param.m_is_login.ToString()));

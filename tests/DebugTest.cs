@@ -26,6 +26,7 @@ public class DebugTest
             game.Run("send Debug:action_open", "input Debug_uiwindow/login_uid_desc 2002", "click Debug_uiwindow/reload_with_uid_btn");
             Assert.Equal(2002, ConfigUtil.GetIntField(ConfigType.QUICK_LOGIN_KEY));
             Assert.Equal(2, game.Requests().Count(r => r.StartsWith("init ")));
+            Assert.Contains(game.Requests(), r => r.StartsWith("init ") && r.Contains(" uid=2002 "));
 
             game.Run("send Debug:action_open", "click Debug_uiwindow/clear_uid_btn");
             Assert.Equal(0, ConfigUtil.GetIntField(ConfigType.QUICK_LOGIN_KEY));
