@@ -133,7 +133,14 @@ public class Player
         GameObject obj = Find(path);
         if (obj == null)
         {
-            Output.WriteLine("not found: " + path);
+            // Else an OnGUI button of that caption, pressed in the next frame.
+            GUI.s_pressed = path;
+            EngineLoop.Frame(FRAME_TIME);
+            if (GUI.s_pressed != null)
+            {
+                GUI.s_pressed = null;
+                Output.WriteLine("not found: " + path);
+            }
             return;
         }
         UICamera.Notify(obj, "OnClick", null);

@@ -14,6 +14,11 @@ public class GameMain : MonoBehaviour
 
     void Start()
     {
+        // The on-screen test buttons, where the test tools are enabled (as TestUtil in LoginCtl).
+        if (!Const.IS_RELEASE && Const.ENABLE_CMD)
+        {
+            gameObject.AddComponent<TestMethod>();
+        }
         Init();
     }
 

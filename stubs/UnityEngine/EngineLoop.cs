@@ -41,6 +41,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             CallAll("LateUpdate");
+            CallAll("OnGUI");
             s_in_end_of_frame = true;
             ResumeCoroutines(true);
             s_in_end_of_frame = false;
