@@ -245,7 +245,7 @@ public class QuestTest
         using (TestGame game = new TestGame(tables))
         {
             game.Run("send TrainTroops:action_open troop_id=0 status=0", "click TrainTroops_uiwindow/train_btn");
-            // GuideModel trains the one troop the guide sets and takes its 100 gold (requirement [3, 0, 100]).
+            // GuideModel answers itself and takes the requirement [3, 0, 100] (100 gold) from the stock.
             Assert.DoesNotContain(game.Requests(), r => r.StartsWith("troop_train"));
             Assert.Equal(9900, DataManager.GetTable("svr_city_list").m_data[0]["resource"][0].l);
         }
