@@ -26,6 +26,7 @@ public class DebugTest
             game.Run("send Debug:action_open", "input Debug_uiwindow/login_uid_desc 2002", "click Debug_uiwindow/reload_with_uid_btn");
             Assert.Equal(2002, ConfigUtil.GetIntField(ConfigType.QUICK_LOGIN_KEY));
             Assert.Equal(2, game.Requests().Count(r => r.StartsWith("init ")));
+            Assert.Contains(game.Requests(), r => r.StartsWith("init ") && r.Contains(" uid=2002 "));
 
             game.Run("send Debug:action_open", "click Debug_uiwindow/clear_uid_btn");
             Assert.Equal(0, ConfigUtil.GetIntField(ConfigType.QUICK_LOGIN_KEY));
@@ -67,6 +68,24 @@ public class DebugTest
             game.Player.Wait(6);
             Assert.Contains(game.Requests(), r => r.StartsWith("cb_log ") && r.Contains("data=100\tShop\t1001"));
             Assert.False(File.Exists(Path.Combine(log_dir, "log_1.txt")));
+        }
+    }
+
+    [Fact]
+    public void LuaScriptReachesTheGameThroughLuanetAndAnswersInTheCmdWindow()
+    {
+        using (TestGame game = new TestGame())
+        {
+            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "TestLuaScript"));
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "TestLuaScript", "gift.lua"),
+                "TestUtil = luanet['TestUtil']; MsgManager = luanet['MsgManager'];\n"
+                + "function on_gift(hash_param) TestUtil.LuaCallback('gift ' .. hash_param['gift']) end\n"
+                + "MsgManager.AddListener('Main_uiwindow:view_mystery_gift_update:end', on_gift);\n"
+                + "function LuaTestFunc() return 'listening' end");
+            game.Run("send CMD:action_open", "input CMD_uiwindow/cmd_input lua gift", "click CMD_uiwindow/run_btn");
+            Assert.Equal("listening", Text("CMD_uiwindow/answer_lb"));
+            game.Run("send Main_uiwindow:view_mystery_gift_update:end gift=7", "click CMD_uiwindow/run_btn");
+            Assert.Equal("gift 7\r\nlistening", Text("CMD_uiwindow/answer_lb"));
         }
     }
 

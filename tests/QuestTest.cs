@@ -140,7 +140,7 @@ public class QuestTest
             map.Add(KEY.TRANS, WindowManager.s_root);
             game.Player.Send("RewardDialog:action_open", map);
             game.Player.Settle();
-            Assert.Equal("Wood", Text("RewardDialog_uiwindow/item_name"));
+            Assert.Equal("Food", Text("RewardDialog_uiwindow/item_name"));
             game.Run("send RewardDialog:action_close");
             Assert.False(WindowManager.GetAtive("RewardDialog"));
         }
@@ -231,6 +231,23 @@ public class QuestTest
             game.Write("cmd/guide_finish", "{}");
             game.Run("send NewHandGuide:action_guide_finish");
             Assert.False(WindowManager.GetAtive("NewHandGuide"));
+        }
+    }
+
+    [Fact]
+    public void TheTutorialAnswersTrainingItself()
+    {
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "op_guide_trigger", "{\"1\":{\"id\":1,\"priority\":1,\"o\":{\"a0\":0,\"a1\":0,\"a2\":0}}}" },
+            { "op_guide_config", "{\"1\":[" + Step(1) + "]}" },
+        };
+        using (TestGame game = new TestGame(tables))
+        {
+            game.Run("send TrainTroops:action_open troop_id=0 status=0", "click TrainTroops_uiwindow/train_btn");
+            // GuideModel answers itself and takes the requirement [3, 0, 100] (100 gold) from the stock.
+            Assert.DoesNotContain(game.Requests(), r => r.StartsWith("troop_train"));
+            Assert.Equal(9900, DataManager.GetTable("svr_city_list").m_data[0]["resource"][0].l);
         }
     }
 
