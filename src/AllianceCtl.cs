@@ -150,6 +150,47 @@ public class AllianceCtl : WindowBaseCtl
         yield break;
     }
 
+    IEnumerator action_top_btn(Hashtable hash_param)
+    {
+        List<string> param_list = GetRowParam((Transform)hash_param["button"]);
+        if (param_list.Count > 0)
+        {
+            yield return StartCoroutine(RequestWall(AllianceModel.RequestMessageWallTop(long.Parse(param_list[0]))));
+        }
+    }
+
+    IEnumerator action_untop_btn(Hashtable hash_param)
+    {
+        List<string> param_list = GetRowParam((Transform)hash_param["button"]);
+        if (param_list.Count > 0)
+        {
+            yield return StartCoroutine(RequestWall(AllianceModel.RequestMessageWallUntop(long.Parse(param_list[0]))));
+        }
+    }
+
+    IEnumerator action_alliance_comment_delete_btn(Hashtable hash_param)
+    {
+        List<string> param_list = GetRowParam((Transform)hash_param["button"]);
+        if (param_list.Count > 0)
+        {
+            yield return StartCoroutine(RequestWall(AllianceModel.RequestMessageWallDelete(long.Parse(param_list[0]))));
+        }
+    }
+
+    /// <summary>
+    /// Sends a wall change; on success the wall is redrawn from the list the reply carries.
+    /// </summary>
+    IEnumerator RequestWall(MdNetParam mdnp)
+    {
+        yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
+        if (NetProtocol.GetErrCode(mdnp, true) == 0)
+        {
+            Hashtable table = new Hashtable();
+            table.Add("re_pos", false);
+            MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_refresh_comment_list"), table);
+        }
+    }
+
     IEnumerator action_read_notice_btn(Hashtable hash_param)
     {
         MsgManager.Broadcast(MsgHelper.Action("AllianceNoticeBoard", "action_open"), new Hashtable());
@@ -174,7 +215,28 @@ public class AllianceCtl : WindowBaseCtl
         {
             yield break;
         }
-        MdNetParam mdnp = AllianceModel.RequestCollectGift(long.Parse(param_list[0]));
+        yield return StartCoroutine(RequestGift(AllianceModel.RequestCollectGift(long.Parse(param_list[0]))));
+    }
+
+    IEnumerator action_alliance_gift_clear_btn(Hashtable hash_param)
+    {
+        List<string> param_list = GetRowParam((Transform)hash_param["button"]);
+        if (param_list.Count > 0)
+        {
+            yield return StartCoroutine(RequestGift(AllianceModel.RequestClearGift(long.Parse(param_list[0]))));
+        }
+    }
+
+    IEnumerator action_alliance_gift_clear_all_btn(Hashtable hash_param)
+    {
+        yield return StartCoroutine(RequestGift(AllianceModel.RequestClearAllGift()));
+    }
+
+    /// <summary>
+    /// Sends a gift change; on success the gift page is fetched again, keeping the row order.
+    /// </summary>
+    IEnumerator RequestGift(MdNetParam mdnp)
+    {
         yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
         if (NetProtocol.GetErrCode(mdnp, true) == 0)
         {

@@ -63,6 +63,13 @@ public class AllianceInviteCtl : WindowBaseCtl
         RenderView(hash_param);
     }
 
+    IEnumerator action_invite_item_call_back(Hashtable hash_param)
+    {
+        AddInviteParam(hash_param);
+        RenderView(hash_param);
+        yield break;
+    }
+
     /// <summary>
     /// The invite button sits in a row named after the player's uid.
     /// </summary>

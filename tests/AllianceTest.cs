@@ -65,6 +65,26 @@ public class AllianceTest
     }
 
     [Fact]
+    public void WallRowsAreToppedUntoppedAndDeletedAndTheWallRedraws()
+    {
+        string row = "Alliance_uiwindow/[9002]alliance_comment_item/";
+        using (TestGame game = Start())
+        {
+            game.Run("send Alliance:action_open", "click Alliance_uiwindow/alliance_comment_list_item");
+            // the reply carries the wall with the row topped
+            game.Write("svr_al_wall_msg_list", "[[9001, 1700000000, 1, 6, 1001, \"Aldric\", \"Hi\", 1], [9002, 1700000100, 1, 1, 10002, \"Ann\", \"Wood\", 2, 1]]");
+            game.Run("click " + row + "top_status_root/manage_status/top_btn");
+            Assert.True(Sent(game, "al_wall_msg_top key0=9002 key1=1"));
+            Assert.True(Player.Find(row + "top_status_root/manage_status/untop_btn").activeSelf);
+
+            game.Run("click " + row + "top_status_root/manage_status/untop_btn",
+                "click " + row + "bot_status_root/manage_status/alliance_comment_delete_btn");
+            Assert.True(Sent(game, "al_wall_msg_top key0=9002 key1=0"));
+            Assert.True(Sent(game, "al_wall_msg_del key0=9002"));
+        }
+    }
+
+    [Fact]
     public void AllianceWithoutAllianceOpensTheRecommendation()
     {
         using (TestGame game = Start(new Dictionary<string, string> { { "svr_alliance", "{}" } }))
