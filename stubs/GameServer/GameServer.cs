@@ -124,7 +124,7 @@ public class GameServer
                 Requests.Add(line);
                 Monitor.PulseAll(Requests);
             }
-            body = Encoding.UTF8.GetBytes(BuildReply(command, Field(fields, "seq")).ToJsonString());
+            body = Encoding.UTF8.GetBytes(BuildReply(command, Field(fields, "key0"), Field(fields, "seq")).ToJsonString());
         }
         catch (Exception e)
         {
@@ -145,12 +145,19 @@ public class GameServer
         }
     }
 
-    private JsonObject BuildReply(string command, string seq)
+    private JsonObject BuildReply(string command, string key0, string seq)
     {
         JsonObject reply = null;
         string cmd_file = Path.Combine(StateDir, "cmd", command + ".json");
-        if (command.Length > 0 && command != ".." && command.IndexOfAny(Path.GetInvalidFileNameChars()) < 0
-            && File.Exists(cmd_file))
+        bool valid = command.Length > 0 && command != ".." && command.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+        // A reply for the request's first key (cmd/<command>.<key0>.json, a mail type, ...) comes
+        // before the command's own.
+        string key_file = Path.Combine(StateDir, "cmd", command + "." + key0 + ".json");
+        if (valid && key0 != null && key0.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && File.Exists(key_file))
+        {
+            cmd_file = key_file;
+        }
+        if (valid && File.Exists(cmd_file))
         {
             JsonNode node = ReadJson(cmd_file);
             reply = node as JsonObject;
