@@ -24,7 +24,7 @@ public class LoginTest
             Assert.False(WindowManager.GetAtive("Login"));
             Assert.True(PluginManager.IsOpen("FreeMap"));
             Transform buildings = Player.Find("FreeMap_scene/building_root").transform;
-            Assert.Equal(10, buildings.childCount);
+            Assert.Equal(11, buildings.childCount);
             Assert.NotNull(Player.Find("FreeMap_scene/building_root/10001").GetComponent<FreeObjHandle>());
 
             game.Player.Wait(70);
