@@ -12,6 +12,11 @@ public class HeroChangeCtl : WindowBaseCtl
     int m_using_id;
     int m_select_id;
 
+    public static void Init()
+    {
+        MsgManager.AddListener(MsgHelper.Action("refresh", "hero_icon_changed"), MsgHelper.Action("HeroChange", "action_refresh_hero_icon"), false);
+    }
+
     public override IEnumerator action_open(Hashtable hash_param)
     {
         yield return StartCoroutine(base.action_open(hash_param));
@@ -66,6 +71,16 @@ public class HeroChangeCtl : WindowBaseCtl
         m_select_id = int.Parse(param_list[1]);
         AddParam(hash_param, "cur_idx", int.Parse(param_list[0]));
         AddParam(hash_param, "cur_id", m_select_id);
+    }
+
+    /// <summary>
+    /// A hero model loaded late is shown in the preview of the selected look.
+    /// </summary>
+    IEnumerator action_refresh_hero_icon(Hashtable hash_param)
+    {
+        AddParam(hash_param, "hero_icon_id", m_select_id);
+        RenderView(hash_param);
+        yield break;
     }
 
     IEnumerator action_use_btn(Hashtable hash_param)
