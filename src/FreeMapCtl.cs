@@ -76,12 +76,6 @@ public class FreeMapCtl : WindowBaseCtl
                 obj.name = info.m_id.ToString();
                 obj.transform.parent = building_root;
                 obj.transform.localScale = Vector3.one;
-                // The tap collider hands taps on to the scene.
-                GameObject collider = Util.GetTrans(obj, "block_mesh_collider").gameObject;
-                if (collider.GetComponent<FreeObjClick>() == null)
-                {
-                    collider.AddComponent<FreeObjClick>();
-                }
                 handle = obj.GetComponent<FreeObjHandle>();
                 m_building_hash[info.m_id] = handle;
             }

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The tap collider of a city building (block_mesh_collider under its FreeObjHandle): hands the tap
-/// to the city scene with the building.
+/// The tap collider of a city building (block_mesh_collider of the free_obj prefab, under its
+/// FreeObjHandle): hands the tap to the city scene with the building.
 /// </summary>
 public class FreeObjClick : MonoBehaviour
 {

@@ -165,11 +165,9 @@ public class CityTest
         {
             // Erase mode picks the tapped farm up; its row in the list settles it on a free place.
             game.Run("send Edit:action_open", "click Edit_uiwindow/erase_model_btn", "click FreeMap_scene/building_root/30003");
-            Transform row = Player.Find("Edit_uiwindow/building_list_root").transform.GetChild(0);
-            Assert.Equal("Farm", row.Find("item_name").GetComponent<UILabel>().text);
+            Assert.Equal("Farm", Text(game, "Edit_uiwindow/[0]building_list_item/item_name"));
             Assert.False(Player.Find("FreeMap_scene/building_root/30003").activeSelf);
-            MsgManager.Broadcast("Edit:action__d_building_list_item", new Hashtable { { "button", row } });
-            game.Run("click Edit_uiwindow/save_btn");
+            game.Run("click Edit_uiwindow/[0]building_list_item", "click Edit_uiwindow/save_btn");
             Assert.Single(game.Requests(), r => r.StartsWith("building_edit key0=30003:11004 "));
             Assert.False(EditModel.isEdit);
 

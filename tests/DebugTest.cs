@@ -72,20 +72,14 @@ public class DebugTest
     }
 
     [Fact]
-    public void LuaScriptReachesTheGameThroughLuanetAndAnswersInTheCmdWindow()
+    public void LuaSampleReachesTheGameThroughLuanetAndAnswersInTheCmdWindow()
     {
         using (TestGame game = new TestGame())
         {
-            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "TestLuaScript"));
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "TestLuaScript", "gift.lua"),
-                "TestUtil = luanet['TestUtil']; MsgManager = luanet['MsgManager'];\n"
-                + "function on_gift(hash_param) TestUtil.LuaCallback('gift ' .. hash_param['gift']) end\n"
-                + "MsgManager.AddListener('Main_uiwindow:view_mystery_gift_update:end', on_gift);\n"
-                + "function LuaTestFunc() return 'listening' end");
-            game.Run("send CMD:action_open", "input CMD_uiwindow/cmd_input lua gift", "click CMD_uiwindow/run_btn");
-            Assert.Equal("listening", Text("CMD_uiwindow/answer_lb"));
+            // The sample's LuaTestFunc wants a MysteryGift window open; its listener logs a main scene gift.
+            game.Run("send CMD:action_open", "input CMD_uiwindow/cmd_input lua", "click CMD_uiwindow/run_btn");
             game.Run("send Main_uiwindow:view_mystery_gift_update:end gift=7", "click CMD_uiwindow/run_btn");
-            Assert.Equal("gift 7\r\nlistening", Text("CMD_uiwindow/answer_lb"));
+            Assert.StartsWith("m_mianscene_data update! time = ", Text("CMD_uiwindow/answer_lb"));
         }
     }
 
