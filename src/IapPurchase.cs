@@ -27,7 +27,7 @@ public class IapPurchase
     public static IEnumerator Purchase(string product_id, long instant_id, long project_id, bool is_retry)
     {
         s_last_error_code = 0;
-        if (is_retry ? s_paid_product_id != product_id : !AppStore.Purchase(product_id))
+        if (is_retry ? s_paid_product_id == null || s_paid_product_id != product_id : !AppStore.Purchase(product_id))
         {
             s_last_error_code = ERR_STORE_FAILED;
             yield break;
