@@ -93,6 +93,20 @@ public class FreeMapCtl : WindowBaseCtl
     }
 
     /// <summary>
+    /// The age-change warning's continue asks for the next age; the city is drawn again from the reply,
+    /// and stays as it is on a refusal.
+    /// </summary>
+    private IEnumerator action_age_change(Hashtable map)
+    {
+        MdNetParam req = CityModel.RequestUpdateAge();
+        yield return StartCoroutine(NetProtocol.SyncRequest(req));
+        if (NetProtocol.GetErrCode(req) == 0)
+        {
+            DrawBuildings();
+        }
+    }
+
+    /// <summary>
     /// Edit mode shows each building's cells.
     /// </summary>
     private IEnumerator action_edit_start(Hashtable map)

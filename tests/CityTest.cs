@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -194,6 +196,31 @@ public class CityTest
             Assert.True(Sent(game, "trade key0=0 key1=4102444800"));
             Assert.False(Player.Find("Market_uiwindow/start_ambassado_btn").activeSelf);
             Assert.True(Player.Find("Market_uiwindow/un_start_ambassado_btn").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AgeChangeAsksForTheNextAgeAndRedrawsTheCityOnlyOnSuccess()
+    {
+        // The castle at its top level with the player's age 1: the warning opens, its continue asks once.
+        string city = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "svr_city_list.json"));
+        string player = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "svr_player.json"));
+        Dictionary<string, string> tables = new Dictionary<string, string> { { "svr_city_list", city.Replace("\"10001\": [\n        1,\n        5", "\"10001\": [1, 10") } };
+        tables.Add("cmd/age_upgrade", "{\"res_header\":{\"ret_code\":3}}");
+        using (TestGame game = new TestGame(tables))
+        {
+            game.Run("wait 2");
+            Assert.True(WindowManager.GetAtive("GuideWarning"));
+            FreeObjHandle castle = Player.Find("FreeMap_scene/building_root/10001").GetComponent<FreeObjHandle>();
+            Assert.Equal(2, castle.m_obj_info.m_status);
+            game.Run("click GuideWarning_uiwindow/continue_btn");
+            Assert.Single(game.Requests(), r => r.StartsWith("age_upgrade"));
+            Assert.Equal(2, castle.m_obj_info.m_status);
+
+            // A reply that raises the age to the last one ends the change: the castle is drawn built again.
+            game.Write("cmd/age_upgrade", "{\"svr_player\":" + player.Replace("\"age\": 1", "\"age\": 3") + "}");
+            game.Run("send FreeMap:action_age_change");
+            Assert.Equal(3, castle.m_obj_info.m_status);
         }
     }
 }
