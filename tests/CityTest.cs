@@ -152,7 +152,11 @@ public class CityTest
         {
             game.Run("send LevelUpItem:action_open item_id=1 needed_num=2");
             Assert.Equal("1h", Text(game, "LevelUpItem_uiwindow/window_title_desc"));
-            game.Run("click LevelUpItem_uiwindow/items_list_root/[1]items_list_item/buy_item_status/buy_root/buy_btn");
+            // The row as drawn: its name, its price and the buy button of its state.
+            Assert.Equal("Builder-1h", Text(game, "LevelUpItem_uiwindow/items_list_root/[1]items_list_item/item_name"));
+            Assert.Equal("50", Text(game, "LevelUpItem_uiwindow/[1]items_list_item/buy_item_status/need_lb"));
+            Assert.False(Player.Find("LevelUpItem_uiwindow/[1]items_list_item/have_item_status").activeSelf);
+            game.Run("click LevelUpItem_uiwindow/[1]items_list_item/item_status_root/buy_item_status/buy_btn");
             Assert.True(Sent(game, "item_buy key0=1 key1=1 key2=50"));
 
             game.Run("send QueueAdd:action_open status=3 cost_gems=20", "click QueueAdd_uiwindow/instant_btn");

@@ -182,7 +182,7 @@ public class ShopTest
     public void MysteryShopSellsForPurpleCoinsAndSkipsAStep()
     {
         Dictionary<string, string> tables = Tables();
-        tables["svr_player"] = @"{""purple_coin"":5}";
+        tables["svr_player"] = @"{""purple_coin"":8}";
         tables["svr_city_list"] = @"[{""building"":{}}]";
         tables["svr_mystery_shop"] = @"{""index"":1,""max"":5,""refresh_time"":4000000000,""pass"":1,""pass_price"":3,""goods"":[[0,3,1,4],[0,6,2,9]]}";
         using (TestGame game = new TestGame(tables))
@@ -192,10 +192,15 @@ public class ShopTest
             game.Run("send Mask:action_open", "send MysteryShop:action_open", "send Mask:action_close");
             Assert.Equal("Speed Up 5m * 2", Text("MysteryShop_uiwindow/[1]mystery_list_item/item_name_desc"));
 
+            game.Write("cmd/mystery_shop_buy", @"{""svr_player"":{""purple_coin"":4}}");
             game.Run("click MysteryShop_uiwindow/[1]mystery_list_item/cant_buy_btn", "click MysteryShop_uiwindow/[0]mystery_list_item/buy_btn");
             Assert.Equal("Too few coins", errors.Last());
             Assert.Equal(1, game.Requests().Count(r => r.StartsWith("mystery_shop_buy")));
             Assert.True(Sent(game, "mystery_shop_buy key0=0 key1=4"));
+            // One coin count, under the window's top, and it reads the coins left after the buy.
+            Transform window = Player.Find("MysteryShop_uiwindow").transform;
+            Assert.Single(window.GetComponentsInChildren<Transform>(true), t => t.name == "purple_btn");
+            Assert.Equal("4", Text("MysteryShop_uiwindow/window_top_root/purple_btn/desc"));
 
             game.Run("click MysteryShop_uiwindow/pass_btn", "click MysteryShopPassCurBox_uiwindow/pass_btn");
             Assert.True(Sent(game, "mystery_shop_pass key0=3"));
