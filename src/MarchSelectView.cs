@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// The march pages: hero and knight, troops, resources. The troops chosen here go straight into the
-/// march param's troop list, which the controller shares and sends.
+/// The march pages: hero and knight, troops, resources. The troops and resources chosen here go
+/// straight into the march param's lists, which the controller shares and sends.
 /// </summary>
 public class MarchSelectView : WindowBaseView
 {
@@ -14,6 +14,8 @@ public class MarchSelectView : WindowBaseView
     private List<TroopBrief> m_brief_list = new List<TroopBrief>();
     private MarchSelectParam m_march_param;
     private long m_max_troop_num = 0;
+    private List<Resource> m_resource_brief_list = new List<Resource>();
+    private long m_resource_limit = 0;
 
     public override void view_init(Hashtable hash_param)
     {
@@ -51,6 +53,7 @@ public class MarchSelectView : WindowBaseView
         m_march_param = (MarchSelectParam)hash_param["march_param"];
         PlayerDetail hero_info = (PlayerDetail)hash_param["hero_info"];
         m_ui_container["select_hero_page"]["hero_name_desc"].text = hero_info.m_user_name;
+        m_ui_container["hero_select_box_btn"]["hero_icon"].icon = hero_info.m_hero_icon_name;
         SetHeroBox();
         SetPageButton(hash_param);
     }
@@ -74,9 +77,21 @@ public class MarchSelectView : WindowBaseView
         m_brief_list = (List<TroopBrief>)hash_param["brief_list"];
         m_march_param = (MarchSelectParam)hash_param["march_param"];
         m_max_troop_num = (long)hash_param["max_troop_num"];
+        m_ui_container["hero_select_box_btn"]["hero_icon"].icon = ((PlayerDetail)hash_param["hero_info"]).m_hero_icon_name;
+        // Only a transport or a supply march is handed the most it may carry.
+        m_ui_container["select_troops_page"]["load_max_desc"].active = hash_param.ContainsKey("load_max_num");
+        if (hash_param.ContainsKey("load_max_num"))
+        {
+            m_ui_container["select_troops_page"]["load_max_desc"].text = Util.LongValueToCommaString(System.Convert.ToInt64(hash_param["load_max_num"]));
+        }
         SetHeroBox();
         SetTroopList();
         SetPageButton(hash_param);
+    }
+
+    private void view_refresh_hero_icon(Hashtable hash_param)
+    {
+        m_ui_container["hero_select_box_btn"]["hero_icon"].icon = DataUtil.GetIconName(ICON_TYPE.AVATAR, (int)hash_param["hero_icon_id"]);
     }
 
     /// <summary>
@@ -135,14 +150,79 @@ public class MarchSelectView : WindowBaseView
     {
         m_page_tab_group.SetTab(m_ui_container["select_resources_page"].transform);
         m_march_param = (MarchSelectParam)hash_param["march_param"];
-        List<Resource> resource_list = (List<Resource>)hash_param["resource_list"];
-        m_ui_container["select_resources_page"]["resource_limit_desc"].text = Util.LongValueToCommaString((long)hash_param["resource_limit"]);
+        m_resource_brief_list = (List<Resource>)hash_param["resource_list"];
+        m_resource_limit = (long)hash_param["resource_limit"];
         m_ui_container["select_resources_page"]["march_time_desc"].text = Util.SecToHMS((int)hash_param["march_time"]);
-        for (int i = 0; i < resource_list.Count; i++)
+        m_ui_container["select_resources_page"]["tax_desc"].text = (float)hash_param["tax_rate"] + "%";
+        for (int i = 0; i < m_resource_brief_list.Count; i++)
         {
-            m_ui_container["select_resources_page"][Util.AddParam(i) + "resource_item"]["own_desc"].text = Util.LongValueToCommaString(resource_list[i].m_own);
+            UITransform row = m_ui_container["select_resources_page"][Util.AddParam(i) + "resource_item"];
+            row["own_desc"].text = Util.LongValueToCommaString(m_resource_brief_list[i].m_own);
+            row["input"].inputCallBack = ResourceInputCallBack;
         }
+        SetResourceNum();
         SetPageButton(hash_param);
+    }
+
+    /// <summary>
+    /// Takes as much of this resource as the limit leaves beside the others, no more than owned.
+    /// </summary>
+    private void view_resource_max_btn(Hashtable hash_param)
+    {
+        Resource brief = m_resource_brief_list[(int)hash_param["resource_idx"]];
+        SetResource(brief.m_id, System.Math.Min(brief.m_own, System.Math.Max(0, m_resource_limit - GetResourceNum(brief.m_id))));
+    }
+
+    /// <summary>
+    /// A typed amount is taken as it is, so one over the limit is refused on sending.
+    /// </summary>
+    private void ResourceInputCallBack()
+    {
+        int resource_idx = int.Parse(Util.GetParamList(UIInput.current.transform.parent.name)[0]);
+        SetResource(m_resource_brief_list[resource_idx].m_id, System.Math.Max(0, Util.CommaStringToLongValue(UIInput.current.value)));
+    }
+
+    /// <summary>
+    /// The march param's resource list holds one entry per chosen resource, its amount in m_own.
+    /// </summary>
+    private void SetResource(int resource_id, long num)
+    {
+        m_march_param.m_resource_list.RemoveAll(x => x.m_id == resource_id);
+        if (num > 0)
+        {
+            Resource resource = new Resource();
+            resource.m_id = resource_id;
+            resource.m_own = num;
+            m_march_param.m_resource_list.Add(resource);
+        }
+        SetResourceNum();
+    }
+
+    /// <summary>
+    /// The amount chosen of every resource but the one given.
+    /// </summary>
+    private long GetResourceNum(int except_id)
+    {
+        long num = 0;
+        foreach (Resource resource in m_march_param.m_resource_list)
+        {
+            if (resource.m_id != except_id)
+            {
+                num += resource.m_own;
+            }
+        }
+        return num;
+    }
+
+    private void SetResourceNum()
+    {
+        for (int i = 0; i < m_resource_brief_list.Count; i++)
+        {
+            int resource_id = m_resource_brief_list[i].m_id;
+            UITransform row = m_ui_container["select_resources_page"][Util.AddParam(i) + "resource_item"];
+            row["input"].input.value = Util.LongValueToCommaString(m_march_param.m_resource_list.Find(x => x.m_id == resource_id).m_own);
+        }
+        m_ui_container["select_resources_page"]["resource_num_desc"].text = Util.LongValueToCommaString(GetResourceNum(-1)) + "/" + Util.LongValueToCommaString(m_resource_limit);
     }
 
     private void SetTroopList()

@@ -10,7 +10,7 @@ using Xunit;
 /// <summary>
 /// The world map against the sample state: the city at 10001 (server 1), a farm at 11004, a wolf pack
 /// (monster) at 12003, Rival's city at 13005, the throne at 400400; own march 5001 and Brand's rally
-/// 6001 on Rival; troops 0 (100) and 1 (40) at home, two march queues of 1,000. A list needs a shown window's camera (the main HUD's in the game), so another window
+/// 6001 on Rival; troops 0 (100) and 1 (40) at home, two march queues of 1,000, a +200% load, a transport limit of 100,000. A list needs a shown window's camera (the main HUD's in the game), so another window
 /// opens first where a list window is the first one.
 /// </summary>
 public class WorldTest
@@ -252,6 +252,59 @@ public class WorldTest
             MsgManager.Broadcast("NestHelp:action_open", map);
             game.Run("wait 0.1");
             Assert.Equal("Rewards of Wolf Pack", Text("NestHelp_uiwindow/detail_info/prompt_desc"));
+        }
+    }
+
+    [Fact]
+    public void TransportCarriesTheChosenResourcesWithinTheLoad()
+    {
+        using (TestGame game = new TestGame())
+        {
+            List<string> errors = Errors();
+            game.Run("send AllianceAssistance:action_open page_state=0");
+            Assert.Equal("Ann", Text("AllianceAssistance_uiwindow/[100105][138][1]transport_item/name_desc"));
+            game.Run("click AllianceAssistance_uiwindow/[100105][138][1]transport_item/transport_btn",
+                "click MarchSelect_uiwindow/[0][0]troop_item/troop_fit_btn");
+            Assert.Equal("100,000", Text("MarchSelect_uiwindow/select_troops_page/load_max_desc"));
+            game.Run("click MarchSelect_uiwindow/next_btn", "click MarchSelect_uiwindow/next_btn");
+            Assert.Equal("Choose resources to send.", errors.Single());
+
+            // 100 Infantry carry 1,500 with the sample's load buff; the transport limit is higher.
+            game.Run("input MarchSelect_uiwindow/[2]resource_item/input 2000", "click MarchSelect_uiwindow/next_btn");
+            Assert.Equal("Your troops cannot carry that much.", errors.Last());
+            game.Run("input MarchSelect_uiwindow/[2]resource_item/input 500", "click MarchSelect_uiwindow/[1]resource_item/resource_max_btn");
+            Assert.Equal("1,500/1,500", Text("MarchSelect_uiwindow/resource_num_desc"));
+            game.Run("click MarchSelect_uiwindow/next_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("transport ") && r.Contains(" key1=100105 ") && r.Contains(" key3=0:1000:500 "));
+        }
+    }
+
+    [Fact]
+    public void MarchSelectRedrawsTheHeroIconAfterALookChange()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send MarchSelect:action_open type=0 pos=13005");
+            Assert.Equal("avatar_1", Player.Find("MarchSelect_uiwindow/hero_select_box_btn/hero_icon").GetComponent<UITexture>().mainTexture.name);
+            game.Run("send Hero:action_open", "click Hero_uiwindow/hero_big_icon_root");
+            Assert.True(Player.Find("HeroChange_uiwindow/[1][2]Herochange_hero_list_item/unselect_hero_tab").activeSelf);
+            game.Write("svr_player", Sample("svr_player").Replace("\"hero_avatar\": 1", "\"hero_avatar\": 2"));
+            game.Run("click HeroChange_uiwindow/[1][2]Herochange_hero_list_item", "click HeroChange_uiwindow/buy_use_btn");
+            Assert.Equal("avatar_2", Player.Find("MarchSelect_uiwindow/hero_select_box_btn/hero_icon").GetComponent<UITexture>().mainTexture.name);
+        }
+    }
+
+    [Fact]
+    public void AssistanceRequestCanBeSentWithTheSampleCapacity()
+    {
+        using (TestGame game = new TestGame())
+        {
+            List<string> errors = Errors();
+            game.Run("send AllianceAssistance:action_open page_state=1");
+            Assert.True(Player.Find("AllianceAssistance_uiwindow/can_send_status/send_btn").activeSelf);
+            Assert.False(Player.Find("AllianceAssistance_uiwindow/can_send_status/can_not_send_btn").activeSelf);
+            game.Run("click AllianceAssistance_uiwindow/can_send_status/send_btn");
+            Assert.Equal("Choose resources to send.", errors.Single());
         }
     }
 }
