@@ -71,6 +71,18 @@ public class AllianceInviteCtl : WindowBaseCtl
     }
 
     /// <summary>
+    /// A row ("[uid]invite_list_item") opens that player's profile, which then offers the invite.
+    /// </summary>
+    IEnumerator action__d_invite_list_item(Hashtable hash_param)
+    {
+        Hashtable param = new Hashtable();
+        param.Add("player_id", int.Parse(Util.GetParamList(((Transform)hash_param["button"]).name)[0]));
+        param.Add("from_invite_list", true);
+        MsgManager.Broadcast(MsgHelper.Action("PlayerInfo", "action_open"), param);
+        yield break;
+    }
+
+    /// <summary>
     /// The invite button sits in a row named after the player's uid.
     /// </summary>
     IEnumerator action_item_invite_btn(Hashtable hash_param)

@@ -376,6 +376,14 @@ public class ForgeNormalCtl : WindowBaseCtl
         RenderView(hash_param);
     }
 
+    public IEnumerator action_normal_equip_help_btn(Hashtable hash_param)
+    {
+        Hashtable help_param = new Hashtable();
+        help_param.Add("src_type", (int)HELP_INFO_SRC_TYPE.FORGE_NORMAL);
+        MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), help_param);
+        yield break;
+    }
+
     public IEnumerator action_preview_buff_btn(Hashtable hash_param)
     {
         RenderView(hash_param);

@@ -107,6 +107,42 @@ public class RallyWarCtl : WindowBaseCtl
         RenderView(hash_param);
     }
 
+    private IEnumerator action_explain_btn(Hashtable hash_param)
+    {
+        Hashtable help_param = new Hashtable();
+        help_param.Add("src_type", (int)HELP_INFO_SRC_TYPE.RALLY_WAR);
+        MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), help_param);
+        yield break;
+    }
+
+    /// <summary>
+    /// A row's target is shown on the world map.
+    /// </summary>
+    private IEnumerator action_target_desc_btn(Hashtable hash_param)
+    {
+        Transform trans = (Transform)hash_param["button"];
+        while (Util.GetParamList(trans.name).Count == 0)
+        {
+            trans = trans.parent;
+        }
+        ActionDetail action = RallyWarModel.GetRallyMainAction(long.Parse(Util.GetParamList(trans.name)[1]), m_status);
+        MdUtil.CloseAllWindow();
+        MdUtil.SwitchToWorldMap(action.m_svr_id, action.m_target_crood.m_x, action.m_target_crood.m_y, true);
+        yield break;
+    }
+
+    /// <summary>
+    /// The shown rally is sped up; its detail is fetched again once the speed-up closes.
+    /// </summary>
+    private IEnumerator action_speedup_btn(Hashtable hash_param)
+    {
+        Hashtable map = new Hashtable();
+        map.Add("action_id", m_main_action_id);
+        map.Add("action_callback", MsgHelper.Action(m_cur_plugin, "action_refresh_war_detail"));
+        MsgManager.Broadcast(MsgHelper.Action("SpeedUp", "action_open"), map);
+        yield break;
+    }
+
     private IEnumerator action_history_btn(Hashtable hash_param)
     {
         MdNetParam net_param = RallyWarModel.RequestRallyHistory();

@@ -298,4 +298,40 @@ public class AllianceTest
             Assert.False(WindowManager.GetAtive("PostNotice"));
         }
     }
+
+    [Fact]
+    public void ProfileLeadsToTheOwnAllianceThePortraitPickerAndAnAllysRank()
+    {
+        string ann = "{\"svr_player_info\": {\"uid\": 10002, \"uname\": \"Ann\", \"aid\": 1001, \"al_nick\": \"IW\", \"al_pos\": 2}}";
+        using (TestGame game = Start(new Dictionary<string, string> { { "cmd/player_info_get", ann } }))
+        {
+            game.Run("send PlayerInfo:action_open", "click PlayerInfo_uiwindow/alliance_btn", "click PlayerInfo_uiwindow/king_change_icon_btn");
+            Assert.True(WindowManager.GetAtive("Alliance"));
+            Assert.True(WindowManager.GetAtive("HeroChange"));
+            game.Run("send PlayerInfo:action_refresh_player_name player_name=Bran");
+            Assert.EndsWith("Bran", Text("PlayerInfo_uiwindow/king_name_desc"));
+
+            game.Run("send PlayerInfo:action_open player_id=10002", "click PlayerInfo_uiwindow/manage_btn",
+                "click AllianceManagePosition_uiwindow/[4]pos_item", "click AllianceManagePosition_uiwindow/assign_btn");
+            Assert.True(Sent(game, "al_pos_change key0=10002 key1=2 key2=4"));
+        }
+    }
+
+    [Fact]
+    public void InviteListRowOpensTheProfileWhoseInviteIsSentOnce()
+    {
+        string dora = "{\"svr_player_info\": {\"uid\": 10005, \"uname\": \"Dora\"}}";
+        using (TestGame game = Start(new Dictionary<string, string> { { "cmd/player_info_get", dora } }))
+        {
+            game.Run("send AllianceInvite:action_open");
+            Assert.Equal("Dora", Text("AllianceInvite_uiwindow/[10005]invite_list_item/name_desc"));
+            game.Run("click AllianceInvite_uiwindow/[10005]invite_list_item");
+            Assert.True(Sent(game, "player_info_get key0=10005"));
+            Assert.True(Player.Find("PlayerInfo_uiwindow/invite_btn").activeSelf);
+
+            game.Run("click PlayerInfo_uiwindow/invite_btn");
+            Assert.Single(game.Requests().FindAll(r => r.StartsWith("al_invite key0=10005 key1=1 ")));
+            Assert.False(Player.Find("PlayerInfo_uiwindow/invite_btn").activeSelf);
+        }
+    }
 }

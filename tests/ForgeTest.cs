@@ -220,4 +220,15 @@ public class ForgeTest
             Assert.True(Player.Find("ForgeOthersEquipBrief_uiwindow/equip_info_root/[1]slot_crystal_info/icon").activeSelf);
         }
     }
+
+    [Fact]
+    public void ForgeNormalHelpShowsTheForgingHelp()
+    {
+        using (TestGame game = new TestGame())
+        {
+            game.Run("send Forge:action_open", "click Forge_uiwindow/forge_main_page/common_equip_info_root",
+                "click ForgeNormal_uiwindow/normal_equip_help_btn");
+            Assert.Equal("Forging", Text("HelpInfo_uiwindow/word_help_page_title"));
+        }
+    }
 }
