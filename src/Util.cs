@@ -28,12 +28,14 @@ public static class Util
     }
 
     /// <summary>
-    /// The leading tokens of a name, unescaped and in order; empty when there are none.
+    /// The tokens of a name, unescaped and in order: the leading ones ("[3]item"), then those that
+    /// follow the name ("resource_item[3]"); empty when there are none.
     /// </summary>
     public static List<string> GetParamList(string name)
     {
         List<string> ret = new List<string>();
-        SplitParam(name, ret);
+        string rest = SplitParam(name, ret);
+        SplitParam(rest.Substring(Math.Max(rest.IndexOf('['), 0)), ret);
         return ret;
     }
 

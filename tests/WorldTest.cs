@@ -305,6 +305,14 @@ public class WorldTest
             Assert.False(Player.Find("AllianceAssistance_uiwindow/can_send_status/can_not_send_btn").activeSelf);
             game.Run("click AllianceAssistance_uiwindow/can_send_status/send_btn");
             Assert.Equal("Choose resources to send.", errors.Single());
+
+            // Amounts in thousands: each field takes only what the others leave of the 100 the sample allows.
+            game.Run("input AllianceAssistance_uiwindow/can_send_status/resource_item[1]/input 60",
+                "input AllianceAssistance_uiwindow/can_send_status/resource_item[2]/input 50");
+            Assert.Equal("40", Text("AllianceAssistance_uiwindow/can_send_status/resource_item[2]/input/desc"));
+            Assert.Equal("[1F1F1F][4CCC40]100[-]/100[-]", Text("AllianceAssistance_uiwindow/can_send_status/capacity_desc"));
+            game.Run("click AllianceAssistance_uiwindow/can_send_status/send_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("al_assist_send key0=1 key1=0:60000:40000:0:0 "));
         }
     }
 }
