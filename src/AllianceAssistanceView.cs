@@ -350,6 +350,7 @@ public class AllianceAssistanceView : WindowBaseView
         if (arh_list.Count > 0)
         {
             m_ui_container["no_require_lb"].active = false;
+            m_ui_container["requirement_list_panel"].active = true;
             //load scroll view
             bool re_pos = (bool)hash_param["re_pos"];
             m_data_list = new List<object>();
@@ -368,8 +369,9 @@ public class AllianceAssistanceView : WindowBaseView
         }
         else
         {
-            // With no requests the list panel is hidden and "no_require_lb" stays as is.
+            // With no requests the list panel is hidden and "no_require_lb" is shown.
             m_ui_container["requirement_list_panel"].active = false;
+            m_ui_container["no_require_lb"].active = true;
         }
     }
 
