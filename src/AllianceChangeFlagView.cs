@@ -140,10 +140,12 @@ public class AllianceChangeFlagView : WindowBaseView {
 
 	private void SetSelectedIcon(int cur_id,int cur_idx)
 	{
-		// Only the previous item's selected tab is cleared before the new one is set, so
+		// Only the previous item's tabs are reset before the new one is set, so
 		// m_last_select_index must always point at the item currently shown as selected.
 		m_ui_container [m_item_trans_list [m_last_select_index]] ["select_flag_tab"].active = false;
+		m_ui_container [m_item_trans_list [m_last_select_index]] ["unselect_flag_tab"].active = true;
 		m_ui_container [m_item_trans_list [cur_idx]] ["select_flag_tab"].active = true;
+		m_ui_container [m_item_trans_list [cur_idx]] ["unselect_flag_tab"].active = false;
 		m_ui_container ["select_alliance_flag_sp"].icon = DataUtil.GetIconName (43,cur_id);
 		m_last_select_index = cur_idx;
 		m_cur_display_idx = cur_idx;
