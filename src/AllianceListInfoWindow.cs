@@ -58,7 +58,7 @@ public class AllianceListInfoCtl : WindowBaseCtl
 		// re_pos true drops the loaded pages and returns to page 1; false keeps the list and the
 		// scroll position for a refresh in place.
 		if(re_pos){
-			m_alliance_info_list.Clear();
+			m_alliance_info_list = new List<AllianceBrief>();
 	        cur_page = 1;
 		}
 		
@@ -149,7 +149,7 @@ public class AllianceListInfoCtl : WindowBaseCtl
 			m_search_match = (string)map["search_match"];
 		}
         // Switching to or reloading this tab always restarts at page 1, even when re_pos is false.
-        m_alliance_info_list.Clear();
+        m_alliance_info_list = new List<AllianceBrief>();
         cur_page = 1;
         // On a network error the method stops before rendering, leaving the list cleared but the
         // view still showing the old rows.
@@ -196,7 +196,7 @@ public class AllianceListInfoCtl : WindowBaseCtl
 			m_search_match = (string)map["search_match"];
 		}
 
-        m_alliance_info_list.Clear();
+        m_alliance_info_list = new List<AllianceBrief>();
         // Relation lists come whole from one request; the search text filters them locally in the
         // model call below.
         MdNetParam mdnp = AllianceModel.RequestGetRelation(3);
@@ -235,7 +235,7 @@ public class AllianceListInfoCtl : WindowBaseCtl
 		if(map.ContainsKey("search_match")){
 			m_search_match = (string)map["search_match"];
 		}
-        m_alliance_info_list.Clear();
+        m_alliance_info_list = new List<AllianceBrief>();
         MdNetParam mdnp = AllianceModel.RequestGetRelation(1);
         yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
         has_net_error = (NetProtocol.GetErrCode(mdnp) != 0);
@@ -345,6 +345,7 @@ public class AllianceListInfoCtl : WindowBaseCtl
             bool has_net_error = (NetProtocol.GetErrCode(mdnp) != 0);
             if (has_net_error)
             {
+                --cur_page;
                 yield break;
             }
             List<AllianceBrief> m_temp_list = AllianceModel.GetAllianceBrieSearchfList(cur_page);
@@ -473,6 +474,7 @@ public class AllianceListInfoView : WindowBaseView
         }
         else
         {
+            m_ui_container[tran]["relation_icon"].active = true;
             m_ui_container[tran]["relation_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ALLIANCE_RELATION,ab.m_relation);
         }
     }
@@ -512,10 +514,12 @@ public class AllianceListInfoView : WindowBaseView
 			m_alliance_info_list = (List<AllianceBrief>)map["alliance_info_list"];
 			// An empty result hides the list container instead of showing rows.
 			if(m_alliance_info_list.Count > 0){
+				m_ui_container["member_tab"].active = true;
 				m_ui_container["no_list_lb"].active = false;
 				m_alliance_instantobj_list.SetLayerMaxIdx(m_alliance_info_list.Count, re_pos, false);
 			}else{
                 m_ui_container["member_tab"].active = false;
+                m_ui_container["no_list_lb"].active = true;
 			}
 	    }
     }
@@ -537,10 +541,12 @@ public class AllianceListInfoView : WindowBaseView
 	    if(map.ContainsKey("alliance_info_list")){
 			m_alliance_info_list = (List<AllianceBrief>)map["alliance_info_list"];
 			if(m_alliance_info_list.Count > 0){
+				m_ui_container["member_tab"].active = true;
 				m_ui_container["no_list_lb"].active = false;
 				m_alliance_instantobj_list.SetLayerMaxIdx(m_alliance_info_list.Count, re_pos, false);
 	        }else{
                 m_ui_container["member_tab"].active = false;
+                m_ui_container["no_list_lb"].active = true;
 	        }
     	}
     }
@@ -562,10 +568,12 @@ public class AllianceListInfoView : WindowBaseView
 	    if(map.ContainsKey("alliance_info_list")){
 			m_alliance_info_list = (List<AllianceBrief>)map["alliance_info_list"];
 			if(m_alliance_info_list.Count > 0){
+				m_ui_container["member_tab"].active = true;
 				m_ui_container["no_list_lb"].active = false;
 				m_alliance_instantobj_list.SetLayerMaxIdx(m_alliance_info_list.Count, re_pos, false);
 			}else{
                 m_ui_container["member_tab"].active = false;
+                m_ui_container["no_list_lb"].active = true;
 			}
 	   	}
     }
