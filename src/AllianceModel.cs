@@ -103,6 +103,7 @@ public class AllianceModel
 				if(coord_list.Contains(province_pos))
 				{
 					province_list = GetProvinceIdList(province_center_id);
+					i = 2;
 					break;
 				}
 			}
@@ -305,7 +306,10 @@ public class AllianceModel
 				brief.m_flag_big_icon_name = DataUtil.GetIconName(ICON_TYPE.ALLIANCE_FLAG_BIG, brief.m_flag_id);
 			}
 
-			brief.m_nick_name = json["base"][14].str;
+			if (json["base"].list.Count > 14)
+			{
+				brief.m_nick_name = json["base"][14].str;
+			}
 
 			// This starts at the table length so that points at or above the last threshold leave
 			// the top level in place and m_is_top_gift_level true.
