@@ -201,8 +201,8 @@ public class AllianceStoreView : WindowBaseView {
 		if(m_shop_item_list.Count > 0)
 		{
 			m_ui_container ["store_tab"] ["shop_calalog_status"].SetTab ();
-			// Rows are reused. Each row hides either the can-buy button or the no-buy button, and
-			// nothing shown here reactivates a hidden one.
+			// Rows are reused. Each row shows either the can-buy button or the no-buy button and
+			// hides the other one.
 			m_shop_obj_list.GopInstantiate(m_shop_item_list.Count,ref m_shop_tran_list,re_pos,false);
 			//设置具体购买信息
 			
@@ -236,11 +236,13 @@ public class AllianceStoreView : WindowBaseView {
 				if(PlayerModel.GetSelfPlayerDetail().m_cur_loyalty < allianceStroe.m_price)
 				{
 					m_ui_container[tran]["can_buy_tab_btn"].active = false;
+					m_ui_container[tran]["no_buy_tab_btn"].active = true;
 					m_ui_container[tran]["no_buy_item_price"].text = Util.LongValueToCommaString(allianceStroe.m_price);
 				}
 				else
 				{
 					m_ui_container[tran]["no_buy_tab_btn"].active = false;
+					m_ui_container[tran]["can_buy_tab_btn"].active = true;
 					m_ui_container[tran]["can_buy_item_price"].text = Util.LongValueToCommaString(allianceStroe.m_price);
 				}
 			}
@@ -361,6 +363,7 @@ public class AllianceStoreView : WindowBaseView {
 
 	//目录
 	private void view_catalog_tab_btn(Hashtable map){
+		m_selected_shop_type = -1;
 		m_alliance_store_type_btn_group.ClickOnObject (m_ui_container ["catalog_tab_btn"].transform);
 		m_alliance_store_head_tab.SetTab (m_ui_container ["catalog_header_tab"].transform);
 		m_selected_catalog_type = 2;
@@ -453,12 +456,15 @@ public class AllianceStoreView : WindowBaseView {
 		if (catalog_item.m_self_star) {
 			if(catalog_item.m_star_num == 0){
 				m_ui_container [tran] ["member_unstar_tab"].active = false;
+				m_ui_container [tran] ["member_star_tab"].active = true;
 			}else{
 				m_ui_container [tran] ["member_star_tab"].active = false;
+				m_ui_container [tran] ["member_unstar_tab"].active = true;
 			}
 			m_ui_container [tran] ["member_unstar_tab"] ["funds_desc"].text = Util.LongValueToCommaString (catalog_item.m_price);
 		} else {
 			m_ui_container [tran] ["member_unstar_tab"].active = false;
+			m_ui_container [tran] ["member_star_tab"].active = true;
 			m_ui_container [tran] ["member_star_tab"] ["funds_desc"].text = Util.LongValueToCommaString (catalog_item.m_price);
 		}
 		m_ui_container [tran] ["item_catalog_num"].text = catalog_item.m_star_num.ToString ();
@@ -474,9 +480,11 @@ public class AllianceStoreView : WindowBaseView {
 		AllianceDetail alliance = AllianceModel.GetSelfAlliance ();
 		if (catalog_item.m_price > alliance.m_cur_loyalty) {
 			m_ui_container [tran] ["can_buy_tab_btn"].active = false;
+			m_ui_container [tran] ["no_buy_tab_btn"].active = true;
 			m_ui_container [tran] ["no_buy_tab_btn"] ["funds_desc"].text = Util.LongValueToCommaString (catalog_item.m_price);
 		} else {
 			m_ui_container [tran] ["no_buy_tab_btn"].active = false;
+			m_ui_container [tran] ["can_buy_tab_btn"].active = true;
 			m_ui_container [tran] ["can_buy_tab_btn"] ["funds_desc"].text = Util.LongValueToCommaString (catalog_item.m_price);
 		}
 		m_ui_container [tran] ["item_catalog_num"].text = catalog_item.m_star_num.ToString ();
