@@ -732,11 +732,13 @@ public class AllianceView : WindowBaseView
         if (my_pd.m_user_id == ad.m_source_user_id)
         {
             trans["can_help_status"].active = false;
+            trans["no_help_status"].active = true;
             trans["name_desc"].text = DocmData.GetLabel(28186);
         }
         else
         {
             trans["no_help_status"].active = false;
+            trans["can_help_status"].active = true;
             trans["name_desc"].text = UiUtil.ConstrainStringSafe(ad.m_source_user_name, 45, true);
         }
 
@@ -1284,6 +1286,7 @@ public class AllianceView : WindowBaseView
             if (m_apply_list.Count > 0)
             {
                 m_ui_container["request_page"]["no_request_lb"].active = false;
+                m_ui_container["request_page"]["request_list_panel"].active = true;
                 m_apply_obj_list.GopInstantiate(m_apply_list.Count, ref m_apply_tran_list, re_pos, false);
                 for (int i = 0; i < m_apply_list.Count; i++ )
                 {
@@ -1303,6 +1306,7 @@ public class AllianceView : WindowBaseView
             else
             {
                 m_ui_container["request_page"]["request_list_panel"].active = false;
+                m_ui_container["request_page"]["no_request_lb"].active = true;
             }
         }
     }
