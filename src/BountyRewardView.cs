@@ -104,6 +104,7 @@ public class BountyRewardView : WindowBaseView {
 		}
 		if(total_star_num >= 1) {
 			Transform star_info_root = m_ui_container["goal_page"]["star_info_root"].transform;
+			m_ui_container["goal_page"]["star_info_root"].active = true;
 			//hide all stage star root
 			int show_star_num = total_star_num;
 			// Capped at GOAL_MAX_STAR_NUM. Only the stage root that matches the shown count stays
@@ -112,9 +113,7 @@ public class BountyRewardView : WindowBaseView {
 				show_star_num = BountyModel.GOAL_MAX_STAR_NUM;
 			}
 			for(int i = 1; i <= BountyModel.GOAL_MAX_STAR_NUM; ++i) {
-				if(i != show_star_num) {
-					m_ui_container[star_info_root][Util.AddParam(i) + "stage_root"].active = false;
-				}
+				m_ui_container[star_info_root][Util.AddParam(i) + "stage_root"].active = (i == show_star_num);
 			}
 			
 			Transform stage_star_num_root = m_ui_container[star_info_root][Util.AddParam(show_star_num) + "stage_root"].transform;
@@ -133,6 +132,7 @@ public class BountyRewardView : WindowBaseView {
 		// throwing.
 		if(m_goal_brief.m_reward_list.Count > m_goal_brief.m_finish_stage_idx && m_goal_brief.m_reward_list[m_goal_brief.m_finish_stage_idx].Count > 0) {
 			Reward reward = m_goal_brief.m_reward_list[m_goal_brief.m_finish_stage_idx][0];
+			m_ui_container["goal_page"]["reward_info_root"].active = true;
 			m_ui_container["goal_page"]["reward_info_root"]["name_desc"].text = DocmData.GetEscLabel(110, reward.m_name + "&" + Util.LongValueToCommaString(reward.m_num));
 			RewardUtil.SetReward(m_ui_container["goal_page"]["reward_info_root"]["icon"].transform, reward, false, true);
 		}
