@@ -198,8 +198,8 @@ public class BountyView : WindowBaseView {
 	}
 
 	/// <summary>
-	/// Fills one goal row from m_goals_list[index]. The row is reused by the list, but hidden
-	/// widgets are never re-shown here.
+	/// Fills one goal row from m_goals_list[index]. The row is reused by the list, so hidden
+	/// widgets are shown again here when needed.
 	/// </summary>
 	void SetGoalsListItem(Transform trans, int index) {
 		GoalBrief goal_brief = m_bounty_detail.m_goals_list[index];
@@ -212,6 +212,7 @@ public class BountyView : WindowBaseView {
 		   goal_brief.m_reward_list[goal_brief.m_cur_stage_idx].Count > 0) {
 
 			m_ui_container[trans]["finish_status"].active = false;
+			m_ui_container[trans]["unfinish_status"].active = true;
 
 			Reward reward = goal_brief.m_reward_list[goal_brief.m_cur_stage_idx][0];
 			m_ui_container[trans]["unfinish_status"]["reward_info"]["desc"].text = DocmData.GetEscLabel(107, Util.LongValueToCommaString(reward.m_num));
@@ -229,6 +230,7 @@ public class BountyView : WindowBaseView {
 			m_ui_container[trans]["unfinish_status"]["progress_bar"]["desc"].text = DocmData.GetEscLabel(8, Util.LongValueToCommaString(goal_brief.m_cur_progress) + "&" + Util.LongValueToCommaString(goal_brief.m_cur_total_progress));
 		} else {
 			m_ui_container[trans]["unfinish_status"].active = false;
+			m_ui_container[trans]["finish_status"].active = true;
 		}
 
 		int total_stage_num = goal_brief.m_stage_num_list.Count;
@@ -238,6 +240,7 @@ public class BountyView : WindowBaseView {
 			total_star_num = goal_brief.m_star_list[goal_brief.m_star_list.Count - 1];
 		}
 		if(total_star_num >= 1) {
+			m_ui_container[trans]["star_info_root"].active = true;
 			Transform star_info_root = m_ui_container[trans]["star_info_root"].transform;
 			//hide all stage star root
 			int show_star_num = total_star_num;
@@ -247,9 +250,7 @@ public class BountyView : WindowBaseView {
 				show_star_num = BountyModel.GOAL_MAX_STAR_NUM;
 			}
 			for(int i = 1; i <= BountyModel.GOAL_MAX_STAR_NUM; ++i) {
-				if(i != show_star_num) {
-					m_ui_container[star_info_root][Util.AddParam(i) + "stage_root"].active = false;
-				}
+				m_ui_container[star_info_root][Util.AddParam(i) + "stage_root"].active = (i == show_star_num);
 			}
 
 			Transform stage_star_num_root = m_ui_container[star_info_root][Util.AddParam(show_star_num) + "stage_root"].transform;
