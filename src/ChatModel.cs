@@ -263,7 +263,7 @@ public struct ChatDetail
     /// </summary>
     private void CheckSystemChatBrocast(ref Chat chat)
     {
-        if (chat.m_user_id == 0)
+        if (chat.m_user_id == 0 && chat.m_param != null)
         {
             string[] list = chat.m_param.Split('#');
             if (list.Length >= 3)
