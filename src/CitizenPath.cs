@@ -60,7 +60,7 @@ public class CitizenPath : PeoplePathBase
         }
         else
         {
-            if (m_building)
+            if (!m_building)
             {
                 Vector3 pos = new Vector3(0.1f, 0.1f, 0);
                 MoveTo(pos, 1);
