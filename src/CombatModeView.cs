@@ -43,7 +43,10 @@ public class CombatModeView : WindowBaseView {
     public override IEnumerator view_open(Hashtable map)
     {
         Util.SetActive(m_trans, true);
-        play_tween.Play(true);
+        if (play_tween != null)
+        {
+            play_tween.Play(true);
+        }
 
         m_hero_plan_detail = (HeroPlanDetail)map["plan_detail"];
         SetModePage();
