@@ -25,6 +25,7 @@ public class DataRefreshCtl
 	public static int m_err_interval = 4;
 	private static bool m_is_changing;
 	private static bool m_last_kvk_status;
+	private static List<NetParam> m_retry_list = new List<NetParam>();
 
 	public static void Init()
 	{
@@ -57,6 +58,7 @@ public class DataRefreshCtl
 		s_score = 0;
 		m_is_changing = false;
 		m_cache_aid = -1;
+		m_retry_list.Clear();
 		// Keys are timer types shared with action_request_err and SetNearestTimer: 0 base, 6
 		// update, 7 promotion, 8 chat, 10 event.
 		m_check_time_table = new Dictionary<int, Callback<Hashtable>>();
@@ -93,7 +95,7 @@ public class DataRefreshCtl
 	/// <summary>
 	/// Retries a failed request after m_err_interval seconds under the same timer type, so the
 	/// retry can only pull an existing timer earlier. Type 16 retries only asynchronous requests
-	/// and passes the original map so the same NetParam is resent.
+	/// and keeps each failed NetParam in m_retry_list, so every one of them is resent.
 	/// </summary>
 	private static void action_request_err(Hashtable map)
 	{
@@ -121,6 +123,9 @@ public class DataRefreshCtl
 			break;
 		case 16:
 			if (!net_param.m_sync) {
+				if (!m_retry_list.Contains(net_param)) {
+					m_retry_list.Add(net_param);
+				}
 				SetNearestTimer(16, TimerManager.GameTime() + m_err_interval, new Callback<Hashtable>(RetryRequestGetData), map);
 			}
 			break;
@@ -563,8 +568,11 @@ public class DataRefreshCtl
 
 	private static void RetryRequestGetData(Hashtable hash_param)
 	{
-		NetParam net_param = (NetParam)hash_param ["net_param"];
-		NetProtocol.AsyncRequest (net_param);
+		List<NetParam> retry_list = new List<NetParam> (m_retry_list);
+		m_retry_list.Clear ();
+		for (int i = 0; i < retry_list.Count; ++i) {
+			NetProtocol.AsyncRequest (retry_list [i]);
+		}
 	}
 
     private static void action_svr_player_update(Hashtable map) {
