@@ -24,6 +24,8 @@ public class DestroyCtl : WindowBaseCtl
         // building_pos is required; a missing key throws on the unbox.
         int pos = (int)map["building_pos"];
         m_building_detail = BuildingModel.GetBuildingDetailByPos(pos);
+        m_destroy_callback = string.Empty;
+        m_pre_win_callback = string.Empty;
         if(map.ContainsKey("destroy_callback"))
             m_destroy_callback = (string)map["destroy_callback"];
         if(map.ContainsKey("pre_win_callback"))
