@@ -543,10 +543,6 @@ public class DynamicScrollObjList
             m_item_bounds_list.Insert(idx, item_bounds);
         }
 
-        // Put back into the pool straight after measuring. Because of this, the placement pass
-        // never leaves a horizontal item bound to its index.
-        ReCycleItem(idx);
-
         if (idx == 0)
         {
             // Offsetting by bounds.center lines up the item's actual left edge with the anchor
@@ -570,15 +566,21 @@ public class DynamicScrollObjList
             }
         }
 
-        float cur_x = GetParalComp(last_pos);
-        if (cur_x > upper_boundary)
+        if (tran != null)
         {
-            if (cur_x - item_bounds.size.x / 2 > upper_boundary) return true;
+            tran.localPosition = last_pos;
         }
-        else if (cur_x < lower_boundary)
+        SetAllDragContents(tran);
+
+        float cur_x = GetParalComp(last_pos);
+        if (cur_x < upper_boundary)
+        {
+            if (cur_x + item_bounds.size.x / 2 < upper_boundary) return false;
+        }
+        else if (cur_x > lower_boundary)
         {
             ///显示 & 更新值
-            if (cur_x + item_bounds.size.x / 2 < lower_boundary) return true;
+            if (cur_x - item_bounds.size.x / 2 > lower_boundary) return true;
         }
         return false;
     }
@@ -659,9 +661,6 @@ public class DynamicScrollObjList
             m_item_bounds_list.Insert(idx, item_bounds);
         }
 
-        // The item is recycled before it is positioned, so the transform written below may still
-        // be handed to another index.
-        ReCycleItem(idx);
         if (m_block_param_list == null)
         {
             if (idx == 0)
@@ -680,6 +679,10 @@ public class DynamicScrollObjList
                 last_pos = new Vector3(new_x, new_y, 0);
 
             }
+            if (last_item_lower_boundary < m_lower_boundary)
+            {
+                m_lower_boundary = last_item_lower_boundary;
+            }
             if (tran != null)
             {
                 tran.localPosition = last_pos;
@@ -691,7 +694,7 @@ public class DynamicScrollObjList
             float cur_y = GetParalComp(last_pos);
             if (cur_y > upper_boundary)
             {
-                if (cur_y - item_bounds.size.y / 2 > upper_boundary) return true;
+                if (cur_y - item_bounds.size.y / 2 > upper_boundary) return false;
             }
             else if (cur_y < lower_boundary)
             {
@@ -712,22 +715,22 @@ public class DynamicScrollObjList
                 float last_row_boundariy_x = m_start_up_bound.x;
                 Vector3 cur_pos = Vector3.zero;
                 // m_size is the minimum height of a line. A line grows to its tallest item, which
-                // is checked before wrapping, so the item that causes a wrap also raises the
-                // height of the previous line.
+                // is checked after wrapping, so the item that causes a wrap only raises the
+                // height of the new line.
                 float current_row_y = param.m_size;
                 for (int i = param.m_start_item_idx; i < param.m_start_item_idx + param.m_item_num; ++i)
                 {
                     var size = m_item_bounds_list[i];
-                    if (current_row_y < size.size.y)
-                    {
-                        current_row_y = size.size.y;
-                    }
                     //这个判定要记得在超出的时候将size高度设置为允许的最小值
                     if (last_row_boundariy_x + size.size.x > m_view_size.x + m_start_up_bound.x)
                     {
                         last_row_boundariy_x = m_start_up_bound.x;
                         last_item_lower_boundary -= current_row_y;
                         current_row_y = param.m_size;
+                    }
+                    if (current_row_y < size.size.y)
+                    {
+                        current_row_y = size.size.y;
                     }
                     cur_pos.x = last_row_boundariy_x + size.size.x / 2 + param.m_interval - size.center.x;
                     last_row_boundariy_x += size.size.x + param.m_interval;
@@ -745,6 +748,12 @@ public class DynamicScrollObjList
                     }
                     //可能存在cell坐标系采用中心轴而不是左上角，所以需要进行一次Compensation
                     cur_pos.y -= size.center.y;
+                    if (m_item_idx_trans_map.ContainsKey(i))
+                    {
+                        Transform item_tran = m_item_idx_trans_map[i];
+                        item_tran.localPosition = cur_pos;
+                        SetAllDragContents(item_tran);
+                    }
                 }
                 last_pos = cur_pos;
                 last_item_lower_boundary -= current_row_y;
