@@ -137,7 +137,7 @@ public class EditView : WindowBaseView {
 		m_edit_status = 0;
 		m_page_tabs.SetTab (m_ui_container["free_edit_page"].transform);
 		m_ui_container["free_edit_page"]["edit_info_root"].active = false;
-		m_ui_container["free_edit_page"]["window_top_root"]["select_bg"].active = false;
+		m_ui_container["window_top_root"]["select_bg"].active = false;
 		m_ui_container["save_btn"].clickable = true;
 		m_ui_container["save_btn"]["can_save_status"].SetTab();
 	}
