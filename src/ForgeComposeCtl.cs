@@ -521,7 +521,7 @@ public class ForgeComposeCtl : WindowBaseCtl{
 
 	
 	/// <summary>
-	/// Asks for confirmation by broadcasting directly to action_ok_compose, after checking for a
+	/// Asks for confirmation by broadcasting to action_compose_one, after checking for a
 	/// selection and enough stock.
 	/// </summary>
 	public IEnumerator action_compose_btn( Hashtable hash_param )
@@ -539,7 +539,7 @@ public class ForgeComposeCtl : WindowBaseCtl{
 		}
 		
 		m_is_compose_all = false;
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_ok_compose"), new Hashtable());
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_compose_one"), new Hashtable());
 		yield break;
 	}
 	
@@ -558,7 +558,7 @@ public class ForgeComposeCtl : WindowBaseCtl{
 		}
 		
 		m_is_compose_all = true;
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_ok_compose"), new Hashtable());
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_compose_all"), new Hashtable());
 		yield break;
 	}
 	
@@ -579,7 +579,7 @@ public class ForgeComposeCtl : WindowBaseCtl{
         err_param.Add("right_btn_lb",DocmData.GetLabel(49192));
  
  		err_param.Add("right_callback", MsgHelper.Action(m_cur_plugin, "action_ok_compose"));
-        MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), err_param);
+        MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), err_param);
 		yield break;
 	}
 	/// <summary>
@@ -598,7 +598,7 @@ public class ForgeComposeCtl : WindowBaseCtl{
         err_param.Add("right_btn_lb",DocmData.GetLabel(49192));
  
  		err_param.Add("right_callback", MsgHelper.Action(m_cur_plugin, "action_ok_compose"));
-        MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), err_param);
+        MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), err_param);
 		yield break;
 	}
 	

@@ -170,6 +170,8 @@ public class ForgeTest
             Assert.False(Sent(game, "matter_compose"));
 
             game.Run("click ForgeCompose_uiwindow/[3][301]crystal_mat_item", "click ForgeCompose_uiwindow/compose_btn");
+            Assert.Equal("Compose these matters?", Text("Error_uiwindow/err_desc"));
+            game.Run("click Error_uiwindow/right_btn");
             Assert.True(Sent(game, "matter_compose key0=3 key1=301 key2=0"));
         }
     }
@@ -180,7 +182,7 @@ public class ForgeTest
         using (TestGame game = new TestGame(new Dictionary<string, string> { { "cmd/matter_compose", "{\"res_header\": {\"ret_code\": 20001}}" } }))
         {
             game.Run("send ForgeCompose:action_open", "click ForgeCompose_uiwindow/crystal_mat_tab_btn",
-                "click ForgeCompose_uiwindow/[3][301]crystal_mat_item", "click ForgeCompose_uiwindow/compose_btn");
+                "click ForgeCompose_uiwindow/[3][301]crystal_mat_item", "click ForgeCompose_uiwindow/compose_btn", "click Error_uiwindow/right_btn");
             Assert.Equal("Compose failed", Text("Error_uiwindow/err_desc"));
             Assert.False(WindowManager.GetAtive("ForgeCompose"));
         }
