@@ -658,15 +658,16 @@ public class ForgeComposeView : WindowBaseView
 		m_ui_container[trans]["tab_selected_bg"].active = is_selected;
 		m_ui_container[trans]["tab_unselect_bg"].active = !is_selected;
 
-		// A cell can be combined when at least 4 are owned and its level is below 6. This hides
-		// only the opposite status object; the other one is left in whatever state the prefab or
-		// an earlier reuse put it in.
+		// A cell can be combined when at least 4 are owned and its level is below 6. This shows
+		// the matching status object and hides the opposite one, so a reused cell is always set.
 		if ((matter.m_num >= 4) && (matter.m_level < 6))
 		{
+			m_ui_container[trans]["can_compose_status"].active = true;
 			m_ui_container[trans]["cannot_compose_status"].active = false;
 		}
 		else
 		{
+			m_ui_container[trans]["cannot_compose_status"].active = true;
 			m_ui_container[trans]["can_compose_status"].active = false;
 		}
 	}
@@ -755,10 +756,12 @@ public class ForgeComposeView : WindowBaseView
 
 		if ((matter.m_num >= 4) && (matter.m_level < 6))
 		{
+			m_ui_container[trans]["can_compose_status"].active = true;
 			m_ui_container[trans]["cannot_compose_status"].active = false;
 		}
 		else
 		{
+			m_ui_container[trans]["cannot_compose_status"].active = true;
 			m_ui_container[trans]["can_compose_status"].active = false;
 		}
 	}
@@ -804,10 +807,12 @@ public class ForgeComposeView : WindowBaseView
 		}
 		if ((matter.m_num >= 4) && (matter.m_level < 6))
 		{
+			m_ui_container[trans]["can_compose_status"].active = true;
 			m_ui_container[trans]["cannot_compose_status"].active = false;
 		}
 		else
 		{
+			m_ui_container[trans]["cannot_compose_status"].active = true;
 			m_ui_container[trans]["can_compose_status"].active = false;
 		}
 	}
