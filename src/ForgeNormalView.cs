@@ -565,6 +565,7 @@ public class ForgeNormalView : WindowBaseView
 
         if (m_subseries_list.Count > 0)
         {
+            m_ui_container["forge_monster_free_page"]["monster_equip_dyn_list_panel"].active = true;
             m_ui_container["forge_monster_free_page"]["non_monster_equip_dyn_list_status"].active = false;
 
             List<string> item_name_list = new List<string>();
@@ -598,6 +599,7 @@ public class ForgeNormalView : WindowBaseView
         else
         {
             m_ui_container["forge_monster_free_page"]["monster_equip_dyn_list_panel"].active = false;
+            m_ui_container["forge_monster_free_page"]["non_monster_equip_dyn_list_status"].active = true;
         }        
     }
 
