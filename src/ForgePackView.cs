@@ -339,6 +339,7 @@ public class ForgePackView : WindowBaseView
                 SvrEquipment equip = m_svr_equip_list[index];
                 m_ui_container[trans].transform.name = Util.AddParam(equip.m_svr_equip_id) + "equip_pack_item";
                 m_ui_container[trans]["no_equip_status"].active = false;
+                m_ui_container[trans]["has_equip_status"].active = true;
                 var has_equip_status = m_ui_container[trans]["has_equip_status"].transform;
                 m_ui_container[has_equip_status]["icon"].icon = equip.m_baisc.m_icon_name;
                 m_ui_container[has_equip_status]["quality_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EQUIPMENT_QUALITY, equip.m_ge.m_level);
@@ -353,6 +354,7 @@ public class ForgePackView : WindowBaseView
                     }
                     else
                     {
+                        m_ui_container[has_equip_status][Util.AddParam(i) + "slot_crystal_info"].active = true;
                         m_ui_container[has_equip_status][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = crystal.m_icon_name;
                     }
                 }
