@@ -107,6 +107,10 @@ public class FreeMapCreate : MonoBehaviour
         var tmp_start = (Vector2)FormatLocation(-(tmp_start_x + 1) * m_cell_width, tmp_start_y * m_cell_height);
         var tmp_end = (Vector2)FormatLocation(tmp_start_x * m_cell_width, -(tmp_start_y - 2) * m_cell_height);
 
+        foreach (var e in m_map_block_hash.Values)
+        {
+            Destroy(e);
+        }
         m_map_block_hash.Clear();
 
         int j = 1;
