@@ -271,7 +271,7 @@ public class FreeObjHandle : MonoBehaviour
             {
                 ctrl.SetColor(Color.green);
                 m_ui_container["select"].active = true;
-                m_ui_container["can_not_select"].active = true;
+                m_ui_container["can_not_select"].active = false;
             }
             else
             {
