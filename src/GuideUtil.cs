@@ -171,10 +171,9 @@ class BaseGuideUtil
 						break;
 					case (int)GuideConst.ACTION_TYPE.BUILDING_LEVEL_UP:
 					case (int)GuideConst.ACTION_TYPE.FUNCTION_BUILDING_LEVEL_UP:
-						// The icon id is parsed from this step's own target, which is still unset
-						// here because only the click-type actions assign it; when parsing fails
-						// TryParse leaves icon_id at 0.
-						int.TryParse(step.m_target_click_obj, out icon_id);
+						// The icon id is parsed from this step's configured clickobj; when parsing
+						// fails TryParse leaves icon_id at 0.
+						int.TryParse(json_step["clickobj"].str, out icon_id);
 						BuildingAttribute building = BuildingModel.GetBuildingAttribute(icon_id);
 						int pos = BuildingModel.GetMaxLevelCommonStatusLocation(building.m_function_type);
 						if (pos != -1)
