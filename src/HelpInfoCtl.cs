@@ -31,6 +31,10 @@ public class HelpInfoCtl : WindowBaseCtl
 
 		// "src_type" is required; the unboxing cast throws if it is missing or is not a boxed int.
 		m_src_type = (int)map["src_type"];
+		m_id = 0;
+		m_lv = -1;
+		m_quality = -1;
+		m_quipment_quality = 0;
 		if (map.ContainsKey("id"))
 		{
 			m_id = (long)map["id"];
