@@ -303,7 +303,7 @@ public class HelpModel
             // row is cleared so that b3 alone decides the content; if b3 is also empty, the
             // description row is added back.
             StatLevelBonusList(ref help, buildig_data_json["b"]["b0"]);
-            if (help.m_display_type == EnumHelpDisplayType.NOT_LEVEL)
+            if (help.m_display_type == EnumHelpDisplayType.NOT_LEVEL && JSONObject.IsValid(buildig_data_json["b"]["b3"]))
             {
                 help.m_level_list.Clear();
             }
