@@ -204,7 +204,7 @@ public class HeroChangeView : WindowBaseView
     #region method
     void SetBtnStatus(int cur_idx)
     {
-        if (m_using_idx == cur_idx)
+        if (m_using_idx == m_icon_list[cur_idx].m_id)
         {
             m_btn_tab.SetTab(m_ui_container["no_use_status"].transform);
         }
