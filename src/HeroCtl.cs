@@ -56,9 +56,8 @@ public class HeroCtl : WindowBaseCtl
             gameObject.SetActive(true);
         }
         m_status = 0;
-        // The plan id is taken from the hero detail held before this call, which may be the one
-        // from the previous open, since hero_detail is only replaced further down for status 0.
-        // Status 3 can then override it with plan_id.
+        // The plan id is taken from the hero detail held before this call. For status 0 it is
+        // read again below once hero_detail is replaced. Status 3 can then override it with plan_id.
         m_cur_plan_id = m_hero_detail.m_hero_plan_id;
         m_tree_win_close = false;
         if (hash_param.ContainsKey("status"))
@@ -83,6 +82,7 @@ public class HeroCtl : WindowBaseCtl
                 m_hero_equip_list = HeroModel.GetHeroEquipList(m_hero_detail);
             }
             m_hero_plan_detail = CombatModeModel.GetHeroPlanDetail();
+            m_cur_plan_id = m_hero_detail.m_hero_plan_id;
         }
         else if (m_status == 1)
         {
@@ -350,7 +350,8 @@ public class HeroCtl : WindowBaseCtl
         {
             m_skill_tree_tab = (int)hash_param["tab_status"];
         }
-        else if (skill_brief[0].m_remain_point > 0 || monster_skill_brief[0].m_remain_point <= 0)
+        else if ((skill_brief.Count > 0 && skill_brief[0].m_remain_point > 0) ||
+            monster_skill_brief.Count <= 0 || monster_skill_brief[0].m_remain_point <= 0)
         {
             m_skill_tree_tab = 0;
         }

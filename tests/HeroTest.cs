@@ -18,7 +18,7 @@ public class HeroTest
             { "svr_monster_skill", "{}" },
             { "svr_equip", "{\"unlock_pos\": [0, 1, 2, 3, 4, 5, 6]}" },
             { "svr_equip_list", "[{\"e_id\": 5001, \"id\": 10011, \"pos\": -1, \"crystal\": [], \"buff\": {}, \"mistery_buff\": {}, \"plan\": {}}]" },
-            { "svr_hero_plan", "{\"cur\": 1, \"list\": [{\"name\": \"Attack\", \"equip\": {}}, {\"name\": \"Defence\", \"equip\": {}}]}" },
+            { "svr_hero_plan", "{\"cur\": 1, \"list\": [{\"name\": \"Attack\", \"equip\": {}, \"skill\": {\"101\": 2}}, {\"name\": \"Defence\", \"equip\": {}}]}" },
             { "svr_knight_list", "[[1, 0, 150, 0, 0], [2, 1, 50, 0, 0]]" },
             { "op_doc_data", "{\"label\": {\"6\": \"Lv.{0}\", \"8\": \"{0}/{1}\", \"20012\": \"Held by \"}, "
                 + "\"error\": {\"10032\": \"Same name\", \"10204\": \"Hero is dead\", \"777\": \"Server says no\"}, "
@@ -57,7 +57,7 @@ public class HeroTest
             game.Run("click Hero_uiwindow/skill_point_btn");
             Assert.True(Active("Hero_uiwindow/skill_tree_page"));
             Assert.Equal("Iron Will", Text("Hero_uiwindow/[0]tech_item/skill_name_lb"));
-            Assert.Equal("1/2", Text("Hero_uiwindow/[0]tech_item/skill_point_lb"));
+            Assert.Equal("2/2", Text("Hero_uiwindow/[0]tech_item/skill_point_lb"));
             Assert.Equal("0", Text("Hero_uiwindow/remain_point_lb"));
 
             game.Run("click Hero_uiwindow/skill_tree_back_btn", "click Hero_uiwindow/list_expand_head_btn", "click Hero_uiwindow/[2]plan_list_item");
