@@ -266,6 +266,7 @@ public class HeroSelectEquipView : WindowBaseView
 				m_ui_container[trans][ Util.AddParam( ii ) + "slot_crystal_info"].active = false;
 			}else
 			{
+				m_ui_container[trans][ Util.AddParam( ii ) + "slot_crystal_info"].active = true;
 				m_ui_container[trans][ Util.AddParam( ii ) + "slot_crystal_info"]["icon"].icon = matter.m_icon_name;//crystal icon
 			}
 		}
@@ -300,6 +301,9 @@ public class HeroSelectEquipView : WindowBaseView
 			}
 			
 			m_weared_soul_equips.Add (trans , cur_svr_equip);
+		}else
+		{
+			m_weared_soul_equips.Remove( trans );
 		}
 
 		if( EquipmentModel.IsUnlockSpecialSlotByPos( cur_svr_equip.m_ge.m_pos )== true )
