@@ -81,7 +81,7 @@ public class HospitalModel {
         if(JSONObject.IsValid(heal_data) && JSONObject.IsValid(wounded_troop)) {
             for(int i = 0; i < wounded_troop.list.Count; i++) {
                 int own_num = (int)wounded_troop[i].l;
-                if(own_num > 0) {
+                if(own_num > 0 && heal_data.list.Count > i) {
                     TroopWoundedBrief temp = new TroopWoundedBrief();
                     JSONObject base_data = heal_data[i]["a"];
                     if((int)base_data["a0"].l == troop_id) {
