@@ -35,7 +35,7 @@ public class IapPromoteModel {
         return ret;
     }
     public static IapPromoteDetail GetIapPromoteDetail(int type) {
-        IapPromoteDetail detail = new IapPromoteDetail();
+        IapPromoteDetail detail = new IapPromoteDetail(true);
         detail.m_is_available = false;
         JSONObject json_data = IapPromoteModel.GetPromoteJson(type);
         if(JSONObject.IsValid(json_data)) {
