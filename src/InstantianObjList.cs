@@ -906,14 +906,15 @@ public class InstantianObjList
         for (int i = 0; i < create_item_list.Count; ++i)
         {
             IdxToList idx_list = new IdxToList();
-            if (i >= m_max_dynamic_idx)
+            int pos_idx = GetIndexByLocalPos(create_item_list[i].localPosition);
+            if (pos_idx >= m_max_dynamic_idx)
             {
                 idx_list.m_idx = -1;
                 Util.SetActive(create_item_list[i], false);
             }
             else
             {
-                idx_list.m_idx = GetIndexByLocalPos(create_item_list[i].localPosition);
+                idx_list.m_idx = pos_idx;
             }
             idx_list.m_list_idx = i;
             m_idx_list.Add(idx_list);
