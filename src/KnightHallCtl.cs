@@ -72,10 +72,10 @@ public class KnightHallCtl : BuildingBaseCtl
         ClearParam(hash_param);
 
         Transform btn_trans = (Transform)hash_param["button"];
-        // Position rows put the status first and the id second in their name, so index 0 here is
-        // the status value set by SetPositionListInfo.
+        // Position rows put the status first and the id second in their name, so index 1 here is
+        // the position id set by SetPositionListInfo.
         Transform item_trans = btn_trans.parent.parent.parent;
-        int pos_id = int.Parse(Util.GetParamList(item_trans.name)[0]);
+        int pos_id = int.Parse(Util.GetParamList(item_trans.name)[1]);
 
         Hashtable param = new Hashtable();
         param.Add("pos_id", pos_id);
