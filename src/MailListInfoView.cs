@@ -374,7 +374,7 @@ public class MailListInfoView : WindowBaseView
 
 	/// <summary>
 	/// Refreshes counts and the list after the controller marks mail as read. Edit mode is not
-	/// reset here, but the footer switches to the non-edit tab.
+	/// reset here, and the footer keeps the tab that matches it.
 	/// </summary>
 	private void view_mail_readed_btn(Hashtable hash_param)
 	{
@@ -383,7 +383,7 @@ public class MailListInfoView : WindowBaseView
 		this.m_mail_detail_list = this.m_detail_mail_list.m_mail_detail_list;
 		int total_mail_count = this.m_detail_mail_list.m_mail_sum;
 		int new_mail_count = this.m_detail_mail_list.m_unread_num;
-		this.mail_footer_tab_group.SetTab(this.m_ui_container["mail_unedit_tab"].transform);
+		this.mail_footer_tab_group.SetTab(this.m_ui_container["mail_list_page"][this.is_in_edit ? "mail_edit_tab" : "mail_unedit_tab"].transform);
 		this.m_ui_container["mail_list_page"]["mail_unedit_tab"]["total_message_desc"].text = DocmData.GetEscLabel(46036, total_mail_count.ToString());
 		this.m_ui_container["mail_list_page"]["mail_unedit_tab"]["new_message_desc"].text = DocmData.GetEscLabel(46023, new_mail_count.ToString());
 		this.m_ui_container["mail_list_page"]["mail_edit_tab"]["edit_total_message_desc"].text = DocmData.GetEscLabel(46036, total_mail_count.ToString());
