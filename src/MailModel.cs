@@ -1751,9 +1751,8 @@ public class MailModel
             case 7:
             case 8:
             case 9:
-                // With op_type 0 and no cached list, the lookup gives null and OperateMailList
-                // throws on it.
-                if ( m_integrate_mail_hash.ContainsKey( type ) || op_type == 0 )
+                // Only a cached list is operated on; an uncached type updates just the main list.
+                if ( m_integrate_mail_hash.ContainsKey( type ) )
                 {
                     DetailMailList detailml = (DetailMailList)m_integrate_mail_hash[type];
                     if ( OperateMailList( mail_id, op_type, operate_type, ref detailml, ref need_remove ) )
