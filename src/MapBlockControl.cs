@@ -878,8 +878,8 @@ public class MapBlockControl : CellControl
             return;
         }
         long war_fire = m_map_tile.m_war_fire_end_time - TimerManager.GameTime();
-        // SetCityFire starts this timer on IN_FIRE, while this check reads IN_WAR.
-        if (IsStatusFit((int)CITY_STATUS.IN_WAR) && war_fire > 0)
+        // SetCityFire starts this timer on IN_FIRE, and this check reads IN_FIRE too.
+        if (IsStatusFit((int)CITY_STATUS.IN_FIRE) && war_fire > 0)
         {
             if (!m_ui_container["fire_root"].selfActive)
             {
