@@ -51,8 +51,9 @@ public class MapMonsterCtl : WindowBaseCtl
             && m_mtb.m_city_heart_type == (int)CityHeartTileType.TALL)
         {
             // When the tile is a TALL heart of a city, the window switches to the tile at
-            // m_city_tile_id and reads that tile instead. m_position_id still holds the id that
-            // was clicked, and that id is what later goes into the params and the help windows.
+            // m_city_tile_id and reads that tile instead. m_position_id is set to that id too,
+            // and that id is what later goes into the params and the help windows.
+            m_position_id = (int)m_mtb.m_city_tile_id;
             m_coord = CityModel.IdToCoord(m_mtb.m_city_tile_id);
             m_mtb = MapModel.GetTile(m_coord);
         }
