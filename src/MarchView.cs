@@ -574,7 +574,7 @@ public class MarchView : WindowBaseView
                         }
 
                     }
-                    else
+                    else if (m_ui_container[c_transform]["have_progress_bar_status"].active)
                     {
                         MsgManager.Broadcast(MsgHelper.Action("March", "action_refresh_march_list_page"), null);
                         // One expired march triggers a full list refresh; the loop stops since the
