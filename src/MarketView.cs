@@ -340,6 +340,10 @@ public class MarketView : BuildingBaseView
 					continue;
 				}
 				CancelInvoke("UpdateAmbassBriefListPage");
+				Hashtable hashtable = new Hashtable();
+				hashtable.Add("status", 0);
+				MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_refresh_window"), hashtable);
+				return;
 			}
 		}
 	}
