@@ -409,6 +409,7 @@ public class PlayerInfoView : WindowBaseView
 		if (m_player_detail.m_user_id == UserData.GetUserId()){
 			// The edit button is placed 35 units to the right of the end of the name label.
 			// Because this reads the label's size, it must run after the name text has been set.
+			m_ui_container[tab_name]["edit_name_btn"].selfActive = true;
 			m_ui_container[tab_name]["edit_name_btn"].transform.localPosition = new Vector3 (btn_pos.x + name_width + 35, btn_pos.y, 0);
 		}
 		else{
