@@ -740,9 +740,9 @@ public class RallyWarView : WindowBaseView
                     m_ui_container["war_detail_page"]["time_progress_bar"]["time_desc"].text = Util.SecToDHMS((int)time_left);
                     m_ui_container["war_detail_page"]["time_root"]["frame_sp"].active = false;
                     // This uses the same threshold as UpdatePreparingStatus: cost * factor / 10000
-                    // seconds. Unlike there, it does not check the source user here. That check
-                    // was already made above when time_acc_factor > 0.
-                    if ((main_action.m_time_cost * time_acc_factor / (10000) >= time_left))
+                    // seconds. As there, only the rally's source user gets this button.
+                    if ((main_action.m_time_cost * time_acc_factor / (10000) >= time_left) &&
+                        main_action.m_source_user_id == UserData.GetUserId())
                     {
                         m_ui_container["attack_now_btn"].SetTab();
                     }
