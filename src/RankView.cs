@@ -523,11 +523,13 @@ public class RankView : WindowBaseView
         // hides the other widget.
         if (rank.m_rank >= 1 && rank.m_rank <= 3)
         {
+            m_ui_container[cur_tran]["alliance_detail_list_rank_sp"].active = true;
             m_ui_container[cur_tran]["alliance_detail_list_rank_sp"].icon = DataUtil.GetIconName(92, rank.m_rank - 1);
             m_ui_container[cur_tran]["alliance_detail_list_rank"].active = false;
         }
         else
         {
+            m_ui_container[cur_tran]["alliance_detail_list_rank"].active = true;
             m_ui_container[cur_tran]["alliance_detail_list_rank"].text = rank.m_rank.ToString();
             m_ui_container[cur_tran]["alliance_detail_list_rank_sp"].active = false;
         }
@@ -555,11 +557,13 @@ public class RankView : WindowBaseView
 
         if (rank.m_rank >= 1 && rank.m_rank <= 3)
         {
+            m_ui_container[cur_tran]["kingdom_detail_list_rank_sp"].active = true;
             m_ui_container[cur_tran]["kingdom_detail_list_rank_sp"].icon = DataUtil.GetIconName(92, rank.m_rank - 1);
             m_ui_container[cur_tran]["kingdom_detail_list_rank"].active = false;
         }
         else
         {
+            m_ui_container[cur_tran]["kingdom_detail_list_rank"].active = true;
             m_ui_container[cur_tran]["kingdom_detail_list_rank"].text = rank.m_rank.ToString();
             m_ui_container[cur_tran]["kingdom_detail_list_rank_sp"].active = false;
         }
