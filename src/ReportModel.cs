@@ -2203,7 +2203,7 @@ public class ReportModel
 					rsp.m_helper_list.Add(item);
 					num++;
 				}
-				// Adds up every helper's surviving troops per index, then keeps only troop types
+				// Adds up every helper's surviving troops per troop id, then keeps only troop types
 				// with a positive total.
 				List<TroopSize> list2 = ProduceEmptyTroopList();
 				int j = 0;
@@ -2218,9 +2218,10 @@ public class ReportModel
 						int num2 = Mathf.Min(survive.Count, troopJson.list.Count);
 						for (int k = 0; k < num2; k++)
 						{
-							TroopSize value = list2[k];
+							int troopId = survive[k].m_id;
+							TroopSize value = list2[troopId];
 							value.m_num += survive[k].m_num;
-							list2[k] = value;
+							list2[troopId] = value;
 						}
 					}
 					j++;
