@@ -536,8 +536,15 @@ public class ResearchModel
 			key = research_json["a"]["a5"].l.ToString();
 			if (level > 0)
 			{
-				// Here the previous level's bonus is only used when a4 is set, unlike
-				// GetResearchDetail, so the values can differ from the detail view.
+				// The previous level's bonus is used so only the gain is shown, as in
+				// GetResearchDetail.
+				last_bonus_json = research_bonus_list_json[level - 1];
+			}
+		}
+		else
+		{
+			if (level > 0)
+			{
 				last_bonus_json = research_bonus_list_json[level - 1];
 			}
 		}
