@@ -76,6 +76,10 @@ public class ResearchStatusView : WindowBaseView
             {
                 m_ui_container["locked_tab"]["lock_root"].active = false;
             }
+            else
+            {
+                m_ui_container["locked_tab"]["lock_root"].active = true;
+            }
         }
         else if (rdetail.m_level == rdetail.m_top_level)
         {
