@@ -300,6 +300,7 @@ public class ResearchView : BuildingBaseView
             string cur_level_value = (brief.m_cur_level_bonus_type == 0 ? brief.m_cur_level_buff_value.ToString() : DocmData.GetEscLabel(5, brief.m_cur_level_buff_value.ToString()));
             string next_level_value = (brief.m_next_level_bonus_type == 0 ? brief.m_next_level_buff_value.ToString() : DocmData.GetEscLabel(5, brief.m_next_level_buff_value.ToString()));
             
+            m_ui_container["basic_info_root"]["top_info"]["buff_desc_root"].active = true;
             m_ui_container["basic_info_root"]["top_info"]["buff_desc_root"]["cur_desc"].text = DocmData.GetEscLabel(18041, cur_level_value);
             m_ui_container["basic_info_root"]["top_info"]["buff_desc_root"]["next_desc"].text = DocmData.GetEscLabel(18042, next_level_value);
         }
@@ -353,6 +354,9 @@ public class ResearchView : BuildingBaseView
         }
         else
         {
+            container["detail_tech_info_root"].active = true;
+            container["require_info_root"].active = true;
+            container["reward_info_root"].active = true;
             // Status codes: 0 is ready to research, 3 and 4 mean another research is running (4
             // also lacks resources), 5 lacks resources, 7 lacks prerequisites, and 1 is this tech
             // upgrading. Any other code leaves the previous status tab shown.
@@ -374,10 +378,12 @@ public class ResearchView : BuildingBaseView
                     if (brief.m_research_status == 4)
                     {
                         container["researching_other_status"]["normal_status"].active = false;
+                        container["researching_other_status"]["lack_res_status"].active = true;
                     }
                     else
                     {
                         container["researching_other_status"]["lack_res_status"].active = false;
+                        container["researching_other_status"]["normal_status"].active = true;
                         container["researching_other_status"]["normal_status"]["researching_gem_desc"].text = Util.LongValueToCommaString(brief.m_gem_cost);
                     }
                     container["researching_other_status"]["researching_time_desc"].text = DocmData.GetLabel(15011) + Util.SecToDHMS(brief.m_end_time - TimerManager.GameTime());
@@ -563,6 +569,7 @@ public class ResearchView : BuildingBaseView
                 int category = int.Parse(param_list[0]);
                 if (category == brief.m_category)
                 {
+                    m_ui_container[tech_tree_root_item].selfActive = true;
                     FillTechTree(m_ui_container[tech_tree_root_item].transform, m_tech_list, category);
                     found_tech_tree = true;
                 }
@@ -752,18 +759,21 @@ public class ResearchView : BuildingBaseView
         {
             ResearchCategoryBrief brief = m_tech_type_list[idx];
             // The category param is prefixed to the row name. view_research_list_page finds the
-            // row by it. Reusing a row prefixes it again.
-            cur_trans.name = Util.AddParam(brief.m_category) + cur_trans.name;
+            // row by it. Reusing a row replaces its prefix.
+            cur_trans.name = Util.AddParam(brief.m_category) + "research_list_item";
             m_ui_container[cur_trans]["tech_type_icon"].icon = brief.m_icon_name;
             m_ui_container[cur_trans].active = true;
             if(brief.m_can_research)
             {
                 m_ui_container[cur_trans]["requirements_not_meet_tab"].active = false;
+                m_ui_container[cur_trans]["requirements_meet_tab"].active = true;
+                m_ui_container[cur_trans]["arrow_sp"].active = true;
                 m_ui_container[cur_trans]["requirements_meet_tab"]["tech_type_meet_name_desc"].text = brief.m_desc;
             }
             else
             {
                 m_ui_container[cur_trans]["requirements_meet_tab"].active = false;
+                m_ui_container[cur_trans]["requirements_not_meet_tab"].active = true;
                 m_ui_container[cur_trans]["requirements_not_meet_tab"]["tech_type_meet_name_desc"].text = brief.m_desc;
                 m_ui_container[cur_trans]["requirements_not_meet_tab"]["tech_type_not_meet_name_desc"].text = brief.m_not_meet_desc;
                 m_ui_container[cur_trans]["arrow_sp"].active = false;
