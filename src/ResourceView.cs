@@ -180,10 +180,12 @@ public class ResourceView : WindowBaseView
         // the gem price.
         if (m_resource_item_info_list[idx].m_own > 0)
         {
+            this.m_ui_container[trans]["use_status"].active = true;
             this.m_ui_container[trans]["buy_status"].active = false;            
         }
         else
         {
+            this.m_ui_container[trans]["buy_status"].active = true;
             this.m_ui_container[trans]["use_status"].active = false;
             this.m_ui_container[trans]["gem_num"].text = Util.LongValueToCommaString(m_resource_item_info_list[idx].m_price);
         }
