@@ -51,6 +51,9 @@ public class RewardDialogView : WindowBaseView
         m_ui_container["item_name"].text = reward.m_name;
         m_ui_container["box_icon"].icon = reward.m_icon_name;
         m_ui_container["box_icon"].limit_tex_size = 74f;
+        m_ui_container["sp_reward"].active = true;
+        m_ui_container["quality_icon"].active = true;
+        m_ui_container["normal_bg"].active = true;
 
         // Special rewards show a level; crystals also hide the quality icon, others use the
         // quality icon in place of the normal background.
