@@ -51,7 +51,7 @@ public class ShopView : WindowBaseView
                 "normal_item_list_tab", "chest_item_list_tab", "my_normal_item_list_tab", "my_chest_item_list_tab",
                 "normal_item_list_panel", "chest_item_list_panel", "my_normal_item_list_panel", "my_chest_item_list_panel", 
                 "items_normal_list_root", "items_chest_list_root", "items_my_normal_list_root", "items_my_chest_list_root", 
-                "items_reward_list_item", "items_reward_list_root",
+                "items_reward_list_item", "items_reward_list_root", "reward_item_list_panel",
                 "misc_group_btn", "speedup_group_btn", "combat_group_btn", "resource_group_btn", "chest_group_btn", "shop_group_btn", "my_item_group_btn",
                 "normal_item_status_tab_group", "chest_item_status_tab_group", "my_normal_item_status_tab_group", "my_chest_item_status_tab_group",
                 "chest_can_open_status", "chest_can_not_open_status", "chest_can_buy_status",
