@@ -92,8 +92,7 @@ public class SpeedUpCtl : WindowBaseCtl
 
         SpeedUpBase base_info = SpeedUpModel.GetSpeedUpBase(m_action_id, m_action_type);
 
-        // Remaining seconds at open time; refresh_window reuses this value, so it stays fixed
-        // until the window is reopened.
+        // Remaining seconds at open time; refresh_window recomputes this value on each refresh.
         m_left_time = base_info.m_end_time - TimerManager.GameTime();
 
         // The last argument is true here and false on refresh; that is the only difference between
@@ -145,7 +144,8 @@ public class SpeedUpCtl : WindowBaseCtl
         }
 
         // Unlike action_open, action_type and action_id stay unchanged when the message omits
-        // them, and m_left_time is not recomputed.
+        // them; m_left_time is recomputed from the current game time.
+        m_left_time = SpeedUpModel.GetSpeedUpBase(m_action_id, m_action_type).m_end_time - TimerManager.GameTime();
         SpeedUp speed_up = SpeedUpModel.GetSpeedUp(m_action_id, m_action_type, m_left_time, false);
 
         AddParam(hash_param, "action_type", m_action_type);
