@@ -75,7 +75,7 @@ public class SpeedUpView : WindowBaseView
 
         // The tween shows the window; view_close plays it backwards, or hides the window directly
         // when there is no tween.
-        play_tween.Play(true);
+        if (play_tween != null) play_tween.Play(true);
 
         InitNormalSpeedupView(false, re_pos);
         yield break;
@@ -336,7 +336,7 @@ public class SpeedUpView : WindowBaseView
 
             if (m_tran != null)
             {
-                m_ui_container[this.transform]["speedup_free_status"]["desc1"].text = DocmData.GetEscLabel(48008, Util.SecToDHMS(left_time - speed_up_base.m_free_time));
+                m_ui_container[m_tran]["speedup_free_status"]["desc1"].text = DocmData.GetEscLabel(48008, Util.SecToDHMS(left_time - speed_up_base.m_free_time));
             }
         }
     }
