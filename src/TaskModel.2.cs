@@ -210,9 +210,9 @@ public class TaskModel
             task.m_pre_character_id = (int)config["a"]["a6"].l;
             task.m_has_step_finish = false;
             // Read outside the validity check above: a task id in display_order that is not under
-            // doing_task leaves this null, and indexing it throws.
-            JSONObject progress = doing["progress"];
-            for (int i = 0; i < config["o"].list.Count; i++)
+            // doing_task leaves this null, and the step loop is skipped.
+            JSONObject progress = JSONObject.IsValid(doing) ? doing["progress"] : null;
+            for (int i = 0; progress != null && i < config["o"].list.Count; i++)
             {
                 // Compares stored progress against each step's target, which is the third entry of
                 // the step; one reached step is enough to mark the task as having a finished step.
