@@ -306,7 +306,7 @@ public class TestHelper : MonoBehaviour
             }
             // Polling every 0.1 seconds means a timeout is noticed up to one poll after 15 seconds
             // passes.
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSecondsRealtime(0.1f);
         }
 
         // On a timeout the request is abandoned but not disposed, and only this check reports it;

@@ -29,6 +29,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal float m_seconds;
+        public WaitForSecondsRealtime(float seconds) { m_seconds = seconds; }
+    }
+
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }

@@ -272,6 +272,11 @@ namespace UnityEngine
                     co.m_wait = WAIT_SECONDS;
                     co.m_wake = Time.time + w.m_seconds;
                     return true;
+                case WaitForSecondsRealtime r:
+                    float wake = Time.realtimeSinceStartup + r.m_seconds;
+                    co.m_wait = WAIT_UNTIL;
+                    co.m_until = () => Time.realtimeSinceStartup >= wake;
+                    return true;
                 case WaitForEndOfFrame _:
                     co.m_wait = WAIT_END_OF_FRAME;
                     co.m_frame = s_in_end_of_frame ? Time.frameCount + 1 : Time.frameCount;
