@@ -219,7 +219,7 @@ public class TestJsonRecordUtil
             return record_table[record_table.Count - 1];
         }
 
-        return null;
+        return default(TestJsonRecordContentItem);
     }
 	
 	//------------------------------------------ private methed --------------------------------------------
