@@ -803,7 +803,8 @@ public class TestJsonUtil
             if (m_cur_json_dir != cur_dir_item.m_cur_dir)
             {
                 // The queued paths are absolute, so they are entered from the table root.
-                EnterJsonDir(cur_dir_item.m_cur_dir, true, true);
+                if (EnterDir(m_cur_table, cur_dir_item.m_cur_dir, ref m_cur_json, true))
+                    m_cur_json_dir = cur_dir_item.m_cur_dir;
             }
             for (int i = 0, n = cur_dir_item.m_dir_field_num; i < n; i++)
             {
@@ -824,7 +825,8 @@ public class TestJsonUtil
                 }
             }
         }
-        EnterJsonDir(json_name, true, true);
+        if (EnterDir(m_cur_table, json_name, ref m_cur_json, true))
+            m_cur_json_dir = json_name;
     }
     /// <summary>
     /// 检查目标中是否包含
