@@ -14,6 +14,7 @@ public class TestLuaUtil {
 
 	LUA_ERR_CODE m_last_err_code = LUA_ERR_CODE.NONE;
 	string m_last_err_str = string.Empty;
+	string m_loaded_script_name = string.Empty;
 
 	// ======= sample =========
 	const string m_test_sample = @"
@@ -157,12 +158,13 @@ MsgManager.AddListener(""Main_uiwindow:view_mystery_gift_update:end"", get_mains
 
 		string lua_script_content = CFileUtil.LoadFile (lua_script_path);
 		try {
-			//------------------if LuaTestFunc not exist , DoString and CallLuaFunction------------------
-			if (m_lua_mgr.IsFuncExists ("LuaTestFunc") == false) {
-				// The script is only loaded when LuaTestFunc is not yet defined, so edits to the
-				// file after the first successful load are not picked up while that function stays
-				// defined.
+			//------------------if LuaTestFunc not exist or script changed , DoString and CallLuaFunction------------------
+			if (m_lua_mgr.IsFuncExists ("LuaTestFunc") == false || lua_script_name != m_loaded_script_name) {
+				// The script is only loaded when LuaTestFunc is not yet defined or another script is
+				// requested, so edits to the same file after its first successful load are not picked
+				// up while that function stays defined.
 				m_lua_mgr.DoString (lua_script_content, "chunkname");
+				m_loaded_script_name = lua_script_name;
 			}
 			// The first return value must be a string; any other type ends in the
 			// InvalidCastException branch and the method returns an empty string.
