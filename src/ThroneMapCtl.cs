@@ -41,7 +41,8 @@ public class ThroneMapCtl : WindowBaseCtl
         {
             // A top-level tile whose heart is a commandery is redirected to the city tile it
             // belongs to, so everything below works on the city tile, not the clicked one.
-            m_coord = CityModel.IdToCoord(m_mtb.m_city_tile_id);
+            m_position_id = (int)m_mtb.m_city_tile_id;
+            m_coord = CityModel.IdToCoord(m_position_id);
             m_mtb = MapModel.GetTile(m_coord);
         }
 
