@@ -237,6 +237,7 @@ public class UICameraManeger
 			if(false == is_find_depth)
 			{
 				Debuger.LogError("ERROR: Scroll view camera use over!");
+				return new CameraQueueObj();
 			}
         }
 
