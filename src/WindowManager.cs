@@ -175,13 +175,14 @@ public class WindowManager : Manager
                                 t = contain["bg"].transform;
                             }
                             UISprite bg = t.GetComponent<UISprite>();
+                            bool bg_first_adjust = bg == null || bg.pivot != UIWidget.Pivot.Top;
                             if (bg != null)
                             {
                                 bg.pivot = UIWidget.Pivot.Top;
                                 bg.height = 2200;
                             }
                             BoxCollider col = t.transform.GetComponent<BoxCollider>();
-                            if (col != null)
+                            if (col != null && bg_first_adjust)
                             {
                                 col.center -= new Vector3(0, dHeight / 2f, 0);
                             }
@@ -282,13 +283,14 @@ public class WindowManager : Manager
                 if (mask_trans != null)
                 {
                     UISprite sp = mask_trans.GetComponent<UISprite>();
+                    bool mask_first_adjust = sp == null || sp.pivot != UIWidget.Pivot.Bottom;
                     if (sp != null)
                     {
                         sp.pivot = UIWidget.Pivot.Bottom;
                         sp.height = (int)conHeight;
                     }
                     BoxCollider col = mask_trans.GetComponent<BoxCollider>();
-                    if (col != null)
+                    if (col != null && mask_first_adjust)
                     {
                         col.center += new Vector3(0, dHeight / 2f, 0);
                     }
