@@ -275,16 +275,27 @@ public class WorldMapCamera : MonoBehaviour
                     temPos = scale_screne_pos - scale_touch_pos1;
                     totalTime = 0f;
                 }
+                else if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
+                {
+                    end_pos1 = Input.GetTouch(0).position;
+                    end_pos2 = Input.GetTouch(1).position;
+                    Vector2 distence1 = end_pos1 - begin_pos1;
+                    Vector2 distence2 = end_pos2 - begin_pos2;
+                    totalDelta = distence1.magnitude > distence2.magnitude ? distence1 : distence2;
+                    last_pos = end_pos2 - end_pos1;
+                    ScaleAndMoveCamera();
+                    ScaleMoveToword();
+                }
             }
 
             if (Input.touchCount != 0)
             {
                 if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
                 {
-                    // A release counts as a tap if no drag happened, or if the gesture stayed
-                    // under both the distance and the time limits. The tap is then raycast against
+                    // A release counts as a tap if no drag happened, or if the gesture was not a
+                    // pinch and stayed under both the distance and the time limits. The tap is then raycast against
                     // the map layer only.
-                    if (!is_last_click_drag || (totalDelta.magnitude < touchClickThreshold && totalTime < touchClickTimehold))
+                    if (!is_last_click_drag || (!scale_flag && totalDelta.magnitude < touchClickThreshold && totalTime < touchClickTimehold))
                     {
                         if (ui_camera != null)
                         {
@@ -299,8 +310,13 @@ public class WorldMapCamera : MonoBehaviour
                     {
                         is_last_click_drag = false;
                     }
-                    totalDelta = Vector2.zero;
-                    totalTime = 0;
+                    // Lifting one finger of a pinch keeps the pinch distance, so the last finger's
+                    // release is not read as a tap.
+                    if (Input.touchCount == 1)
+                    {
+                        totalDelta = Vector2.zero;
+                        totalTime = 0;
+                    }
                 }
             }
             else
