@@ -56,6 +56,7 @@ public class WorldmapTileView : WindowBaseView
 
             "player_city_page",
             "hostile_city_status",
+            "unfriend_join_city_status",
             "alliance_diplomacy_pending_status",
             "other_player_not_join_status",
             "member_city_status",
@@ -68,6 +69,7 @@ public class WorldmapTileView : WindowBaseView
             "resource_unoccupied_status",
             "resource_occupied_friend_status",
             "resource_occupied_other_status",
+            "resource_occupied_unfriend_status",
             "resource_occupied_myself_status",
             "process_val_desc"
         );
@@ -415,6 +417,7 @@ public class WorldmapTileView : WindowBaseView
             // Stop any timer left from the previous tile before this one is set up.
             CancelInvoke("FreshResourceProcess");
             m_ui_container["resource_station_page"]["resource_name_desc"].text = mtb.m_owner_name;
+            m_ui_container["resource_station_page"]["detail_info"]["alliance_name_desc"].active = true;
             switch (mtb.m_belong_type)
             {
                 case (int)BelongType.OWN_CITY:
@@ -467,6 +470,10 @@ public class WorldmapTileView : WindowBaseView
         {
             m_ui_container["resource_station_page"]["resource_status_root"].active = false;
         }
+        else
+        {
+            m_ui_container["resource_station_page"]["resource_status_root"].active = true;
+        }
     }
 
     private void FillSpaceData(MapTileBase mtb)
@@ -505,6 +512,7 @@ public class WorldmapTileView : WindowBaseView
         if (owner_title_list.Count > 0)
         {
             m_ui_container["player_city_page"]["hero_title_desc"].text = DocmData.GetLabel(33066) + GetTileListStr(owner_title_list);
+            m_ui_container["player_city_page"]["hero_title_desc"].active = true;
         }
         else
         {
@@ -540,6 +548,7 @@ public class WorldmapTileView : WindowBaseView
         if (AllianceModel.IsValidId(m_map_tile.m_alliance_id) && m_map_tile.m_owner_alliance_pos != (int)AlliancePosition.POSITION_NONE)
         {
             m_ui_container["player_city_page"]["alliance_pos_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ALLIANCE_POSITION, m_map_tile.m_owner_alliance_pos);
+            m_ui_container["player_city_page"]["alliance_pos_icon"].active = true;
         }
         else
         {
@@ -630,6 +639,7 @@ public class WorldmapTileView : WindowBaseView
         // Move the war-fire block to this status panel's anchor before deciding whether it is
         // shown.
         m_ui_container["player_city_page"]["city_fire_info"].transform.position = m_ui_container["player_city_page"]["other_server_status"]["city_fire_info_pos"].transform.position;
+        m_ui_container["player_city_page"]["city_fire_info"].active = true;
 
         if (m_map_tile.m_is_move_city)
         {
@@ -756,6 +766,7 @@ public class WorldmapTileView : WindowBaseView
         m_ui_container[switch_trans]["no_capture_status"].active = !m_map_tile.m_has_capture_hero;
 
         m_ui_container["player_city_page"]["city_fire_info"].transform.position = m_ui_container[switch_trans]["city_fire_info_pos"].transform.position;
+        m_ui_container["player_city_page"]["city_fire_info"].active = true;
 
         if (m_map_tile.m_is_move_city)
         {
