@@ -41,7 +41,7 @@ public class loadtexture : MonoBehaviour {
         Texture2D tex = new Texture2D(tx_temp.width, tx_temp.height, format, false);
         Debuger.LogError("LoadTex: " + tex.format + " , " + tx_temp.width + " , " + tx_temp.height);
 
-        tex.LoadRawTextureData(fileData);
+        tex.LoadRawTextureData(subdata);
         tex.Apply();
         Debuger.LogError("LoadImage: " + tex.format); 
         GetComponent<Renderer>().material.mainTexture = tex; 
