@@ -269,7 +269,7 @@ public class HeroCtl : WindowBaseCtl
                     info_param.Add("content", DocmData.GetLabel(49292));
                     info_param.Add("center_btn_lb", DocmData.GetLabel(49293));
                     info_param.Add("ok_callback", MsgHelper.Action(m_cur_plugin, "action_ok_forge"));
-                    MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), info_param);
+                    MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), info_param);
                 }
                 else
                 {
@@ -1005,7 +1005,7 @@ public class HeroCtl : WindowBaseCtl
             info_param.Add("button_num", 1);
             info_param.Add("title", DocmData.GetLabel(47255));
             info_param.Add("content", DocmData.GetLabel(47256));
-            MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), info_param);
+            MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), info_param);
         }
     }
 
