@@ -398,7 +398,10 @@ public class AllianceModel
                 brief.m_flag_big_icon_name = DataUtil.GetIconName(ICON_TYPE.ALLIANCE_FLAG_BIG, brief.m_flag_id);
             }
 
-            brief.m_nick_name = json["base"][14].str;
+            if (json["base"].list.Count > 14)
+            {
+                brief.m_nick_name = json["base"][14].str;
+            }
 
             brief.m_gift_level = gift_point_json.list.Count;
             
