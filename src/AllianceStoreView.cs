@@ -217,6 +217,7 @@ public class AllianceStoreView : WindowBaseView {
 
 				if(allianceStroe.m_end_time != 0)
 				{
+					m_ui_container[tran]["time_info"].active = true;
 					// The remaining time is end_time minus game time, cast to int. For example,
 					// end_time 1000 at game time 940 shows 60 seconds.
 					m_ui_container[tran]["refresh_time"].text = Util.SecToHMS((int)(allianceStroe.m_end_time - TimerManager.GameTime()));
