@@ -1283,6 +1283,7 @@ public class AllianceView : WindowBaseView
             bool re_pos = (bool)map["re_pos"];
             bool is_all_select = (bool)map["is_all_select"];
 
+            m_ui_container["request_page"]["content"].active = true;
             if (m_apply_list.Count > 0)
             {
                 m_ui_container["request_page"]["no_request_lb"].active = false;
