@@ -191,6 +191,7 @@ public class BountyRewardView : WindowBaseView {
 		if(m_bounty_brief.m_reward_list.Count > 0) {
 			//提升完一轮之后的奖励
 			Reward reward = m_bounty_brief.m_reward_list[0];
+			m_ui_container["bounty_page"]["reward_info_root"].active = true;
 			m_ui_container["bounty_page"]["reward_info_root"]["name_desc"].text = DocmData.GetEscLabel(110, reward.m_name + "&" + Util.LongValueToCommaString(reward.m_num));
 			//make reward icon invisible
 			m_ui_container["bounty_page"]["reward_info_root"]["reward_bg_icon"].icon = DataUtil.GetIconName(1001, 8);
