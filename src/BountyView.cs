@@ -285,6 +285,7 @@ public class BountyView : WindowBaseView {
 		// m_total_star is assumed non-zero, since the float division would give NaN or Infinity.
 		m_ui_container["bounty_detail_info_root"]["bounty_detail_progress_bar"].sliderValue = (float)m_bounty_detail.m_cur_star / m_bounty_detail.m_total_star;
 		if(m_bounty_detail.m_star_list.Count > 0) {//max progress
+			m_ui_container["bounty_detail_progress_root"].active = true;
 			MyOffsetProgress progress_bar = m_ui_container["bounty_detail_progress_bar"].transform.GetComponent<MyOffsetProgress>();
 			progress_bar.InitProgress(m_bounty_detail.m_star_list, m_bounty_detail.m_cur_star);
 		}
