@@ -829,16 +829,16 @@ public class DynamicScrollObjList
                     for (int i = param.m_start_item_idx; i < param.m_start_item_idx + param.m_item_num; ++i)
                     {
                         var size = m_item_bounds_list[i];
-                        if (current_row_y < size.size.y)
-                        {
-                            current_row_y = size.size.y;
-                        }
                         //这个判定要记得在超出的时候将size高度设置为允许的最小值
                         if (last_row_boundariy_x + size.size.x > m_view_size.x + m_start_up_bound.x)
                         {
                             last_row_boundariy_x = m_start_up_bound.x;
                             last_item_lower_boundary -= current_row_y;
                             current_row_y = param.m_size;
+                        }
+                        if (current_row_y < size.size.y)
+                        {
+                            current_row_y = size.size.y;
                         }
                         cur_pos.x = last_row_boundariy_x + size.size.x / 2 + param.m_interval - size.center.x;
                         last_row_boundariy_x += size.size.x + param.m_interval;
