@@ -190,6 +190,23 @@ public class AllianceTest
     }
 
     [Fact]
+    public void ListInfoShowsTheListAgainAfterAnEmptySearch()
+    {
+        using (TestGame game = Start(new Dictionary<string, string> { { "svr_al_search", "{\"total_page_num\": 1, \"list\": []}" } }))
+        {
+            game.Run("send AllianceListInfo:action_open select_tab=0");
+            Assert.True(Player.Find("AllianceListInfo_uiwindow/no_list_lb").activeSelf);
+
+            game.Write("svr_al_search", "{\"total_page_num\": 1, \"list\": [{\"sid\": 1, \"aid\": 1002, \"alname\": \"Stone Guard\", \"oid\": 20001, "
+                + "\"oname\": \"Greta\", \"member\": 12, \"policy\": 1, \"force\": 480000, \"force_kill\": 0, \"desc\": \"\", \"lang\": 1, "
+                + "\"gift_point\": 700, \"al_nick\": \"SG\", \"al_star\": 3, \"flag\": 2}]}");
+            game.Run("input AllianceListInfo_uiwindow/member_input_item Stone", "click AllianceListInfo_uiwindow/search_btn");
+            Assert.True(Player.Find("AllianceListInfo_uiwindow/member_tab").activeSelf);
+            Assert.False(Player.Find("AllianceListInfo_uiwindow/no_list_lb").activeSelf);
+        }
+    }
+
+    [Fact]
     public void MemberDialogLeadsToProfileAndRankChange()
     {
         using (TestGame game = Start())
