@@ -224,6 +224,20 @@ public class MailTest
     }
 
     [Fact]
+    public void ASystemChatLineWithoutParamsKeepsTheOtherLines()
+    {
+        string chat = "{\"svr_chat\":{\"global_list\":["
+            + "[1000,0,\"\",\"Server restarts soon\",\"\",0,0,0,\"\",0,0,0,0,0,0,\"\",\"\",1797249900],"
+            + "[1001,2001,\"Alice\",\"Hello world\",\"Knights\",0,11,0,\"\",1,3,0,0,0,0,\"KNT\",\"\",1797250000]],"
+            + "\"group_list\":[],\"push_list\":[]}}";
+        using (TestGame game = new TestGame(Tables("cmd/chat", chat)))
+        {
+            List<string> lines = ChatModel.GetChatList(0, 0).Select(c => c.m_content).Distinct().ToList();
+            Assert.Equal(new[] { "Server restarts soon", "Hello world" }, lines);
+        }
+    }
+
+    [Fact]
     public void AFailedChatFetchIsRetried()
     {
         using (TestGame game = new TestGame(Tables("cmd/chat", "{\"res_header\":{\"ret_code\":5}}")))
