@@ -383,6 +383,10 @@ public class ForgePackView : WindowBaseView
                         m_weared_soul_equips.Remove(trans);
                     m_weared_soul_equips.Add(trans, equip);
                 }
+                else
+                {
+                    m_weared_soul_equips.Remove(trans);
+                }
                 if (EquipmentModel.IsUnlockSpecialSlotByPos(equip.m_ge.m_pos))
                 {
                     m_ui_container[trans]["lock_item_bg"].active = false;
