@@ -133,6 +133,20 @@ public class HeroTest
     }
 
     [Fact]
+    public void HeroChangeOffersToBuyAnotherLookAndNotTheOneInUse()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/hero_big_icon_root", "click HeroChange_uiwindow/[1][2]Herochange_hero_list_item");
+            Assert.True(Active("HeroChange_uiwindow/buy_use_status"));
+            Assert.False(Active("HeroChange_uiwindow/no_use_status"));
+
+            game.Run("click HeroChange_uiwindow/[0][1]Herochange_hero_list_item");
+            Assert.True(Active("HeroChange_uiwindow/no_use_status"));
+        }
+    }
+
+    [Fact]
     public void HeroChangeNameRefusesTheSameNameAndUsesTheItem()
     {
         using (TestGame game = new TestGame(Tables()))
