@@ -277,6 +277,23 @@ public class QuestTest
         }
     }
 
+    [Fact]
+    public void QuestGuideToUpgradeABuildingPointsAtThatBuilding()
+    {
+        string step = "{\"actiontype\":1,\"scenetype\":0,\"baseid\":0,\"click_button_type\":0,\"clickobj\":\"9\",\"subclickobj\":\"\","
+            + "\"forcecheck\":true,\"camera\":\"uiCamera\",\"scrollcamera\":\"\",\"scrollcamerapos\":0,\"scrollcameradirection\":0,\"blacklayer\":true,"
+            + "\"labelid\":2,\"people\":\"\",\"captionstatus\":1,\"param\":\"\"}";
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "op_quest_guide_config", "{\"5\":[" + step + "]}" } }))
+        {
+            MainSceneOpen(game);
+            // Building 9 (the forge) stands at 30001 in the sample city.
+            new GameObject("[30001]place");
+            game.Run("send QuestGuide:action_open quest_guide_type=5 id=7", "wait 1");
+            Assert.Equal("Build your city", Text("QuestGuide_uiwindow/new_hand_desc"));
+            Assert.True(Shown("QuestGuide_uiwindow/fake_click_button"));
+        }
+    }
+
     // Popups wait for login to reach the city with nothing over it.
     static void MainSceneOpen(TestGame game)
     {
