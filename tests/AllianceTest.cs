@@ -335,6 +335,17 @@ public class AllianceTest
     }
 
     [Fact]
+    public void OwnProfileShowsTheRenameButtonAfterAnothersProfile()
+    {
+        string ann = "{\"svr_player_info\": {\"uid\": 10002, \"uname\": \"Ann\"}}";
+        using (TestGame game = Start(new Dictionary<string, string> { { "cmd/player_info_get", ann } }))
+        {
+            game.Run("send PlayerInfo:action_open player_id=10002", "send PlayerInfo:action_open");
+            Assert.True(Player.Find("PlayerInfo_uiwindow/player_info/edit_name_btn").activeSelf);
+        }
+    }
+
+    [Fact]
     public void InviteListRowOpensTheProfileWhoseInviteIsSentOnce()
     {
         string dora = "{\"svr_player_info\": {\"uid\": 10005, \"uname\": \"Dora\"}}";
