@@ -234,4 +234,19 @@ public class HeroTest
             Assert.Equal("Server says no", Text("Error_uiwindow/err_desc"));
         }
     }
+
+    [Fact]
+    public void KnightHallAssignOpensTheRowsPosition()
+    {
+        Dictionary<string, string> tables = Tables();
+        tables["svr_knight_list"] = "[[1, 0, 150, 0, 0], [2, 0, 50, 0, 0]]";
+        using (TestGame game = new TestGame(tables))
+        {
+            List<int> opened = new List<int>();
+            MsgManager.AddListener("KnightAssign:action_open", map => opened.Add((int)map["pos_id"]));
+            game.Run("send Hero:action_open", "send KnightHall:action_open status=0", "click KnightHall_uiwindow/position_btn",
+                "click KnightHall_uiwindow/[0][1]child0/not_assigned_status/btn_root/assign_btn");
+            Assert.Equal(new List<int> { 1 }, opened);
+        }
+    }
 }
