@@ -742,6 +742,7 @@ public class ResearchView : BuildingBaseView
         if (m_last_oprate_tech_dic.ContainsKey(research_category))
         {
             ResearchBrief last_tech_brief = ResearchModel.GetResearchBrief(m_last_oprate_tech_dic[research_category]);
+            m_ui_container[item_root]["last_operate_research_status"].active = true;
             m_ui_container[item_root]["last_operate_research_status"]["last_operate_research_desc"].text = DocmData.GetEscLabel(18043, last_tech_brief.m_name);
         }
         else
