@@ -84,6 +84,20 @@ public class DebugTest
     }
 
     [Fact]
+    public void LuaRunsTheScriptItIsAskedFor()
+    {
+        using (TestGame game = new TestGame())
+        {
+            string dir = Path.Combine(Application.persistentDataPath, "TestLuaScript");
+            File.WriteAllText(Path.Combine(dir, "one.lua"), "function LuaTestFunc() return 'one' end");
+            File.WriteAllText(Path.Combine(dir, "two.lua"), "function LuaTestFunc() return 'two' end");
+            game.Run("send CMD:action_open", "input CMD_uiwindow/cmd_input lua one", "click CMD_uiwindow/run_btn",
+                "input CMD_uiwindow/cmd_input lua two", "click CMD_uiwindow/run_btn");
+            Assert.Equal("two", Text("CMD_uiwindow/answer_lb"));
+        }
+    }
+
+    [Fact]
     public void CmdWindowRunsTheCommandToolAndShowsItsAnswer()
     {
         using (TestGame game = new TestGame(null, false))
