@@ -147,6 +147,24 @@ public class QuestTest
     }
 
     [Fact]
+    public void RewardDialogShowsTheNormalBackgroundAgainAfterAnEquipment()
+    {
+        using (TestGame game = new TestGame())
+        {
+            foreach (string reward in new[] { "[23,1,1]", "[3,1,500]" })
+            {
+                Hashtable map = new Hashtable();
+                map.Add(KEY.REWARD, DataUtil.ParseReward(new JSONObject(reward)));
+                map.Add(KEY.TRANS, WindowManager.s_root);
+                game.Player.Send("RewardDialog:action_open", map);
+                game.Player.Settle();
+                game.Run("send RewardDialog:action_close");
+            }
+            Assert.True(Shown("RewardDialog_uiwindow/normal_bg"));
+        }
+    }
+
+    [Fact]
     public void HelpInfoShowsTheHelpTextOfItsSource()
     {
         using (TestGame game = new TestGame())
