@@ -190,6 +190,23 @@ public class AllianceTest
     }
 
     [Fact]
+    public void ListInfoShowsTheListAgainAfterAnEmptySearch()
+    {
+        using (TestGame game = Start(new Dictionary<string, string> { { "svr_al_search", "{\"total_page_num\": 1, \"list\": []}" } }))
+        {
+            game.Run("send AllianceListInfo:action_open select_tab=0");
+            Assert.True(Player.Find("AllianceListInfo_uiwindow/no_list_lb").activeSelf);
+
+            game.Write("svr_al_search", "{\"total_page_num\": 1, \"list\": [{\"sid\": 1, \"aid\": 1002, \"alname\": \"Stone Guard\", \"oid\": 20001, "
+                + "\"oname\": \"Greta\", \"member\": 12, \"policy\": 1, \"force\": 480000, \"force_kill\": 0, \"desc\": \"\", \"lang\": 1, "
+                + "\"gift_point\": 700, \"al_nick\": \"SG\", \"al_star\": 3, \"flag\": 2}]}");
+            game.Run("input AllianceListInfo_uiwindow/member_input_item Stone", "click AllianceListInfo_uiwindow/search_btn");
+            Assert.True(Player.Find("AllianceListInfo_uiwindow/member_tab").activeSelf);
+            Assert.False(Player.Find("AllianceListInfo_uiwindow/no_list_lb").activeSelf);
+        }
+    }
+
+    [Fact]
     public void MemberDialogLeadsToProfileAndRankChange()
     {
         using (TestGame game = Start())
@@ -314,6 +331,17 @@ public class AllianceTest
             game.Run("send PlayerInfo:action_open player_id=10002", "click PlayerInfo_uiwindow/manage_btn",
                 "click AllianceManagePosition_uiwindow/[4]pos_item", "click AllianceManagePosition_uiwindow/assign_btn");
             Assert.True(Sent(game, "al_pos_change key0=10002 key1=2 key2=4"));
+        }
+    }
+
+    [Fact]
+    public void OwnProfileShowsTheRenameButtonAfterAnothersProfile()
+    {
+        string ann = "{\"svr_player_info\": {\"uid\": 10002, \"uname\": \"Ann\"}}";
+        using (TestGame game = Start(new Dictionary<string, string> { { "cmd/player_info_get", ann } }))
+        {
+            game.Run("send PlayerInfo:action_open player_id=10002", "send PlayerInfo:action_open");
+            Assert.True(Player.Find("PlayerInfo_uiwindow/player_info/edit_name_btn").activeSelf);
         }
     }
 

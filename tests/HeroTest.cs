@@ -18,7 +18,7 @@ public class HeroTest
             { "svr_monster_skill", "{}" },
             { "svr_equip", "{\"unlock_pos\": [0, 1, 2, 3, 4, 5, 6]}" },
             { "svr_equip_list", "[{\"e_id\": 5001, \"id\": 10011, \"pos\": -1, \"crystal\": [], \"buff\": {}, \"mistery_buff\": {}, \"plan\": {}}]" },
-            { "svr_hero_plan", "{\"cur\": 1, \"list\": [{\"name\": \"Attack\", \"equip\": {}}, {\"name\": \"Defence\", \"equip\": {}}]}" },
+            { "svr_hero_plan", "{\"cur\": 1, \"list\": [{\"name\": \"Attack\", \"equip\": {}, \"skill\": {\"101\": 2}}, {\"name\": \"Defence\", \"equip\": {}}]}" },
             { "svr_knight_list", "[[1, 0, 150, 0, 0], [2, 1, 50, 0, 0]]" },
             { "op_doc_data", "{\"label\": {\"6\": \"Lv.{0}\", \"8\": \"{0}/{1}\", \"20012\": \"Held by \"}, "
                 + "\"error\": {\"10032\": \"Same name\", \"10204\": \"Hero is dead\", \"777\": \"Server says no\"}, "
@@ -57,7 +57,7 @@ public class HeroTest
             game.Run("click Hero_uiwindow/skill_point_btn");
             Assert.True(Active("Hero_uiwindow/skill_tree_page"));
             Assert.Equal("Iron Will", Text("Hero_uiwindow/[0]tech_item/skill_name_lb"));
-            Assert.Equal("1/2", Text("Hero_uiwindow/[0]tech_item/skill_point_lb"));
+            Assert.Equal("2/2", Text("Hero_uiwindow/[0]tech_item/skill_point_lb"));
             Assert.Equal("0", Text("Hero_uiwindow/remain_point_lb"));
 
             game.Run("click Hero_uiwindow/skill_tree_back_btn", "click Hero_uiwindow/list_expand_head_btn", "click Hero_uiwindow/[2]plan_list_item");
@@ -129,6 +129,20 @@ public class HeroTest
             game.Run("click HeroChange_uiwindow/[1][2]Herochange_hero_list_item", "click HeroChange_uiwindow/buy_use_btn");
             Assert.Contains(game.Requests(), r => r.StartsWith("hero_avatar_change key0=2 key1=1 key2=200 key3=-1 "));
             Assert.Equal("Server says no", Text("Error_uiwindow/err_desc"));
+        }
+    }
+
+    [Fact]
+    public void HeroChangeOffersToBuyAnotherLookAndNotTheOneInUse()
+    {
+        using (TestGame game = new TestGame(Tables()))
+        {
+            game.Run("send Hero:action_open", "click Hero_uiwindow/hero_big_icon_root", "click HeroChange_uiwindow/[1][2]Herochange_hero_list_item");
+            Assert.True(Active("HeroChange_uiwindow/buy_use_status"));
+            Assert.False(Active("HeroChange_uiwindow/no_use_status"));
+
+            game.Run("click HeroChange_uiwindow/[0][1]Herochange_hero_list_item");
+            Assert.True(Active("HeroChange_uiwindow/no_use_status"));
         }
     }
 
@@ -218,6 +232,21 @@ public class HeroTest
             game.Run("click ExpUse_uiwindow/[401]child0/owned_item_status/btn_root/use_btn");
             Assert.Contains(game.Requests(), r => r.StartsWith("item_use key0=401 key1=1 "));
             Assert.Equal("Server says no", Text("Error_uiwindow/err_desc"));
+        }
+    }
+
+    [Fact]
+    public void KnightHallAssignOpensTheRowsPosition()
+    {
+        Dictionary<string, string> tables = Tables();
+        tables["svr_knight_list"] = "[[1, 0, 150, 0, 0], [2, 0, 50, 0, 0]]";
+        using (TestGame game = new TestGame(tables))
+        {
+            List<int> opened = new List<int>();
+            MsgManager.AddListener("KnightAssign:action_open", map => opened.Add((int)map["pos_id"]));
+            game.Run("send Hero:action_open", "send KnightHall:action_open status=0", "click KnightHall_uiwindow/position_btn",
+                "click KnightHall_uiwindow/[0][1]child0/not_assigned_status/btn_root/assign_btn");
+            Assert.Equal(new List<int> { 1 }, opened);
         }
     }
 }

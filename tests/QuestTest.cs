@@ -147,6 +147,24 @@ public class QuestTest
     }
 
     [Fact]
+    public void RewardDialogShowsTheNormalBackgroundAgainAfterAnEquipment()
+    {
+        using (TestGame game = new TestGame())
+        {
+            foreach (string reward in new[] { "[23,1,1]", "[3,1,500]" })
+            {
+                Hashtable map = new Hashtable();
+                map.Add(KEY.REWARD, DataUtil.ParseReward(new JSONObject(reward)));
+                map.Add(KEY.TRANS, WindowManager.s_root);
+                game.Player.Send("RewardDialog:action_open", map);
+                game.Player.Settle();
+                game.Run("send RewardDialog:action_close");
+            }
+            Assert.True(Shown("RewardDialog_uiwindow/normal_bg"));
+        }
+    }
+
+    [Fact]
     public void HelpInfoShowsTheHelpTextOfItsSource()
     {
         using (TestGame game = new TestGame())
@@ -274,6 +292,23 @@ public class QuestTest
             game.Run("send QuestGuide:action_open quest_guide_type=5 id=8", "wait 1", "click QuestGuide_uiwindow/ui_mask_layer_hide");
             Assert.False(WindowManager.GetAtive("QuestGuide"));
             Assert.DoesNotContain(game.Requests(), r => r.StartsWith("quest_finish key0=5 key1=8"));
+        }
+    }
+
+    [Fact]
+    public void QuestGuideToUpgradeABuildingPointsAtThatBuilding()
+    {
+        string step = "{\"actiontype\":1,\"scenetype\":0,\"baseid\":0,\"click_button_type\":0,\"clickobj\":\"9\",\"subclickobj\":\"\","
+            + "\"forcecheck\":true,\"camera\":\"uiCamera\",\"scrollcamera\":\"\",\"scrollcamerapos\":0,\"scrollcameradirection\":0,\"blacklayer\":true,"
+            + "\"labelid\":2,\"people\":\"\",\"captionstatus\":1,\"param\":\"\"}";
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "op_quest_guide_config", "{\"5\":[" + step + "]}" } }))
+        {
+            MainSceneOpen(game);
+            // Building 9 (the forge) stands at 30001 in the sample city.
+            new GameObject("[30001]place");
+            game.Run("send QuestGuide:action_open quest_guide_type=5 id=7", "wait 1");
+            Assert.Equal("Build your city", Text("QuestGuide_uiwindow/new_hand_desc"));
+            Assert.True(Shown("QuestGuide_uiwindow/fake_click_button"));
         }
     }
 
