@@ -75,7 +75,10 @@ public class SpeedUpView : WindowBaseView
 
         // The tween shows the window; view_close plays it backwards, or hides the window directly
         // when there is no tween.
-        if (play_tween != null) play_tween.Play(true);
+        if (play_tween != null)
+        {
+            play_tween.Play(true);
+        }
 
         InitNormalSpeedupView(false, re_pos);
         yield break;
