@@ -658,18 +658,11 @@ public class ForgeComposeView : WindowBaseView
 		m_ui_container[trans]["tab_selected_bg"].active = is_selected;
 		m_ui_container[trans]["tab_unselect_bg"].active = !is_selected;
 
-		// A cell can be combined when at least 4 are owned and its level is below 6. This shows
-		// the matching status object and hides the opposite one, so a reused cell is always set.
-		if ((matter.m_num >= 4) && (matter.m_level < 6))
-		{
-			m_ui_container[trans]["can_compose_status"].active = true;
-			m_ui_container[trans]["cannot_compose_status"].active = false;
-		}
-		else
-		{
-			m_ui_container[trans]["cannot_compose_status"].active = true;
-			m_ui_container[trans]["can_compose_status"].active = false;
-		}
+		// A cell can be combined when at least 4 are owned and its level is below 6. Both status
+		// objects are set, so a reused cell always shows the right one.
+		bool can_compose = (matter.m_num >= 4) && (matter.m_level < 6);
+		m_ui_container[trans]["can_compose_status"].active = can_compose;
+		m_ui_container[trans]["cannot_compose_status"].active = !can_compose;
 	}
 
 	// 全部buff配件
@@ -754,16 +747,9 @@ public class ForgeComposeView : WindowBaseView
 		m_ui_container[trans]["tab_selected_bg"].active = is_selected;
 		m_ui_container[trans]["tab_unselect_bg"].active = !is_selected;
 
-		if ((matter.m_num >= 4) && (matter.m_level < 6))
-		{
-			m_ui_container[trans]["can_compose_status"].active = true;
-			m_ui_container[trans]["cannot_compose_status"].active = false;
-		}
-		else
-		{
-			m_ui_container[trans]["cannot_compose_status"].active = true;
-			m_ui_container[trans]["can_compose_status"].active = false;
-		}
+		bool can_compose = (matter.m_num >= 4) && (matter.m_level < 6);
+		m_ui_container[trans]["can_compose_status"].active = can_compose;
+		m_ui_container[trans]["cannot_compose_status"].active = !can_compose;
 	}
 
 	// 熔结兵符item
@@ -805,16 +791,9 @@ public class ForgeComposeView : WindowBaseView
 		{
 			m_ui_container[trans]["quality_icon"].active = false;
 		}
-		if ((matter.m_num >= 4) && (matter.m_level < 6))
-		{
-			m_ui_container[trans]["can_compose_status"].active = true;
-			m_ui_container[trans]["cannot_compose_status"].active = false;
-		}
-		else
-		{
-			m_ui_container[trans]["cannot_compose_status"].active = true;
-			m_ui_container[trans]["can_compose_status"].active = false;
-		}
+		bool can_compose = (matter.m_num >= 4) && (matter.m_level < 6);
+		m_ui_container[trans]["can_compose_status"].active = can_compose;
+		m_ui_container[trans]["cannot_compose_status"].active = !can_compose;
 	}
 
 	private void SetCanComposeStatus()
