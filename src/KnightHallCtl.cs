@@ -94,17 +94,16 @@ public class KnightHallCtl : BuildingBaseCtl
         Transform btn_trans = (Transform)hash_param["button"];
         Transform item_trans = btn_trans.parent.parent.parent;
 
-        // Index 1 of the position row name is the position id written by SetPositionListInfo, and
-        // it is passed on as the hero id.
-        int hero_id = int.Parse(Util.GetParamList(item_trans.name)[1]);
+        // Index 1 of the position row name is the position id written by SetPositionListInfo.
+        int pos_id = int.Parse(Util.GetParamList(item_trans.name)[1]);
 
-        KnightDetail knight_detail = KnightModel.GetKnightDetail(hero_id);
+        KnightDetail knight_detail = KnightModel.GetKnightDetailByPosition(pos_id);
 
         // The server is asked only when the record says the knight is assigned; on a request error
         // the list is left unrefreshed.
         if (knight_detail.m_is_assigned)
         {
-            MdNetParam net_param = KnightModel.RequestUnAssignKnight(hero_id);
+            MdNetParam net_param = KnightModel.RequestUnAssignKnight(knight_detail.m_id);
             yield return StartCoroutine(NetProtocol.SyncRequest(net_param));
             int err_code = NetProtocol.GetErrCode(net_param);
             if (err_code != (int)NetErrorCode.SUCCESS)

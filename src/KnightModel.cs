@@ -34,20 +34,29 @@ public class KnightModel
     }
 
     /// <summary>
-    /// The knight of this id, else the one holding the post of this id (the post list passes
-    /// post ids); an unknown one gives a detail with id -1.
+    /// The knight of this id; an unknown one gives a detail with id -1.
     /// </summary>
     public static KnightDetail GetKnightDetail(int knight_id)
     {
+        return FindKnight(0, knight_id);
+    }
+
+    /// <summary>
+    /// The knight holding the post of this id; a free post gives a detail with id -1.
+    /// </summary>
+    public static KnightDetail GetKnightDetailByPosition(int position_id)
+    {
+        return FindKnight(1, position_id);
+    }
+
+    private static KnightDetail FindKnight(int column, int value)
+    {
         JSONObject knights = GetKnightJson();
-        for (int column = 0; column < 2; column++)
+        for (int i = 0; knights != null && i < knights.Count; i++)
         {
-            for (int i = 0; knights != null && i < knights.Count; i++)
+            if (At(knights[i], column) == value)
             {
-                if (At(knights[i], column) == knight_id)
-                {
-                    return ParseKnight(knights[i]);
-                }
+                return ParseKnight(knights[i]);
             }
         }
         KnightDetail detail = new KnightDetail();

@@ -224,6 +224,8 @@ public class HeroTest
 
             game.Run("click KnightHall_uiwindow/position_btn");
             Assert.Equal("Held by Percival", Text("KnightHall_uiwindow/[1][1]child0/position_incumbent_desc"));
+            game.Run("click KnightHall_uiwindow/[1][1]child0/assigned_status/btn_root/unassign_btn");
+            Assert.Contains(game.Requests(), r => r.StartsWith("hero_unassign key0=2 "));
 
             game.Run("click KnightHall_uiwindow/heroes_btn",
                 "click KnightHall_uiwindow/[1]child0/not_top_level_status/can_upgrade_status/normal_status/btn_root/add_exp_btn");
