@@ -422,7 +422,7 @@ public class ActionModel
     }
 
     /// <summary>
-    /// 1: the alliance help button (joined, no help asked yet); 0: the speed-up button.
+    /// 1: the alliance help button (joined, no help asked yet); 2 (SPEED_UP): the speed-up button.
     /// </summary>
     public static int GetActionButtonType(ActionDetail action)
     {
@@ -430,7 +430,7 @@ public class ActionModel
         {
             return 1;
         }
-        return 0;
+        return (int)ACTION_BUTTON_TYPE.SPEED_UP;
     }
 
     /// <summary>

@@ -296,11 +296,11 @@ public class CitywallView : BuildingBaseView
         m_ui_container["training_item_tab"]["num_desc"].text = DocmData.GetEscLabel((int)EscLabelId.SoldierCntInNeedItem, Util.LongValueToCommaString(m_defense_train.m_num));
         if (m_defense_train.action_btn_type == (int)ActionDefinition.ActionBtnType.Speedup)
         {
-            m_ui_container["training_item_tab"]["item_help_btn"].SetTab();
+            m_ui_container["training_item_tab"]["item_speed_up_btn"].SetTab();
         }
         else
         {
-            m_ui_container["training_item_tab"]["item_speed_up_btn"].SetTab();
+            m_ui_container["training_item_tab"]["item_help_btn"].SetTab();
         }
 
         ActionDetail action_detail = ActionModel.GetActionDetail(m_defense_train.m_action_id, 4);

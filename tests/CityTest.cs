@@ -74,6 +74,15 @@ public class CityTest
             Assert.Equal("5/1,000", Text(game, "Citywall_uiwindow/heal_tab_btn/tab_selected_bg/progress_bar/desc"));
             Assert.Equal("1", Text(game, "Citywall_uiwindow/has_heal_status/num_desc"));
         }
+        // A wall training that no alliance help was asked for offers the help button, as a healing does.
+        long end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600;
+        string training = "[{\"basic\":[700,1001,0,0,0,0,0," + (end - 900) + ",900," + end + ",15,0,0,0,0],\"param\":[0,5]}]";
+        using (TestGame game = new TestGame(new Dictionary<string, string> { { "svr_action_list", training } }))
+        {
+            game.Run("send Citywall:action_open building_pos=30005");
+            Assert.True(Player.Find("Citywall_uiwindow/training_item_tab/item_help_btn").activeSelf);
+            Assert.False(Player.Find("Citywall_uiwindow/training_item_tab/item_speed_up_btn").activeSelf);
+        }
     }
 
     [Fact]
