@@ -533,7 +533,7 @@ public class MailDetailCtl : WindowBaseCtl
         // Index 1 of the parsed name is taken as the mail id and stored for the confirm step; if
         // parsing fails TryParse writes 0, not -1, so the -1 guard in the confirm step does not
         // catch it.
-        int.TryParse(param[1], out m_item_mail_id);
+        long.TryParse(param[1], out m_item_mail_id);
     }
 
     /// GUIEditor_666
@@ -921,5 +921,5 @@ public class MailDetailCtl : WindowBaseCtl
     /// <summary>
     /// -1 until a single item's delete button has read an id from the item name.
     /// </summary>
-    private int m_item_mail_id = -1;
+    private long m_item_mail_id = -1;
 }

@@ -131,7 +131,7 @@ public class MailTest
     public void ConversationIsReloadedAfterAReplyAndBlocksTheOtherPlayerOnConfirm()
     {
         // Alice (2001) wrote to the player (1001 in the sample state); a conversation is display type 0.
-        string page = Page(Mail(601, 0, "Alice", 0, "[]"));
+        string page = Page(Mail(5000000601, 0, "Alice", 0, "[]"));
         using (TestGame game = new TestGame(Tables("cmd/mail_detail_get", page)))
         {
             MailBrief brief = new MailBrief();
@@ -146,9 +146,9 @@ public class MailTest
 
             game.Run("send MailDetail:action_reply_call_back");
             Assert.True(Sent(game, "mail_detail_get key0=0 key1=2001 "));
-            Assert.True(Sent(game, "mail_read key0=0:601 "));
+            Assert.True(Sent(game, "mail_read key0=0:5000000601 "));
             Assert.Equal("(KNT)Alice", Text(DETAIL + "/player_mail_page/player_name_lb"));
-            Assert.Equal("C601", Text(DETAIL + "/[0][601][0]mail_list_item/content_lb"));
+            Assert.Equal("C5000000601", Text(DETAIL + "/[0][5000000601][0]mail_list_item/content_lb"));
 
             game.Run("click " + DETAIL + "/block_btn", "click Error_uiwindow/right_btn");
             Assert.True(Sent(game, "black_list_insert key0=2001 key1=Alice key2=3 "));
@@ -156,6 +156,9 @@ public class MailTest
             game.Run("click " + DETAIL + "/block_btn");
             Assert.True(Sent(game, "black_list_remove key0=2001 "));
             Assert.False(Player.Find(DETAIL + "/block_btn/block_icon").activeSelf);
+
+            game.Run("click " + DETAIL + "/[0][5000000601][0]mail_list_item/item_delete_btn", "click Error_uiwindow/ok_btn");
+            Assert.True(Sent(game, "mail_del key0=0:5000000601 "));
         }
     }
 
