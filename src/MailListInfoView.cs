@@ -156,8 +156,7 @@ public class MailListInfoView : WindowBaseView
 		// formatting.
 		this.m_ui_container[trans]["date_lb"].text = Util.TimeToFormat((int)(TimerManager.GameTime() - md.m_time));
 		this.SetMailContentStatu(trans, md);
-		// The read flag maps to unread_bg being shown; this mapping is kept as the code has it.
-		if (md.m_has_read)
+		if (!md.m_has_read)
 		{
 			this.m_ui_container[trans]["bg_status"]["unread_bg"].active = true;
 			this.m_ui_container[trans]["bg_status"]["have_read_bg"].active = false;

@@ -58,6 +58,8 @@ public class MailTest
             Assert.True(Sent(game, "mail_detail_get key0=1 "));
             Assert.Equal("C501", Text(LIST + "/[0][501]mail_list_item/have_unread_status/content_lb"));
             Assert.Equal("Bob", Text(LIST + "/[1][502]mail_list_item/no_unread_status/title_lb"));
+            Assert.True(Player.Find(LIST + "/[0][501]mail_list_item/bg_status/unread_bg").activeSelf);
+            Assert.True(Player.Find(LIST + "/[1][502]mail_list_item/bg_status/have_read_bg").activeSelf);
 
             game.Run("click " + LIST + "/mail_readed_btn");
             Assert.True(Sent(game, "mail_read key0=0:501 "));
