@@ -154,6 +154,10 @@ public class ResourceModel
 			{
 				resource_own += resource_get - resource_consume;
 			}
+			else if (resource_own < resource_limit)
+			{
+				resource_own = resource_limit;
+			}
 		}
 		// A negative stock, for example when upkeep is more than stock, shows as 0.
 		if (resource_own < 0)

@@ -166,12 +166,14 @@ public class ShopTest
     public void ResourceTabListsOwnedPacksAndUsesOne()
     {
         Dictionary<string, string> tables = Tables();
-        tables["svr_city_list"] = @"[{""basic"":[0,0,0,0,0,0,0,0,0],""resource"":[10,20,30,40,50],
-            ""production"":{""0"":[0,0,100,0],""1"":[0,0,100,0],""2"":[0,0,100,0],""3"":[0,0,100,0],""4"":[0,0,100,0]}}]";
+        tables["svr_city_list"] = @"[{""basic"":[0,0,0,0,0,0,0,0,0],""resource"":[10,95,30,40,50],
+            ""production"":{""0"":[0,0,100,0],""1"":[0,36000,100,0],""2"":[0,0,100,0],""3"":[0,0,100,0],""4"":[0,0,100,0]}}]";
         using (TestGame game = new TestGame(tables))
         {
-            game.Run("send Mask:action_open", "send Resource:action_open status=0");
+            // 36,000 food an hour for 20 s makes 200 more than the 95 owned: the stock stops at its capacity.
+            game.Run("wait 20", "send Mask:action_open", "send Resource:action_open status=0");
             Assert.Equal("Gold", Text("Resource_uiwindow/[7][60]child0/title_lb"));
+            Assert.Equal("100", Text("Resource_uiwindow/food_tab"));
 
             game.Run("click Resource_uiwindow/[7][60]child0/a/b/use_btn");
             Assert.True(Sent(game, "item_use key0=7"));
