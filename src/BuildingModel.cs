@@ -536,8 +536,8 @@ public class BuildingModel {
 	public static BuildingAttribute GetBuildingAttribute(int building_id) {
 		BuildingAttribute att = new BuildingAttribute();
 		// Attributes are cached per id for as long as the process runs, until Init clears the
-		// cache. The cached object is shared by every caller, so the m_top_level writes in
-		// GetUserBuildingAttributeList and GetCurBuildingNum change the cached entry.
+		// cache. BuildingAttribute is a struct, so each caller gets a copy, and the m_top_level
+		// writes in GetUserBuildingAttributeList and GetCurBuildingNum leave the cached entry.
 		if (building_att_hash.ContainsKey(building_id)) {
 			return building_att_hash[building_id];
 		}
@@ -675,9 +675,7 @@ public class BuildingModel {
 	public static MdNetParam RequestBuild(BuildingDetail bd, int upgrade_type, int pos) {
 		int exp_value = 0;
 		JSONObject data = GameData.GetBuildingList();
-		// The check compares the key count with the id instead of checking that the key exists.
-		// When it fails, exp is computed from a time of 0.
-		if (JSONObject.IsValid(data) && data.keys.Count > bd.m_id) {
+		if (JSONObject.IsValid(data) && data.HasField(bd.m_id.ToString())) {
 			JSONObject json = data[bd.m_id.ToString()];
 			exp_value = (int)json["r"]["r0"][bd.m_next_level - 1]["a0"].l;
 		}
@@ -701,7 +699,7 @@ public class BuildingModel {
 	public static MdNetParam RequestClearObstacle(BuildingDetail bd, int clear_type, int pos) {
 		int exp_value = 0;
 		JSONObject data = GameData.GetBuildingList();
-		if (JSONObject.IsValid(data) && data.keys.Count > bd.m_id) {
+		if (JSONObject.IsValid(data) && data.HasField(bd.m_id.ToString())) {
 			JSONObject json = data[bd.m_id.ToString()];
 			exp_value = (int)json["r"]["r0"][bd.m_next_level - 1]["a0"].l;
 		}
