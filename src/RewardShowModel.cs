@@ -59,10 +59,10 @@ public class RewardShowModel
 				matter_type=(int)MatterType.CHEST;
 				break;
 			case (int)RewardType.HERO_SOLDIER_STAR_TYPE:
-				matter_type=(int)MatterType.SOLDIER;
+				matter_type=(int)MatterType.HERO;
 				break;
 			case (int)RewardType.SOLDIER_REWARD_TYPE:
-				matter_type=(int)MatterType.HERO;
+				matter_type=(int)MatterType.SOLDIER;
 				break;
 			case (int)RewardType.EQUIP_REWARD_TYPE:
 				matter_type=(int)MatterType.EQUIP;
