@@ -508,8 +508,8 @@ public class QuestModel
 			
 			if (JSONObject.IsValid(quest_list))
 			{
-				// A single brief object is reused for every entry, so all list slots refer to the
-				// same instance holding the last entry's values.
+				// One brief is filled for every entry; TimeQuestBrief is a struct, so each list
+				// slot gets a copy of the entry's values.
 				TimeQuestBrief brief = new TimeQuestBrief();
 				
 				for (int i = 0; i < quest_list.list.Count; i++)
