@@ -177,17 +177,12 @@ public class KnightModel
         position.m_icon_name = DataUtil.GetIconName(ICON_TYPE.KNIGHT_POS, position_id);
         position.m_pos_icon = DataUtil.GetIconName(ICON_TYPE.KNIGHT_MIN_POS, position_id);
         position.m_status = POSITION_FREE;
-        JSONObject knights = GetKnightJson();
-        for (int i = 0; knights != null && i < knights.Count; i++)
+        KnightDetail holder = GetKnightDetailByPosition(position_id);
+        if (holder.m_id != -1)
         {
-            if (At(knights[i], 1) == position_id)
-            {
-                int knight_id = (int)At(knights[i], 0);
-                position.m_is_assigned = true;
-                position.m_status = POSITION_ASSIGNED;
-                position.m_incumbent = DocmData.GetKnightName(knight_id);
-                break;
-            }
+            position.m_is_assigned = true;
+            position.m_status = POSITION_ASSIGNED;
+            position.m_incumbent = holder.m_name;
         }
         return position;
     }
